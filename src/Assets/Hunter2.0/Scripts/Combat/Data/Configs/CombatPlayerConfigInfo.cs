@@ -1,0 +1,14 @@
+using Newtonsoft.Json;
+
+namespace Galletor.Hunter.Combat.Data.Configs
+{
+    public class CombatPlayerConfigInfo
+    {
+        [JsonProperty("actions")]
+        public ActionConfigInfo[] ActionConfigs;
+
+        [JsonProperty("buffs")]
+        public BuffConfigInfo[] BuffConfigs;
+
+    }
+}

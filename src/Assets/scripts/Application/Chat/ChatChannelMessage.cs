@@ -1,0 +1,6 @@
+namespace T2PChat.Data
+{
+    public class ChatMessage
+    {
+    }
+}

@@ -1,0 +1,11 @@
+namespace Galletor.Hunter.Model.VO
+{
+    using LitJson;
+
+    public class SppResult
+    {
+        public int retcode;
+        public string message;
+        public JsonData data;
+    }
+}

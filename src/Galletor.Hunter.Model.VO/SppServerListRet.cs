@@ -1,0 +1,8 @@
+namespace Galletor.Hunter.Model.VO
+{
+    public class SppServerListRet
+    {
+        public SppServerItem[] serverlist;
+        public int defaultsid;
+    }
+}

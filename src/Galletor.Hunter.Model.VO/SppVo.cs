@@ -1,0 +1,9 @@
+namespace Galletor.Hunter.Model.VO
+{
+    public class SppVo
+    {
+        public SppVo()
+        {
+        }
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Galletor.Hunter.Model.VO.User
+{
+    public class UserCacheVO 
+    {
+        public SppPuinfo puinfo;
+        public int ServerId;
+        public String ServerUrl;
+
+        public UserCacheVO() { }
+    }
+}
