@@ -1,0 +1,13 @@
+namespace LitJson
+{
+	public enum JsonType
+	{
+		NULL,
+		Object,
+		Array,
+		String,
+		Int,
+		Double,
+		Boolean
+	}
+}
