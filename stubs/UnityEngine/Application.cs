@@ -47,7 +47,7 @@ namespace UnityEngine
         }
 
         /// <summary>Set by Quit; the host stops running frames.</summary>
-        public static bool isQuitting { get; private set; }
+        public static bool isQuitting { get; internal set; }
 
         public static void Quit()
         {

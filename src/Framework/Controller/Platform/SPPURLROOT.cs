@@ -45,6 +45,8 @@ namespace Galletor.Hunter.Platform
                     case "M6_ANDROID_OUTER_TEST":
                         SPPROOT = "http://203.0.113.11/spp/web_app/";
                         break;
+                    default:
+                        return UpgradeConfig.SppRoot;
                 }           
                         
                 return SPPROOT;

@@ -4,7 +4,7 @@ using UnityEngine.UI;
 using Galletor.Hunter.Framework.Language;
 using LitJson;
 using Galletor.Hunter.Framework;
-
+using Galletor.Hunter.Manager;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Util;
 using Galletor.Hunter.View.Activity;

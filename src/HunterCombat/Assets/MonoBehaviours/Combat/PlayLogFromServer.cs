@@ -59,7 +59,7 @@ namespace Galletor.Hunter.Combat
             //如果数据服务器挂了，延长3s再次拉取战斗数据
             if (log == null) { yield return new WaitForSeconds(3F); }
             else {
-                CombatUIController.Instance.CurCombatType = CombatType.Normal;
+                CombatUIController.Instance.CurCombatType = CombatUIController.CombatType.Normal;
                 yield return StartCoroutine(mPlayer.Play(log));
             }
                 

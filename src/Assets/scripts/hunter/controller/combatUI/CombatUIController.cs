@@ -35,6 +35,25 @@ namespace Galletor.Hunter.Controller.CombatUI
     public class CombatUIController : BasicSceneController<CombatUIView>
     {
 
+        /// <summary>
+        /// 当前战斗类型
+        /// </summary>
+        public enum CombatType
+        {
+            None,
+            Normal,
+            World,
+            Leaderboard,
+            Tower,
+            WorldBoss,
+            Endless,
+            SenceCopy,
+            SocietySence,
+            VipSence,
+            Abattoir,
+            MapBoss,
+        }
+
         private static readonly CombatUIController mInstance = new CombatUIController();
         public int taskid;
         public int tasknum;

@@ -228,7 +228,7 @@ namespace Galletor.Hunter.View.Adventure
 
         void SetCombatInfo()
         {
-            if (CombatUIController.Instance.CurCombatType == EnumCombatType.None)
+            if (CombatUIController.Instance.CurCombatType == CombatUIController.CombatType.None)
                 return;
             string str = string.Empty;
             //奖励

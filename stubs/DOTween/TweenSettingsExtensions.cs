@@ -1,0 +1,36 @@
+// Stand-in for DOTween (DG.Tweening.TweenSettingsExtensions): the chained settings of a tween.
+namespace DG.Tweening
+{
+    public static class TweenSettingsExtensions
+    {
+        public static T SetEase<T>(this T t, Ease ease) where T : Tween
+        {
+            t.easeType = ease;
+            return t;
+        }
+
+        public static T SetDelay<T>(this T t, float delay) where T : Tween
+        {
+            t.delay = delay;
+            return t;
+        }
+
+        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
+        {
+            t.autoKill = autoKillOnCompletion;
+            return t;
+        }
+
+        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onComplete = action;
+            return t;
+        }
+
+        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.onUpdate = action;
+            return t;
+        }
+    }
+}

@@ -1,0 +1,214 @@
+// Stand-in for the game's servers (the game HTTP API and the account/Spp API): not a game server, it answers
+// each "?act=Module.method" request from a data file.
+//   <acts>/X.json               the answer to act X
+//   <acts>/X/field=value.json   the answer when the request's field has that value (first match wins)
+//   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
+//   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
+// An answer may name request fields in braces, {field}, filled from the request (JSON-escaped).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.RegularExpressions;
+using System.Threading;
+
+namespace GameServer
+{
+    public class ActServer
+    {
+        private readonly string mActs;
+        private readonly string mConf;
+        private readonly HttpListener mListener = new HttpListener();
+        private Thread mThread;
+
+        public int Port { get; private set; }
+
+        public string Url
+        {
+            get { return "http://127.0.0.1:" + Port + "/"; }
+        }
+
+        /// <summary>Every act received, in order ("Module.method").</summary>
+        public readonly List<string> Received = new List<string>();
+
+        public ActServer(string actsFolder, string confFolder = null, int port = 0)
+        {
+            mActs = actsFolder;
+            mConf = confFolder;
+            Port = port != 0 ? port : FreePort();
+            mListener.Prefixes.Add(Url);
+        }
+
+        public static int FreePort()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            return port;
+        }
+
+        public void Start()
+        {
+            mListener.Start();
+            mThread = new Thread(Serve) { IsBackground = true, Name = "ActServer:" + Port };
+            mThread.Start();
+        }
+
+        public void Stop()
+        {
+            mListener.Close();
+        }
+
+        private void Serve()
+        {
+            while (mListener.IsListening)
+            {
+                HttpListenerContext context;
+                try
+                {
+                    context = mListener.GetContext();
+                }
+                catch (Exception)
+                {
+                    return;
+                }
+                ThreadPool.QueueUserWorkItem(_ => Answer(context));
+            }
+        }
+
+        private void Answer(HttpListenerContext context)
+        {
+            string body;
+            try
+            {
+                Dictionary<string, string> fields = ReadFields(context.Request);
+                string act = context.Request.QueryString["act"] ?? string.Empty;
+                lock (Received)
+                {
+                    Received.Add(act);
+                }
+                body = Respond(act, fields);
+            }
+            catch (Exception e)
+            {
+                context.Response.StatusCode = 500;
+                body = e.Message;
+            }
+            byte[] bytes = Encoding.UTF8.GetBytes(body);
+            context.Response.ContentType = "application/json; charset=utf-8";
+            context.Response.ContentLength64 = bytes.Length;
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+
+        /// <summary>The answer to one act with its request fields.</summary>
+        public string Respond(string act, Dictionary<string, string> fields)
+        {
+            string file = Path.Combine(mActs, act + ".json");
+            string variants = Path.Combine(mActs, act);
+            if (Directory.Exists(variants))
+            {
+                foreach (string variant in Directory.GetFiles(variants, "*.json"))
+                {
+                    string[] pair = Path.GetFileNameWithoutExtension(variant).Split(new[] { '=' }, 2);
+                    string value;
+                    if (pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1])
+                    {
+                        file = variant;
+                        break;
+                    }
+                }
+            }
+            if (!File.Exists(file))
+            {
+                file = Path.Combine(mActs, "_missing.json");
+                fields = new Dictionary<string, string>(fields);
+                fields["act"] = act;
+            }
+            string text = File.ReadAllText(file);
+            string dtype;
+            if (mConf != null && fields.TryGetValue("dtype", out dtype))
+            {
+                string conf = Path.Combine(mConf, Path.GetFileName(dtype) + ".json");
+                text = text.Replace("{conf}", File.Exists(conf) ? File.ReadAllText(conf) : "[]");
+            }
+            return Regex.Replace(text, @"\{([A-Za-z_][A-Za-z0-9_]*)\}", m =>
+            {
+                string value;
+                return fields.TryGetValue(m.Groups[1].Value, out value) ? Escape(value) : m.Value;
+            });
+        }
+
+        private static string Escape(string value)
+        {
+            var sb = new StringBuilder();
+            foreach (char c in value)
+            {
+                if (c == '"' || c == '\\')
+                {
+                    sb.Append('\\').Append(c);
+                }
+                else if (c < ' ')
+                {
+                    sb.AppendFormat("\\u{0:x4}", (int)c);
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>The request's fields: query string, then the form (urlencoded or multipart text parts).</summary>
+        private static Dictionary<string, string> ReadFields(HttpListenerRequest request)
+        {
+            var fields = new Dictionary<string, string>();
+            foreach (string key in request.QueryString.AllKeys)
+            {
+                if (key != null)
+                {
+                    fields[key] = request.QueryString[key];
+                }
+            }
+            if (!request.HasEntityBody)
+            {
+                return fields;
+            }
+            string body;
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            {
+                body = reader.ReadToEnd();
+            }
+            string type = request.ContentType ?? string.Empty;
+            int boundaryAt = type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
+            if (type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) && boundaryAt >= 0)
+            {
+                string boundary = "--" + type.Substring(boundaryAt + 9).Trim('"');
+                foreach (string part in body.Split(new[] { boundary }, StringSplitOptions.None))
+                {
+                    Match name = Regex.Match(part, "; name=\"?([^\";\r\n]*)");
+                    int start = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
+                    if (name.Success && start >= 0 && !part.Contains("filename="))
+                    {
+                        fields[name.Groups[1].Value] = part.Substring(start + 4).TrimEnd('\r', '\n');
+                    }
+                }
+                return fields;
+            }
+            foreach (string pair in body.Split('&'))
+            {
+                if (pair.Length == 0)
+                {
+                    continue;
+                }
+                string[] kv = pair.Split(new[] { '=' }, 2);
+                fields[WebUtility.UrlDecode(kv[0])] = kv.Length > 1 ? WebUtility.UrlDecode(kv[1]) : string.Empty;
+            }
+            return fields;
+        }
+    }
+}

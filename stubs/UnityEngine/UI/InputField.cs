@@ -1,0 +1,79 @@
+// Stand-in for the Unity engine (UnityEngine.UI.InputField): keeps the text (cut to characterLimit), raises
+// onValueChanged when it changes and onEndEdit when the host ends an edit (EventSystem.Type).
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class InputField : Selectable
+    {
+        [Serializable]
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        [Serializable]
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        [SerializeField] private string m_Text = string.Empty;
+        [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
+
+        public string text
+        {
+            get { return m_Text; }
+            set
+            {
+                var v = value ?? string.Empty;
+                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit)
+                {
+                    v = v.Substring(0, m_CharacterLimit);
+                }
+                if (m_Text == v)
+                {
+                    return;
+                }
+                m_Text = v;
+                m_OnValueChanged.Invoke(m_Text);
+            }
+        }
+
+        /// <summary>The most characters the text holds; 0 for no limit.</summary>
+        public int characterLimit
+        {
+            get { return m_CharacterLimit; }
+            set
+            {
+                m_CharacterLimit = Math.Max(0, value);
+                text = m_Text;
+            }
+        }
+
+        public OnChangeEvent onValueChanged
+        {
+            get { return m_OnValueChanged; }
+            set { m_OnValueChanged = value; }
+        }
+
+        /// <summary>The older name of onValueChanged.</summary>
+        public OnChangeEvent onValueChange
+        {
+            get { return onValueChanged; }
+            set { onValueChanged = value; }
+        }
+
+        public SubmitEvent onEndEdit
+        {
+            get { return m_OnEndEdit; }
+            set { m_OnEndEdit = value; }
+        }
+
+        /// <summary>Moves the caret to the end; there is no caret shown here.</summary>
+        public void MoveTextEnd(bool shift)
+        {
+        }
+    }
+}
