@@ -227,10 +227,10 @@ namespace Galletor.Hunter.Framework.Dialog
 			Show (request.View);
 		}
 
-		public void ShowTipsDialog (string text, int width, System.Action callback = null)
+		public void ShowTipsDialog (string text, int width = 300, System.Action isOver = null)
 		{
 			var request = MonoView.Create<TipsDialog> ();
-			request.View.Init (text, width, callback);
+			request.View.Init (text, width, isOver);
 			Show (request.View);
 		}
 
@@ -281,7 +281,7 @@ namespace Galletor.Hunter.Framework.Dialog
 			Show (request.View);
 		}
 
-		public void ShowNoDiamondDialog (string content, System.Action okFunc = null)
+		public void ShowNoDiamondDialog (string content, System.Action okFunc)
 		{
 			var request = MonoView.Create<NoDiamongDialog> ();
 			request.View.init (content);
@@ -360,7 +360,7 @@ namespace Galletor.Hunter.Framework.Dialog
 			Show(request.View);
 		}
 
-		public void ShowAbattoirMatchDlg (AbattoirMatchDialog.MathDlgType type)
+		public void ShowAbattoirMatchDlg (AbattoirMatchDialog.MathDlgType type = AbattoirMatchDialog.MathDlgType.Abattoir)
 		{
 			var request = MonoView.Create<AbattoirMatchDialog>();
             request.View.Init(type);
@@ -497,7 +497,7 @@ namespace Galletor.Hunter.Framework.Dialog
 
 		public void ShowRedBagDialog()
 		{
-			var request = MonoView.Create<RedPackctDialog>();
+			var request = MonoView.Create<Galletor.Hunter.View.Activity.RedPackctDialog>();
 			Show(request.View);
 			request.View.Init(false);
 		}

@@ -4,7 +4,8 @@
 //   <acts>/X/field=value.json   the answer when the request's field has that value (first match wins)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
-// An answer may name request fields in braces, {field}, filled from the request (JSON-escaped).
+// An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
+// server's Values (the addresses of the other stand-in servers).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +30,9 @@ namespace GameServer
         {
             get { return "http://127.0.0.1:" + Port + "/"; }
         }
+
+        /// <summary>Values that answers may name besides the request's fields.</summary>
+        public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
         /// <summary>Every act received, in order ("Module.method").</summary>
         public readonly List<string> Received = new List<string>();
@@ -138,7 +142,8 @@ namespace GameServer
             return Regex.Replace(text, @"\{([A-Za-z_][A-Za-z0-9_]*)\}", m =>
             {
                 string value;
-                return fields.TryGetValue(m.Groups[1].Value, out value) ? Escape(value) : m.Value;
+                return fields.TryGetValue(m.Groups[1].Value, out value) || Values.TryGetValue(m.Groups[1].Value, out value)
+                    ? Escape(value) : m.Value;
             });
         }
 

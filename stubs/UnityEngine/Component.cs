@@ -98,5 +98,10 @@ namespace UnityEngine
         {
             m_GameObject.SendMessage(methodName, null, options);
         }
+
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            m_GameObject.SendMessageUpwards(methodName, value, options);
+        }
     }
 }

@@ -32,6 +32,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Whether a network request (WWW) is still in flight.</summary>
+        public bool NetworkBusy
+        {
+            get { return PlayerLoop.RequestsInFlight > 0; }
+        }
+
         /// <summary>Frames for that many virtual seconds.</summary>
         public void RunSeconds(float seconds)
         {
@@ -99,6 +105,7 @@ namespace UnityEngine
         /// </summary>
         public void Click(string path)
         {
+            CheckInput(path);
             if (!EventSystem.current.Click(Find(path)))
             {
                 throw new InvalidOperationException("Nothing at '" + path + "' takes a click");
@@ -109,11 +116,21 @@ namespace UnityEngine
         /// <summary>Types into the InputField at path (text set, onValueChanged and onEndEdit raised), then a frame.</summary>
         public void Type(string path, string text)
         {
+            CheckInput(path);
             if (!EventSystem.current.Type(Find(path), text))
             {
                 throw new InvalidOperationException("No interactable InputField at '" + path + "'");
             }
             PlayerLoop.RunFrame();
+        }
+
+        /// <summary>A disabled event system (the game locks the input while it changes screens) takes no touch.</summary>
+        private static void CheckInput(string path)
+        {
+            if (!EventSystem.current.isActiveAndEnabled)
+            {
+                throw new InvalidOperationException("Input is locked: '" + path + "' not touched");
+            }
         }
 
         /// <summary>The active hierarchy, one object a line indented by depth, with Text, InputField, Toggle and Button.</summary>

@@ -273,6 +273,23 @@ namespace UnityEngine
             SendMessage(methodName, null, options);
         }
 
+        /// <summary>Calls the method on every MonoBehaviour of this object and of each of its parents.</summary>
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool received = false;
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                foreach (MonoBehaviour mb in t.gameObject.GetComponents<MonoBehaviour>())
+                {
+                    received |= PlayerLoop.CallMessage(mb, methodName, value);
+                }
+            }
+            if (!received && options == SendMessageOptions.RequireReceiver)
+            {
+                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+            }
+        }
+
         /// <summary>Calls the method on every MonoBehaviour of this object and its active children.</summary>
         public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {

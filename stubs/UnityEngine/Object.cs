@@ -108,6 +108,12 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Unity's old name for Destroy.</summary>
+        public static void DestroyObject(Object obj, float t = 0f)
+        {
+            Destroy(obj, t);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             if (!ReferenceEquals(obj, null))

@@ -170,6 +170,15 @@ namespace UnityEngine
             }
         }
 
+        internal static int RequestsInFlight
+        {
+            get
+            {
+                s_Requests.RemoveAll(t => t.IsCompleted);
+                return s_Requests.Count;
+            }
+        }
+
         internal static void AddRequest(Task request)
         {
             s_Requests.Add(request);

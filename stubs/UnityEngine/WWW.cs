@@ -19,6 +19,7 @@ namespace UnityEngine
         private byte[] m_Bytes;
         private string m_Error;
         private AssetBundle m_AssetBundle;
+        private readonly Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 
         /// <summary>GET.</summary>
         public WWW(string url) : this(url, null, null)
@@ -75,6 +76,14 @@ namespace UnityEngine
                     }
                     using (HttpResponseMessage response = await s_Client.SendAsync(request).ConfigureAwait(false))
                     {
+                        foreach (KeyValuePair<string, IEnumerable<string>> h in response.Headers)
+                        {
+                            m_ResponseHeaders[h.Key.ToUpperInvariant()] = string.Join("\n", h.Value);
+                        }
+                        foreach (KeyValuePair<string, IEnumerable<string>> h in response.Content.Headers)
+                        {
+                            m_ResponseHeaders[h.Key.ToUpperInvariant()] = string.Join("\n", h.Value);
+                        }
                         m_Bytes = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                         if (!response.IsSuccessStatusCode)
                         {
@@ -93,6 +102,16 @@ namespace UnityEngine
         public string url
         {
             get { return m_Url; }
+        }
+
+        /// <summary>The response's headers, names in upper case as Unity gives them; repeated headers joined by newlines.</summary>
+        public Dictionary<string, string> responseHeaders
+        {
+            get
+            {
+                Ready();
+                return m_ResponseHeaders;
+            }
         }
 
         public bool isDone

@@ -41,14 +41,14 @@ namespace Galletor.Hunter.Combat.Huds
 
         public UnitStatePanel TargetStatePanel { get; private set; }
 
-        public IEnumerator FadeToBlack(float duration)
+        public IEnumerator FadeToBlack(float duration = 0.5f)
         {
             this.mBlackMask.material.DOFade(1f, duration);
 
             yield return new WaitForSeconds(duration);
         }
 
-        public IEnumerator FadeToBright(float duration)
+        public IEnumerator FadeToBright(float duration = 0.5f)
         {
             this.mBlackMask.material.DOFade(0f, duration);
 

@@ -1,6 +1,6 @@
 namespace Galletor.Hunter.Model.VO.Common
 {
-    public class TaskVO
+    public partial class TaskVO
     {
         public int id;
         public int type;

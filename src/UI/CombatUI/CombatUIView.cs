@@ -94,7 +94,7 @@ namespace Galletor.Hunter.View.CombatUI
         //检测是否有邮件给予领取
         void IsShowMailIcon()
         {
-            HTTP.json(Config.HTTPROOT + "?act=Mail.main", null, (ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Mail.main", null, (ret) =>
             {
                 MailList = ret.data["mailList"].GetType<MailVo[]>().ToList(); //邮件列表
 

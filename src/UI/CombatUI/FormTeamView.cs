@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Net;
 using LitJson;
 using System;

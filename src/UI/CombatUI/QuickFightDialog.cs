@@ -1,7 +1,7 @@
 using UnityEngine;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Language;
 using UnityEngine.UI;

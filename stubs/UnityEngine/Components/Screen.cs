@@ -1,16 +1,16 @@
-// Stand-in for the Unity engine (UnityEngine.Screen): the screen of a phone held in landscape.
+// Stand-in for the Unity engine (UnityEngine.Screen): the screen of a phone held upright, at the game's design size (640x960).
 namespace UnityEngine
 {
     public static class Screen
     {
         public static int width
         {
-            get { return 1280; }
+            get { return 640; }
         }
 
         public static int height
         {
-            get { return 720; }
+            get { return 960; }
         }
     }
 }

@@ -64,7 +64,7 @@ namespace Galletor.Hunter.Util
             }
         }
         
-    public static void ActiveAllChild(Transform parent, bool active,Transform[] exceptions=null)
+    public static void ActiveAllChild(Transform parent, bool active = false,params Transform[] exceptions)
 		{
 			int i = parent.childCount;
 

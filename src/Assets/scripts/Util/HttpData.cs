@@ -8,7 +8,7 @@ using Galletor.Hunter.Config;
 using Galletor.Hunter.Attribute;
 using Galletor.Hunter.Manager;
 using Galletor.Hunter.Model.Vip;
-using Galletor.Hunter.Type;
+// using Galletor.Hunter.Type; (names no namespace: one of that name would hide System.Type in Galletor.Hunter.*)
 using Galletor.Hunter.Model.Attribute;
 
 namespace Galletor.Hunter.Util

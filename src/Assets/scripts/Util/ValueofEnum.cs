@@ -20,6 +20,7 @@ namespace Galletor.Hunter.Util
         {
             KAXYK = 0,  //小月卡
             KAZZYK = 2, //至尊月卡
+            CZJJ = 3,   //成长基金
         }
 
         /// <summary>

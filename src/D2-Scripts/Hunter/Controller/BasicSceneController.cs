@@ -10,7 +10,7 @@ using Galletor.Hunter.Manager;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.UI;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.View;
 
 using Object = UnityEngine.Object;

@@ -98,7 +98,7 @@ namespace Galletor.Hunter.Framework.UI
             return layer;
         }
 
-        public T GetComponent<T>() where T : Component
+        public T GetComponent<T>() where T : UnityEngine.Component
         {
             if (this.Root == null)
                 return null;

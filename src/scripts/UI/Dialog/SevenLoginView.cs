@@ -49,7 +49,7 @@ namespace Galletor.Hunter.View.Activity
             //请求已经领取的数据
             WWWForm wenwenForm = new WWWForm();
             wenwenForm.AddField("type", 1);
-            HTTP.json(Config.HTTPROOT + "?act=User.showGift", wenwenForm, ret =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift", wenwenForm, ret =>
             {
                 if (ret.code != 0)
                 {
@@ -343,7 +343,7 @@ namespace Galletor.Hunter.View.Activity
             WWWForm wwwForm = new WWWForm();
             wwwForm.AddField("type", 1);
             wwwForm.AddField("date", DateNow);
-            HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward", wwwForm, ret =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", wwwForm, ret =>
             {
                 if (ret.data["award"] != null)
                 {

@@ -155,12 +155,12 @@ namespace Galletor.Hunter.Combat
                     }
                     else if (unitInfo.IsGodHead && unitInfo.camp == 1 && godHeadPlayer != null)
                     {
-                        godHeadPlayer.Initialize(unitInfo, autoPlayStand: true);
+                        godHeadPlayer.Initialize(unitInfo, sync: true);
                     }
                     else if (currentPlayer != null && unitInfo.pid == currentPlayer.Properties.Id)
                     {
                         // pid: p_user_id，跨服之后，也可能为null。先这样处理了
-                        currentPlayer.Initialize(unitInfo, autoPlayStand: true);
+                        currentPlayer.Initialize(unitInfo, sync: true);
                     }
                     yield return null;
                 }

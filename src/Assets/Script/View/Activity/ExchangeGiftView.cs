@@ -62,7 +62,7 @@ namespace Galletor.Hunter.View.Activity
             HTTP.JsonAct("?act=User.cdkey", form, (ret) =>
             {
                 List<PackageInfoVO> items = ret.data["items"].GetType<PackageInfoVO[]>().ToList();
-                DialogSystem.Instance.ShowGetItemDialog((object)ret.data, LanguageSystem.Instance.getText("ExchangeGiftView", "lqcg"), LanguageSystem.Instance.getText("ExchangeGiftView", "gxnhdl"));
+                DialogSystem.Instance.ShowGetItemDialog(ret.data, LanguageSystem.Instance.getText("ExchangeGiftView", "lqcg"), LanguageSystem.Instance.getText("ExchangeGiftView", "gxnhdl"));
                 PackageModel.Instance.AddPackageItems(items.ToArray());
             }, true);
         }

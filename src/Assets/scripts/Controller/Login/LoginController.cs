@@ -320,8 +320,8 @@ namespace Galletor.Hunter.Controller.Login
 			{
 				var chatPort = data["serverInfo"]["chatPort"].GetType<int>();
 				var chatServer = data["serverInfo"]["chatServer"].GetType<string>();
-				Config.CHATPORT = chatPort;
-				Config.CHATHOST = chatServer;
+				Framework.Config.Config.CHATPORT = chatPort;
+				Framework.Config.Config.CHATHOST = chatServer;
 			}
 		}
 

@@ -2,7 +2,7 @@ using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Controller.Login;
-using Galletor.Hunter.Controller.System;
+// using Galletor.Hunter.Controller.System; (names no namespace: one of that name would hide System in Galletor.Hunter.Controller.*)
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Audio;
 using Galletor.Hunter.Framework.Common;

@@ -39,7 +39,7 @@ namespace Galletor.Hunter.Controller.Mail
         public override void Show()
         {
             base.Show();
-            HTTP.json(Config.HTTPROOT + "?act=Mail.main",null,
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Mail.main",null,
                (ret)=>{
                     MailList = ret.data["mailList"].GetType<MailVo[]>().ToList();
                     SortMail();
@@ -145,11 +145,11 @@ namespace Galletor.Hunter.Controller.Mail
             string url;
             if (mail.award.IsArray)
             {
-                url = Config.HTTPROOT + "?act=Mail.deleteMail";
+                url = Framework.Config.Config.HTTPROOT + "?act=Mail.deleteMail";
             }
             else
             {
-                url = Config.HTTPROOT + "?act=Mail.getAward";
+                url = Framework.Config.Config.HTTPROOT + "?act=Mail.getAward";
             }
             var form = new WWWForm();
             form.AddField("mailId", mail.id);

@@ -61,7 +61,7 @@ namespace Galletor.Hunter.View.Activity
             SetItemIcon(itemicon, itemInfo);
             DateTime time = DateTime.Parse(a.buy_time);
             //购买倒计时
-            _remainTime = DateTimeToStamp(time) - TimeManager.NowServer;
+            _remainTime = DateTimeToStamp(time) - Framework.GameTime.TimeManager.NowServer;
             if (_remainTime > 0)
             {
                 type = false;

@@ -40,7 +40,7 @@ namespace Galletor.Hunter.View.Activity
             DateNow = 1;
             WWWForm data = new WWWForm();
             data.AddField("type", 2);
-            HTTP.json(Config.HTTPROOT + "?act=User.showGift", data, (GameResponse ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.showGift", data, (GameResponse ret) =>
             {
                 if (ret.code != 0)
                 {
@@ -182,7 +182,7 @@ namespace Galletor.Hunter.View.Activity
             WWWForm data = new WWWForm();
             data.AddField("type", 2);
             data.AddField("date", DateNow);
-            HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward", data, (GameResponse ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", data, (GameResponse ret) =>
             {
                 if (ret.code != 0)
                 {
@@ -221,7 +221,7 @@ namespace Galletor.Hunter.View.Activity
                 WWWForm data = new WWWForm();
                 data.AddField("type", 2);
                 data.AddField("date", ClickDate);
-                HTTP.json(Config.HTTPROOT + "?act=User.getGiftAward", data, (GameResponse ret) =>
+                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=User.getGiftAward", data, (GameResponse ret) =>
                 {
                     if (ret.code != 0)
                     {

@@ -91,7 +91,7 @@ namespace Galletor.Hunter.View.CombatUI
 					level = UserModel.Instance.Likewise % 100;
 					icon.GetComponent<Button>().onClick.AddListener(()=>
 					{
-						AttributeController.Instance.Show(Controller.Attribute.ArtifactType.likewise);
+						AttributeController.Instance.Show(ArtifactType.likewise);
 						CloseDlg();
 					});
 				break;
@@ -105,7 +105,7 @@ namespace Galletor.Hunter.View.CombatUI
 					level = UserModel.Instance.Eternal % 100;
 					icon.GetComponent<Button>().onClick.AddListener(()=>
 					{
-						AttributeController.Instance.Show(Controller.Attribute.ArtifactType.eternal);
+						AttributeController.Instance.Show(ArtifactType.eternal);
 						CloseDlg();
 					});
 				break;
@@ -119,7 +119,7 @@ namespace Galletor.Hunter.View.CombatUI
 					level = UserModel.Instance.Mount % 100;
 					icon.GetComponent<Button>().onClick.AddListener(()=>
 					{
-						AttributeController.Instance.Show(Controller.Attribute.ArtifactType.mount);
+						AttributeController.Instance.Show(ArtifactType.mount);
 						CloseDlg();
 					});
 				break;

@@ -136,7 +136,7 @@ namespace Galletor.Hunter.View.Society
         /// </summary>
         private void SetGoldContributeBar()
         {
-            float schedule = (float)Info.contribution_gold / lvUpInfo.gold;
+            float schedule = (float)(Info.contribution_gold / lvUpInfo.gold);
             if (schedule > 1)
             {
                 schedule = 1;

@@ -24,7 +24,7 @@ namespace Galletor.Hunter.Combat
             param.AddField("pvc", UpgradeConfig.AppVersion);
 
             //获取战斗log
-            var req = new HttpRequest(Config.HTTPROOT + "?act=Fight.fight") { IsInBackground = true, FilterError = false, Form = param, Callback = (response) => {
+            var req = new HttpRequest(Framework.Config.Config.HTTPROOT + "?act=Fight.fight") { IsInBackground = true, FilterError = false, Form = param, Callback = (response) => {
                 if (response.Status == 1 || response.Data == null)//获取数据失败2秒后尝试再次获取
                 {
                     M6Main.Instance.DelayExecute(2F, OnEnable);

@@ -6,7 +6,7 @@ using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Galletor.Hunter.Controller;
+using Galletor.Hunter.Controller;
 using Galletor.Hunter.View.Dialog;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Controller.HUD;

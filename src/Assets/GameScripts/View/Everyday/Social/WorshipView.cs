@@ -11,7 +11,7 @@ using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Controller.HUD;
 using Galletor.Hunter.Util;
-using Galletor.Hunter.Controller.Galletor.Hunter.Controller;
+using Galletor.Hunter.Controller;
 using Galletor.Hunter.Model;
 using Galletor.Hunter.Framework.Modular.Bridge;
 using Galletor.Hunter.Framework.Language;

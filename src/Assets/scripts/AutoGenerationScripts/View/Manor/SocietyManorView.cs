@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Pop;
 using Galletor.Hunter.Framework.ScreenManager;
 using Galletor.Hunter.Manager;

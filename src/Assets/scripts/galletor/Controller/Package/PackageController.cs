@@ -246,7 +246,7 @@ namespace Galletor.Hunter.Controller.Package
         private void UseGiftDialog(JsonData _change)
         {
             JsonData _addItems = _change["addItems"];
-            DialogSystem.Instance.ShowGetItemDialog(_addItems, Singleton<LanguageSystem>.Instance.getText("dialog", "use gift title"), Singleton<LanguageSystem>.Instance.getText("common", "get item2"), null, isShow: true);
+            DialogSystem.Instance.ShowGetItemDialog(_addItems, Singleton<LanguageSystem>.Instance.getText("dialog", "use gift title"), Singleton<LanguageSystem>.Instance.getText("common", "get item2"), null, isPackageItem: true);
         }
         protected override void OnBind(PackageView view)
         {

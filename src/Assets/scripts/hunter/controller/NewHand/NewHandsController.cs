@@ -1,4 +1,4 @@
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.View.NewHand;
 using UnityEngine;
@@ -140,11 +140,11 @@ namespace Galletor.Hunter.Controller.NewHand
 			ClickBG();
 		}
 		
-		public void Step10(PackageInfoVO ItemInfo)
+		public void Step10(Model.Package.PackageInfoVO ItemInfo)
 		{
 			if(ItemInfo.itemId!=11301)
 			{
-				MLogger.LogError("NotHasItem 11301");
+				Galletor.Framework.Log.MLogger.LogError("NotHasItem 11301");
 				return;
 			}
 			PropsController.PropsButton button =PropsController.PropsButton.Package;
@@ -331,7 +331,7 @@ namespace Galletor.Hunter.Controller.NewHand
 		
 		public void SetMask(Vector4 pos)
 		{
-			MLogger.Log ("SetMask....");
+			Galletor.Framework.Log.MLogger.Log ("SetMask....");
 			Transform t = View.CachedTransform;
 			_mask.gameObject.SetActive (false);
 			for (int i = 1; i < 5;i ++) {

@@ -329,7 +329,7 @@ namespace Galletor.Hunter.Controller.CombatUI
                     DialogSystem.Instance.ShowConfirmDialog(LanguageSystem.Instance.getText("fight", "quick fight end"));
                     return;
                 }
-                HTTP.json(Config.HTTPROOT + "?act=Fight.quickFight", null, delegate(GameResponse ret)
+                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Fight.quickFight", null, delegate(GameResponse ret)
                 {
                     if (ret.data["award"] != null)
                     {

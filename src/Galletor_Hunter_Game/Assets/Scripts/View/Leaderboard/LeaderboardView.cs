@@ -15,7 +15,7 @@ using Galletor.Hunter.Manager;
 
 namespace Galletor.Hunter.View.Leaderboard
 {
-    [RequirePrefab("GUI/Leaderboard/LeaderboardView")]
+    [Framework.RequirePrefab("GUI/Leaderboard/LeaderboardView")]
 	public class LeaderboardView : SceneBase
 	{
 	    

@@ -228,7 +228,7 @@ namespace Galletor.Hunter.View.Society
         //签到
         private void SignBtn()
         {
-            var url = Config.HTTPROOT + "?act=Sociaty.sign";
+            var url = Framework.Config.Config.HTTPROOT + "?act=Sociaty.sign";
             HTTP.json(url, null, ret =>
             {
                 DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("SocietyMemberView", "sign_success"), null, null);
@@ -249,7 +249,7 @@ namespace Galletor.Hunter.View.Society
         {
             WWWForm form = new WWWForm();
             form.AddField("notice", Notice);
-            var url = Config.HTTPROOT + "?act=Sociaty.updateNotice";
+            var url = Framework.Config.Config.HTTPROOT + "?act=Sociaty.updateNotice";
             HTTP.json(url, form, ret =>
             {
                 DialogSystem.Instance.ShowConfirmDialog(Singleton<LanguageSystem>.Instance.getText("SocietyMemberView", "modify_success"), () =>

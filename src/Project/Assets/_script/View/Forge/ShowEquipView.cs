@@ -241,7 +241,7 @@ namespace Galletor.Hunter.View.Forge
             }
 
             UseInfo.transform.Find("material/materialText").GetComponent<Text>().text = string.Format("{0}\t<color={1}>{2}/{3}</color>", Singleton<StaticHttpData>.Instance.GetItem(data.nCostItemId).name, itemStoneInfoColor, nize, materialNum);
-            int tongban = Singleton<UserModel>.Instance.Gold;
+            long tongban = Singleton<UserModel>.Instance.Gold;
             priceNum = data.nCostMoney;
             string priceNumInfoColor = "";
             if (priceNum < tongban)
@@ -418,7 +418,7 @@ namespace Galletor.Hunter.View.Forge
                 itemStoneInfoColor = "#E41401";
             }
             UseInfo.transform.Find("material/materialText").GetComponent<Text>().text = string.Format("{0}\t<color={1}>{2}/{3}</color>", Singleton<StaticHttpData>.Instance.GetItem(itemAd.item_id).name, itemStoneInfoColor, nize, materialNum);
-            int tongban = Singleton<UserModel>.Instance.Gold;
+            long tongban = Singleton<UserModel>.Instance.Gold;
             priceNum = itemAd.cop_num;
             string priceNumInfoColor = "";
             if (priceNum < tongban)

@@ -116,7 +116,7 @@ namespace Galletor.Hunter.Controller.Society
 
         public void RefreshSocietyInfo()
         {
-            HTTP.json(Config.HTTPROOT + "?act=Sociaty.getSociaty", null, (ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Sociaty.getSociaty", null, (ret) =>
              {
                  SocietyInfo = ret.data["sociatyInfo"].GetType<SocietyVO>();
                  SocietyUsers = ret.data["memberInfos"].GetType<UserVO[]>().ToList();
@@ -194,7 +194,7 @@ namespace Galletor.Hunter.Controller.Society
                 WWWForm request = new WWWForm();
                 request.AddField("name", name);
 
-                HTTP.json(Config.HTTPROOT + "?act=Sociaty.create", request, (ret) =>
+                HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Sociaty.create", request, (ret) =>
                 {
                     DialogSystem.Instance.ShowConfirmDialog(LanguageSystem.Instance.getText("SocietyController", "cjcg"), () => GetSocietyInfo());
                 });
@@ -334,7 +334,7 @@ namespace Galletor.Hunter.Controller.Society
                 CurrentBtn.transform.Find("Choose").gameObject.SetActive(false);
             CurrentBtn = View.Btn_Info;
             CurrentBtn.transform.Find("Choose").gameObject.SetActive(true);
-            HTTP.json(Config.HTTPROOT + "?act=Sociaty.getSociaty", null, (ret) =>
+            HTTP.json(Framework.Config.Config.HTTPROOT + "?act=Sociaty.getSociaty", null, (ret) =>
              {
                  SocietyInfo = ret.data["sociatyInfo"].GetType<SocietyVO>();
                  SocietyUsers = ret.data["memberInfos"].GetType<UserVO[]>().ToList();

@@ -567,7 +567,7 @@ namespace Galletor.Hunter.Controller.HUD
             }, true);
         }
         
-        public void CheckToFirstRechargeBtn(bool show)
+        public void CheckToFirstRechargeBtn(bool show = true)
         {
             if (show)
             {

@@ -6,7 +6,7 @@ using Galletor.Hunter.Combat.Events;
 
 namespace Galletor.Hunter.Combat.Entities
 {
-    public class ComponentCollection<T> : MonoBehaviour where T : Component
+    public class ComponentCollection<T> : MonoBehaviour where T : UnityEngine.Component
     {
 
         #region Methods

@@ -57,7 +57,7 @@ namespace Galletor.Hunter.View.Shop
             BuyBtn.onClick.RemoveAllListeners();
             BuyBtn.onClick.AddListener(() =>
             {
-                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)RechargeModel.RechargeType.CZJJ);
+                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)ValueofEnum.RechargeType.CZJJ);
                 RechargeModel.Instance.CreateOrder(data);
             });
         }

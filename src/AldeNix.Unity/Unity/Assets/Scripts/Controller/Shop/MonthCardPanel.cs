@@ -57,7 +57,7 @@ namespace Galletor.Hunter.View.Shop
                 Buy28Btn.onClick.RemoveAllListeners();
                 Buy28Btn.onClick.AddListener(() =>
                 {
-                    RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)RechargeModel.RechargeType.KAXYK);
+                    RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)ValueofEnum.RechargeType.KAXYK);
                     RechargeModel.Instance.CreateOrder(data);
                 });
             }
@@ -96,7 +96,7 @@ namespace Galletor.Hunter.View.Shop
                 Buy88Btn.onClick.RemoveAllListeners();
                 Buy88Btn.onClick.AddListener(() =>
                 {
-                    RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)RechargeModel.RechargeType.KAZZYK);
+                    RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)ValueofEnum.RechargeType.KAZZYK);
                     RechargeModel.Instance.CreateOrder(data);
                 });
             }
@@ -140,14 +140,14 @@ namespace Galletor.Hunter.View.Shop
             Buy28Btn.onClick.RemoveAllListeners();
             Buy28Btn.onClick.AddListener(() =>
             {
-                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)RechargeModel.RechargeType.KAXYK);
+                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)ValueofEnum.RechargeType.KAXYK);
                 RechargeModel.Instance.CreateOrder(data);
             });
 
             Buy88Btn.onClick.RemoveAllListeners();
             Buy88Btn.onClick.AddListener(() =>
             {
-                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)RechargeModel.RechargeType.KAZZYK);
+                RechargeVO data = Singleton<StaticHttpData>.Instance.GetBuyRechargeByType((int)ValueofEnum.RechargeType.KAZZYK);
                 RechargeModel.Instance.CreateOrder(data);
             });
 

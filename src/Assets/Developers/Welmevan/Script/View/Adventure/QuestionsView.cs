@@ -17,6 +17,16 @@ namespace Galletor.Hunter.View.Adventure
         public Text[] Txt_Answers;
         public Text Txt_Reward;
 
+        void OnEnable()
+        {
+            Singleton<QuestionsModel>.Instance.QuestionsChanged += UpdateView;
+        }
+
+        void OnDisable()
+        {
+            Singleton<QuestionsModel>.Instance.QuestionsChanged -= UpdateView;
+        }
+
         public void UpdateView()
         {
             QuestionsVO vo = Singleton<QuestionsModel>.Instance.QuestionsVO;

@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework.Dialog;
+using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Model.Package;
 using Galletor.Hunter.Util;

@@ -3,7 +3,7 @@ using Galletor.Hunter.Controller;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.ScreenManager;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Util;

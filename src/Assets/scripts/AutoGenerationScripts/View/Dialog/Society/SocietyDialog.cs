@@ -4,7 +4,7 @@ using System.Linq;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
-using Galletor.Hunter.Framework.MonoView;
+using static Galletor.Hunter.Framework.MonoView;
 using Galletor.Hunter.Framework.ScreenManager;
 using Galletor.Hunter.Model.User;
 using Galletor.Hunter.Util;

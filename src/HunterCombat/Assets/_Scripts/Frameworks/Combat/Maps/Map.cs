@@ -59,7 +59,7 @@ namespace Galletor.Hunter.Combat.Maps
             LightmapSettings.lightmaps = getMapLightmap(mapName);
         }
 
-        public void RemoveUnit(Unit unit, float destroyDelay)
+        public void RemoveUnit(Unit unit, float destroyDelay = 0f)
         {
             mUnits.Remove(unit.Properties.Id);
             mUnitsToBeDestroyed.Add(unit);

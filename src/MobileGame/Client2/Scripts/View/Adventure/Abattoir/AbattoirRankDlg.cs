@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Galletor.Hunter.Framework;
+using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.Language;
 using Galletor.Hunter.Framework.Net;

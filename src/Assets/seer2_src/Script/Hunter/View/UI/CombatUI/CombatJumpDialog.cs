@@ -1,5 +1,6 @@
 using UnityEngine;
 using Galletor.Hunter.Framework;
+using Galletor.Hunter.Framework.Dialog;
 using UnityEngine.UI;
 using Galletor.Hunter.Model.VO.Common;
 using Galletor.Hunter.Manager;

@@ -15,7 +15,7 @@ namespace Galletor.Hunter.Controller.Spp
     using Galletor.Hunter.Framework.Audio;
     using Galletor.Hunter.Framework.Config;
     using Galletor.Hunter.Framework.Dialog;
-    using Galletor.Hunter.Framework.UISystem;
+    using UISystem = Galletor.Hunter.Framework.UISystem;
     using Galletor.Hunter.Framework.Common;
     using Galletor.Hunter.Framework.Net;
     using Galletor.Hunter.Managers;

@@ -372,19 +372,19 @@ namespace Galletor.Hunter.Controller.Attribute
             return ValidateShowMount(jd) || ValidateShowLikewise(jd) || ValidateShowEternal(jd) || showBestAttriBtn;
         }
 
-        public bool ValidateShowMount(JsonData jd)
+        public bool ValidateShowMount(JsonData jd = null)
         {
             int mount = Singleton<UserModel>.Instance.Mount;
             return ValidateShow(mount, ModuleEnum.Mount);
         }
 
-        public bool ValidateShowLikewise(JsonData jd)
+        public bool ValidateShowLikewise(JsonData jd = null)
         {
             int likewise = Singleton<UserModel>.Instance.Likewise;
             return ValidateShow(likewise, ModuleEnum.Likewise);
         }
 
-        public bool ValidateShowEternal(JsonData jd)
+        public bool ValidateShowEternal(JsonData jd = null)
         {
             int eternal = Singleton<UserModel>.Instance.Eternal;
             return ValidateShow(eternal, ModuleEnum.Understand);

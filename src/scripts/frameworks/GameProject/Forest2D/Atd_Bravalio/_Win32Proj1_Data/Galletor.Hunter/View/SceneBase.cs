@@ -60,7 +60,7 @@ namespace Galletor.Hunter.View
 			UISystem.Instance.Home();
 		}
 
-		protected T GetComponentInChild<T>(string path) where T : Component
+		protected T GetComponentInChild<T>(string path) where T : UnityEngine.Component
 		{
 			Transform tf = CachedTransform.Find(path);
 			if (tf == null)
