@@ -1,7 +1,7 @@
 // Stand-in for the game's servers (the game HTTP API and the account/Spp API): not a game server, it answers
 // each "?act=Module.method" request from a data file.
 //   <acts>/X.json               the answer to act X
-//   <acts>/X/field=value.json   the answer when the request's field has that value (first match wins)
+//   <acts>/X/field=value.json   the answer when the request's field has that value (first match by name wins)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
@@ -115,7 +115,9 @@ namespace GameServer
             string variants = Path.Combine(mActs, act);
             if (Directory.Exists(variants))
             {
-                foreach (string variant in Directory.GetFiles(variants, "*.json"))
+                string[] files = Directory.GetFiles(variants, "*.json");
+                Array.Sort(files, StringComparer.Ordinal);
+                foreach (string variant in files)
                 {
                     string[] pair = Path.GetFileNameWithoutExtension(variant).Split(new[] { '=' }, 2);
                     string value;

@@ -106,6 +106,7 @@ namespace UnityEngine
         public void Click(string path)
         {
             CheckInput(path);
+            Input.Touch();
             if (!EventSystem.current.Click(Find(path)))
             {
                 throw new InvalidOperationException("Nothing at '" + path + "' takes a click");

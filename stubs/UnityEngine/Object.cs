@@ -31,7 +31,7 @@ namespace UnityEngine
         public override bool Equals(object other)
         {
             Object o = other as Object;
-            if (o == null && other != null)
+            if (ReferenceEquals(o, null) && other != null)
             {
                 return false;
             }
@@ -48,14 +48,12 @@ namespace UnityEngine
             return ReferenceEquals(o, null) || o.m_Destroyed;
         }
 
-        /// <summary>A destroyed object compares equal to null, as in Unity.</summary>
+        /// <summary>A destroyed object compares equal to null, as in Unity; two references compare by identity.</summary>
         public static bool operator ==(Object x, Object y)
         {
-            bool xNull = IsNull(x);
-            bool yNull = IsNull(y);
-            if (xNull || yNull)
+            if (ReferenceEquals(x, null) || ReferenceEquals(y, null))
             {
-                return xNull && yNull;
+                return IsNull(x) && IsNull(y);
             }
             return ReferenceEquals(x, y);
         }

@@ -86,6 +86,7 @@ namespace UnityEngine
             unscaledTime = 0f;
             timeScale = 1f;
             frameCount = 0;
+            Input.s_ReleaseFrame = -1;
             s_FixedTime = 0f;
             s_QuitSent = false;
             Resources.ClearCache();
@@ -157,6 +158,11 @@ namespace UnityEngine
                     }
                 }
                 PlayerPrefs.Save();
+                // then the player stops: every object is destroyed (OnDisable, OnDestroy)
+                foreach (GameObject root in roots.ToArray())
+                {
+                    DestroyNow(root);
+                }
             }
         }
 

@@ -2,6 +2,7 @@
 // are kept, and a CanvasGroup that is not interactable stops the controls under it (see Selectable).
 namespace UnityEngine
 {
+    [RequireComponent(typeof(RectTransform))]
     public class Canvas : Behaviour
     {
         private float mScaleFactor = 1f;

@@ -8,7 +8,7 @@ namespace Galletor.Hunter.Framework
 {
     /// <summary>
     /// 界面基类：由 Create&lt;T&gt;() 按 [RequirePrefab] 的路径加载预制体并实例化；
-    /// Show/Hide/Dispose 对应 OnShow/OnHide/OnDispose，第一次 Update 前 OnStart
+    /// Show/Hide/Dispose 对应 OnShow/OnHide/OnDispose（还显示着的界面释放时先 OnHide），第一次 Update 前 OnStart
     /// </summary>
     public class MonoView : MonoBehaviour
     {
@@ -47,6 +47,7 @@ namespace Galletor.Hunter.Framework
 
         private GameObject mCachedGameObject;
         private Transform mCachedTransform;
+        private bool mShown;
 
         #endregion
 
@@ -137,6 +138,7 @@ namespace Galletor.Hunter.Framework
                 return;
 
             this.CachedGameObject.SetActive(true);
+            this.mShown = true;
             this.OnShow();
             if (this.Shown != null)
                 this.Shown();
@@ -148,6 +150,7 @@ namespace Galletor.Hunter.Framework
                 return;
 
             this.CachedGameObject.SetActive(false);
+            this.mShown = false;
             this.OnHide();
         }
 
@@ -217,6 +220,12 @@ namespace Galletor.Hunter.Framework
             this.IsDisposing = true;
             try
             {
+                // 还显示着（激活）的界面被释放时先隐藏：OnShow 里挂的事件在 OnHide 里摘掉
+                if (this.mShown && this.CachedGameObject.activeSelf)
+                {
+                    this.mShown = false;
+                    this.OnHide();
+                }
                 this.OnDispose();
             }
             finally

@@ -1,0 +1,69 @@
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>Start and login (job 1): the game from M6Main against the stand-in servers, through its screens.</summary>
+    [Collection("Engine")]
+    public class LoginTests
+    {
+        private const string Hud = "HUDLayer/HUDLayer/";
+
+        [Fact]
+        public void LogsInToTheMainScreenAndLogsOut()
+        {
+            using (var game = new GameSession())
+            {
+                Assert.Equal("Server 1 Dawn", game.Text(GameSession.Login + "serverText"));
+                game.LogIn("hero", "secret", 1);
+
+                Assert.True(game.WaitForMainScreen());
+                Assert.Equal("Hero", game.Text(Hud + "Txt_PlayerName"));
+                Assert.Equal("Lv5", game.Text(Hud + "Txt_Level"));
+                Assert.Equal("5000", game.Text(Hud + "Txt_Coin"));
+                Assert.Contains("Green Meadow", game.Text("DialogLayer/offLineFightDialog/ShowText"));
+                Assert.Contains("Index.main", game.Servers.Game.Received);
+                Assert.Equal(47, game.Servers.Game.Received.FindAll(act => act == "StaticData.getConf").Count);
+
+                game.Click("DialogLayer/offLineFightDialog/CloseBtn");
+                game.Click(Hud + "Btn_Head");
+                game.Click("DialogLayer/VIPView/LogoutBtn");
+
+                Assert.True(game.Shows(GameSession.Login + "loginBtn"));
+                Assert.False(game.Shows(Hud + "Txt_PlayerName"));
+                Assert.Equal("Server 2 Dusk", game.Text(GameSession.Login + "serverText"));
+            }
+        }
+
+        [Fact]
+        public void WrongPasswordShowsTheServersMessage()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("hero", "guess");
+
+                Assert.Equal("Wrong account or password.", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
+                Assert.True(game.Shows(GameSession.Login + "loginBtn"));
+                Assert.DoesNotContain("Index.main", game.Servers.Game.Received);
+            }
+        }
+
+        [Fact]
+        public void NewAccountCreatesItsNicknameFirst()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("newbie", "fresh");
+
+                Assert.True(game.Shows("SceneLayer/CreateNickView/btn_create"));
+                game.Type("SceneLayer/CreateNickView/input_name", "Rook");
+                game.Click("SceneLayer/CreateNickView/btn_create");
+                game.Click("DialogLayer/OpeningDialog/Mask");
+                game.Click("DialogLayer/OpeningDialog/Mask");
+
+                Assert.True(game.WaitForMainScreen());
+                Assert.Equal("Rook", game.Text(Hud + "Txt_PlayerName"));
+                Assert.Equal("Lv1", game.Text(Hud + "Txt_Level"));
+            }
+        }
+    }
+}
