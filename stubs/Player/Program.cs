@@ -1,7 +1,8 @@
 // Stand-in for the Unity player on a phone: starts the stand-in servers on the addresses of the game's settings,
 // creates the GameObject holding M6Main (the game's start) and runs frames. Standard input is the touch screen:
 //   tree | click PATH | type PATH TEXT | wait SECONDS | quit        (a PATH with spaces goes in double quotes)
-// Options: --data DIR (the phone's storage: PlayerPrefs and files; default a new temp folder).
+// Options: --data DIR (the phone's storage: PlayerPrefs and files; default a new temp folder);
+//          --free-ports (the servers on free ports, the game's settings pointed at them).
 using System;
 using Galletor.Hunter;
 using GameServer;
@@ -14,6 +15,7 @@ namespace Player
         public static int Main(string[] args)
         {
             string data = null;
+            bool freePorts = Array.IndexOf(args, "--free-ports") >= 0;
             for (int i = 0; i + 1 < args.Length; i++)
             {
                 if (args[i] == "--data")
@@ -22,8 +24,13 @@ namespace Player
                 }
             }
             var host = new EngineHost(data);
-            using (var servers = new StandInServers(new Uri(UpgradeConfig.HttpRoot).Port, new Uri(UpgradeConfig.SppRoot).Port, UpgradeConfig.ChatPort))
+            using (var servers = freePorts ? new StandInServers()
+                : new StandInServers(new Uri(UpgradeConfig.HttpRoot).Port, new Uri(UpgradeConfig.SppRoot).Port, UpgradeConfig.ChatPort))
             {
+                if (freePorts)
+                {
+                    UpgradeConfig.SetServers(servers.Game.Url, servers.Spp.Url, servers.Chat.Host, servers.Chat.Port);
+                }
                 host.Start<M6Main>();
                 Settle(host);
                 Console.WriteLine("ready");
