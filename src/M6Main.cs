@@ -42,6 +42,36 @@ namespace Galletor.Hunter
         {
             Instance = this;
             DontDestroyOnLoad(gameObject);
+
+            //第一个场景里的 3D 界面相机：角色、神器、神格的模型显示在界面上（属性、神格、创建角色、战斗界面都找它）
+            var ui3dCamera = new GameObject("UI3DCamera");
+            ui3dCamera.AddComponent<Camera>();
+            ui3dCamera.AddComponent<UI3DCamera>();
+            DontDestroyOnLoad(ui3dCamera);
+
+            loadCombatScene();
+        }
+
+        /// <summary>
+        /// 战斗场景（build index 1）的对象：战斗相机、战斗 HUD 画布、战报播放器（自动战斗先关着）。
+        /// 场景资源不在：它的画布按名字一找就是空占位，CombatUIController 便不再加载场景，所以开始时就建好，画布先不显示
+        /// </summary>
+        private void loadCombatScene()
+        {
+            var combatCamera = new GameObject("CombatCamera");
+            new GameObject("Camera").AddComponent<Camera>().transform.SetParent(combatCamera.transform, false);
+            combatCamera.AddComponent<Galletor.Hunter.Combat.Cameras.CombatCamera>();
+            combatCamera.AddComponent<Galletor.Hunter.Combat.Effects.CameraShake>();
+
+            var hud = GameObject.Find("Canvas - CombatHud");
+            hud.AddComponent<Canvas>().enabled = false;
+            hud.AddComponent<Galletor.Hunter.Combat.Huds.CombatHud>();
+
+            var player = new GameObject("CombatLogPlayer");
+            player.SetActive(false);
+            player.AddComponent<Galletor.Hunter.Combat.CombatLogPlayer>();
+            player.AddComponent<Galletor.Hunter.Combat.PlayLogFromServer>().enabled = false;
+            player.SetActive(true);
         }
 
         private void Start()

@@ -61,9 +61,9 @@ namespace Galletor.Hunter.Managers
             base.OnWhisperMessage(message);
         }
 
+        // 先放进频道缓存，再通知界面（界面收到通知时从缓存里取消息显示）
         protected override void OnNewChatMessage(ChatMessage message)
         {
-            base.OnNewChatMessage(message);
             switch (message.Channel)
             {
                 case ChatChannel.World:
@@ -81,6 +81,7 @@ namespace Galletor.Hunter.Managers
                     mLeagueChatCache.Add(message);
                     break;
             }
+            base.OnNewChatMessage(message);
         }
     }
 }

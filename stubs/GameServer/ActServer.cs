@@ -1,7 +1,10 @@
 // Stand-in for the game's servers (the game HTTP API and the account/Spp API): not a game server, it answers
 // each "?act=Module.method" request from a data file.
 //   <acts>/X.json               the answer to act X
-//   <acts>/X/field=value.json   the answer when the request's field has that value (first match by name wins)
+//   <acts>/X/field=value.json   the answer when the request's field has that value (first match by name wins);
+//                               the account (puid) that logged in, and the name it created (User.main), come back
+//                               as cookies with every later request
+//   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
@@ -34,8 +37,20 @@ namespace GameServer
         /// <summary>Values that answers may name besides the request's fields.</summary>
         public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
+        /// <summary>Raised after an act has been answered, with the request's fields.</summary>
+        public event Action<string, Dictionary<string, string>> Answered;
+
         /// <summary>Every act received, in order ("Module.method").</summary>
         public readonly List<string> Received = new List<string>();
+
+        /// <summary>When set: the session cookie's name; a request without a session of this server gets a new one (Set-Cookie), as the account server does.</summary>
+        public string SessionCookie;
+
+        private readonly HashSet<string> mSessions = new HashSet<string>();
+
+        // each request's act and fields, in order (for the field@Y variants)
+        private readonly List<KeyValuePair<string, Dictionary<string, string>>> mRequests =
+            new List<KeyValuePair<string, Dictionary<string, string>>>();
 
         public ActServer(string actsFolder, string confFolder = null, int port = 0)
         {
@@ -86,6 +101,8 @@ namespace GameServer
         private void Answer(HttpListenerContext context)
         {
             string body;
+            string answeredAct = null;
+            Dictionary<string, string> answeredFields = null;
             try
             {
                 Dictionary<string, string> fields = ReadFields(context.Request);
@@ -95,17 +112,48 @@ namespace GameServer
                     Received.Add(act);
                 }
                 body = Respond(act, fields);
+                answeredAct = act;
+                answeredFields = fields;
+                // the login's account (puid) and the nickname it created (User.main) are kept as session cookies,
+                // so later answers may differ by account and name it
+                string puid, nick;
+                Cookie session = context.Request.Cookies["puid"];
+                if (fields.TryGetValue("puid", out puid) && (session == null || session.Value != puid))
+                {
+                    context.Response.AppendHeader("Set-Cookie", "puid=" + Uri.EscapeDataString(puid) + "; Path=/");
+                }
+                if (act == "User.main" && fields.TryGetValue("name", out nick))
+                {
+                    context.Response.AppendHeader("Set-Cookie", "name=" + Uri.EscapeDataString(nick) + "; Path=/");
+                }
             }
             catch (Exception e)
             {
                 context.Response.StatusCode = 500;
                 body = e.Message;
             }
+            if (SessionCookie != null)
+            {
+                Cookie session = context.Request.Cookies[SessionCookie];
+                lock (mSessions)
+                {
+                    if (session == null || !mSessions.Contains(session.Value))
+                    {
+                        string id = Guid.NewGuid().ToString("N");
+                        mSessions.Add(id);
+                        context.Response.AppendHeader("Set-Cookie", SessionCookie + "=" + id + "; path=/");
+                    }
+                }
+            }
             byte[] bytes = Encoding.UTF8.GetBytes(body);
             context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
+            if (answeredAct != null && Answered != null)
+            {
+                Answered(answeredAct, answeredFields);
+            }
         }
 
         /// <summary>The answer to one act with its request fields.</summary>
@@ -119,14 +167,21 @@ namespace GameServer
                 Array.Sort(files, StringComparer.Ordinal);
                 foreach (string variant in files)
                 {
-                    string[] pair = Path.GetFileNameWithoutExtension(variant).Split(new[] { '=' }, 2);
+                    string name = Path.GetFileNameWithoutExtension(variant);
+                    string[] pair = name.Split(new[] { '=' }, 2);
+                    string[] earlier = name.Split(new[] { '@' }, 2);
                     string value;
-                    if (pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1])
+                    if (pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1]
+                        || earlier.Length == 2 && fields.TryGetValue(earlier[0], out value) && SentBefore(earlier[1], earlier[0], value))
                     {
                         file = variant;
                         break;
                     }
                 }
+            }
+            lock (mRequests)
+            {
+                mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
             }
             if (!File.Exists(file))
             {
@@ -147,6 +202,15 @@ namespace GameServer
                 return fields.TryGetValue(m.Groups[1].Value, out value) || Values.TryGetValue(m.Groups[1].Value, out value)
                     ? Escape(value) : m.Value;
             });
+        }
+
+        /// <summary>Whether an earlier request of act carried that value of field.</summary>
+        private bool SentBefore(string act, string field, string value)
+        {
+            lock (mRequests)
+            {
+                return mRequests.Exists(r => r.Key == act && r.Value.TryGetValue(field, out string sent) && sent == value);
+            }
         }
 
         private static string Escape(string value)
@@ -170,10 +234,14 @@ namespace GameServer
             return sb.ToString();
         }
 
-        /// <summary>The request's fields: query string, then the form (urlencoded or multipart text parts).</summary>
+        /// <summary>The request's fields: its cookies, then the query string, then the form (urlencoded or multipart text parts).</summary>
         private static Dictionary<string, string> ReadFields(HttpListenerRequest request)
         {
             var fields = new Dictionary<string, string>();
+            foreach (Cookie cookie in request.Cookies)
+            {
+                fields[cookie.Name] = Uri.UnescapeDataString(cookie.Value);
+            }
             foreach (string key in request.QueryString.AllKeys)
             {
                 if (key != null)

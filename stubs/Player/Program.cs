@@ -1,6 +1,6 @@
 // Stand-in for the Unity player on a phone: starts the stand-in servers on the addresses of the game's settings,
 // creates the GameObject holding M6Main (the game's start) and runs frames. Standard input is the touch screen:
-//   tree | click PATH | type PATH TEXT | wait SECONDS | quit        (a PATH with spaces goes in double quotes)
+//   tree | click PATH | hold PATH SECONDS | type PATH TEXT | wait SECONDS | quit   (a PATH with spaces goes in double quotes)
 // Options: --data DIR (the phone's storage: PlayerPrefs and files; default a new temp folder);
 //          --free-ports (the servers on free ports, the game's settings pointed at them).
 using System;
@@ -69,6 +69,11 @@ namespace Player
                     host.Click(Next(rest, out rest));
                     Settle(host);
                     break;
+                case "hold":
+                    string held = Next(rest, out rest);
+                    host.Hold(held, float.Parse(rest, System.Globalization.CultureInfo.InvariantCulture));
+                    Settle(host);
+                    break;
                 case "type":
                     string path = Next(rest, out rest);
                     host.Type(path, rest);
@@ -82,7 +87,7 @@ namespace Player
                     host.RunFrames(1);
                     return false;
                 default:
-                    Console.WriteLine("error: unknown command '" + command + "' (tree, click PATH, type PATH TEXT, wait SECONDS, quit)");
+                    Console.WriteLine("error: unknown command '" + command + "' (tree, click PATH, hold PATH SECONDS, type PATH TEXT, wait SECONDS, quit)");
                     return true;
             }
             Console.WriteLine("ok");

@@ -63,7 +63,10 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The active object at path from a root, e.g. "LoginView/loginBtn"; throws when there is none.</summary>
+        /// <summary>
+        /// The active object at path from a root, e.g. "LoginView/loginBtn"; throws when there is none. A part "name@n"
+        /// picks the n-th (from 0) active one of the children with that name, e.g. "Grid/PackageItem(Clone)@2".
+        /// </summary>
         public GameObject Find(string path)
         {
             string[] parts = path.Trim('/').Split('/');
@@ -88,6 +91,24 @@ namespace UnityEngine
             {
                 return go;
             }
+            string next = parts[index + 1];
+            int at = next.LastIndexOf('@');
+            int nth;
+            if (at > 0 && int.TryParse(next.Substring(at + 1), out nth))
+            {
+                foreach (Transform child in go.transform.m_Children)
+                {
+                    GameObject c = child.m_GameObject;
+                    if (c.name == next.Substring(0, at) && c.activeInHierarchy && nth-- == 0)
+                    {
+                        parts[index + 1] = c.name;
+                        GameObject picked = FindActive(c, parts, index + 1);
+                        parts[index + 1] = next;
+                        return picked;
+                    }
+                }
+                return null;
+            }
             foreach (Transform child in go.transform.m_Children)
             {
                 GameObject found = FindActive(child.m_GameObject, parts, index + 1);
@@ -110,6 +131,18 @@ namespace UnityEngine
             if (!EventSystem.current.Click(Find(path)))
             {
                 throw new InvalidOperationException("Nothing at '" + path + "' takes a click");
+            }
+            PlayerLoop.RunFrame();
+        }
+
+        /// <summary>A touch held down on the object for that many virtual seconds (frames run meanwhile), then released.</summary>
+        public void Hold(string path, float seconds)
+        {
+            CheckInput(path);
+            Input.Touch();
+            if (!EventSystem.current.Click(Find(path), () => RunSeconds(seconds)))
+            {
+                throw new InvalidOperationException("Nothing at '" + path + "' takes a touch");
             }
             PlayerLoop.RunFrame();
         }

@@ -11,6 +11,9 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         /// <summary>Stands for a prefab or scene object whose content is missing (the placeholder rule).</summary>
         internal bool m_Placeholder;
+
+        /// <summary>Made for a GameObject field of a placeholder's component: the prefab's reference, not one of its listed items.</summary>
+        internal bool m_FieldObject;
         /// <summary>A loaded asset (prefab), not part of the scene: never active, never updated.</summary>
         internal bool m_Asset;
         internal bool m_DontDestroyOnLoad;
@@ -198,10 +201,25 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(false);
         }
 
+        /// <summary>
+        /// On a placeholder where none is found, a game script asked for stands for the items the prefab lists
+        /// below it: each child (active ones unless includeInactive; not a field's object) gets one (the placeholder rule).
+        /// </summary>
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             List<T> list = new List<T>();
             Collect(typeof(T), true, includeInactive, list);
+            if (list.Count == 0 && m_Placeholder && PlayerLoop.CanAdd(typeof(T)) && typeof(T).Assembly != typeof(GameObject).Assembly)
+            {
+                foreach (Transform child in m_Transform.m_Children.ToArray())
+                {
+                    if ((includeInactive || child.m_GameObject.activeSelf) && !child.m_GameObject.m_FieldObject)
+                    {
+                        child.m_GameObject.AddComponent(typeof(T));
+                    }
+                }
+                Collect(typeof(T), true, includeInactive, list);
+            }
             return list.ToArray();
         }
 

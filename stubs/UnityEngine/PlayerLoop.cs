@@ -493,12 +493,14 @@ namespace UnityEngine
             GameObject go = new GameObject(name, true, true, true);
             go.m_Transform.m_Parent = parent;
             parent.m_Children.Add(go.m_Transform);
+            PrefabLayout.AddButtons(go.m_Transform);
             return go.m_Transform;
         }
 
         /// <summary>
         /// A game component added to a placeholder gets its null serialized fields filled: Component/GameObject
-        /// fields with children named after the fields, arrays and lists empty, strings "", serializable classes new.
+        /// fields with children named after the fields, arrays and lists empty (an array whose elements
+        /// PrefabLayout knows: those), strings "", serializable classes new.
         /// </summary>
         private static void FillPlaceholder(Component c)
         {
@@ -517,6 +519,7 @@ namespace UnityEngine
                         if (value != null)
                         {
                             f.SetValue(c, value);
+                            PrefabLayout.SetStartState(c, f.Name, value);
                         }
                     }
                 }
@@ -536,7 +539,14 @@ namespace UnityEngine
             }
             if (ft.IsArray)
             {
-                return Array.CreateInstance(ft.GetElementType(), 0);
+                string[] paths = PrefabLayout.ElementPathsOf(c, f.Name);
+                Array array = Array.CreateInstance(ft.GetElementType(), paths != null ? paths.Length : 0);
+                for (int i = 0; i < array.Length; i++)
+                {
+                    GameObject element = c.transform.Find(paths[i]).m_GameObject;
+                    array.SetValue(ft.GetElementType() == typeof(GameObject) ? (object)element : element.GetComponent(ft.GetElementType()), i);
+                }
+                return array;
             }
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
             {
@@ -544,11 +554,13 @@ namespace UnityEngine
             }
             if (ft == typeof(GameObject))
             {
-                return c.transform.Find(f.Name).m_GameObject;
+                GameObject fieldObject = c.transform.Find(PrefabLayout.PathOf(c, f.Name)).m_GameObject;
+                fieldObject.m_FieldObject = true;
+                return fieldObject;
             }
             if (typeof(Transform).IsAssignableFrom(ft) || (CanAdd(ft) && !s_Filling.Contains(ft)))
             {
-                return c.transform.Find(f.Name).m_GameObject.GetComponent(ft);
+                return c.transform.Find(PrefabLayout.PathOf(c, f.Name)).m_GameObject.GetComponent(ft);
             }
             if (ft.IsClass && !ft.IsAbstract && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
                 && ft.IsDefined(typeof(SerializableAttribute), false) && ft.GetConstructor(Type.EmptyTypes) != null)

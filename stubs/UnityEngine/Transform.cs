@@ -264,8 +264,13 @@ namespace UnityEngine
             SetSiblingIndex(int.MaxValue);
         }
 
+        /// <summary>The child at index; under a placeholder the missing ones up to it are created (the placeholder rule).</summary>
         public Transform GetChild(int index)
         {
+            while (m_GameObject.m_Placeholder && index >= m_Children.Count)
+            {
+                PlayerLoop.CreatePlaceholderChild(this, m_Children.Count.ToString());
+            }
             if (index < 0 || index >= m_Children.Count)
             {
                 throw new UnityException("Transform child out of bounds");

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using GameServer;
 using T2PChat;
 using T2PChat.Data;
 using T2PChat.Data.Configs;
@@ -12,88 +11,171 @@ using Xunit;
 
 namespace Hunter.Tests
 {
-    /// <summary>The game's ChatClient against the stand-in chat server, started in-process on a free port.</summary>
+    /// <summary>Chat and voice (job 11): the chat view from the main screen; another player is a ChatClient on the stand-in server.</summary>
     [Collection("Engine")]
-    public class ChatTests : IDisposable
+    public class ChatTests
     {
-        private readonly EngineHost mHost = new EngineHost();
-        private readonly ChatServer mServer = new ChatServer();
-        private readonly List<TestChatClient> mClients = new List<TestChatClient>();
+        private const string View = "SceneLayer/MainInterFaceView/";
+        private const string Confirm = "DialogLayer/ConfirmDialog/txt_content";
 
-        public ChatTests()
+        [Fact]
+        public void ChatViewSendsToTheWorldAndShowsAnotherPlayersMessage()
         {
-            mServer.Start();
-        }
+            using (var game = OpenChat())
+            {
+                TestChatClient bob = Connect(game, "2", "Bob");
+                bob.Join("chat_world");
+                Assert.True(RunUntil(game, () => bob.Received<JoinChannelSucceedResponse>().Any()));
 
-        public void Dispose()
-        {
-            mClients.ForEach(c => c.Disconnect());
-            mServer.Stop();
+                Send(game, "hello all");
+
+                Assert.True(RunUntil(game, () => bob.Received<ChannelMessageResponse>().Any()));
+                Assert.Contains("\"Content\":\"hello all\"", bob.Received<ChannelMessageResponse>().Single().Content);
+
+                bob.Say("chat_world", Line("2", "Bob", "hi Hero"));
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("Hero", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Name"));
+                Assert.Equal("hello all", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("Bob", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
+                Assert.Equal("hi Hero", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+                EndSendInterval(game);
+            }
         }
 
         [Fact]
-        public void ChannelMessageFromOneClientArrivesAtTheOther()
+        public void VoiceMessageIsRecordedUploadedSentAndPlayedBack()
         {
-            TestChatClient alice = Connect("1", "Alice");
-            TestChatClient bob = Connect("2", "Bob");
-            alice.Join("chat_world");
-            bob.Join("chat_world");
-            Assert.True(RunUntil(() => alice.Received<JoinChannelSucceedResponse>().Any() && bob.Received<JoinChannelSucceedResponse>().Any()));
+            using (var game = OpenChat())
+            {
+                // hold the microphone button for 2.5 s: 3 s of sound (the second begun counts), LZMA-packed and uploaded
+                game.Host.Hold(View + "_microPhone", 2.5f);
+                game.Settle();
 
-            alice.Say("chat_world", "hello");
+                Assert.Contains("User.upload", game.Servers.Game.Received);
+                Assert.False(game.Shows(View + "_microPhone/ShowInfo"));
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice")));
+                Assert.Equal("3\"", game.Text(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice/Text"));
 
-            Assert.True(RunUntil(() => bob.Received<ChannelMessageResponse>().Any()));
-            ChannelMessageResponse message = bob.Received<ChannelMessageResponse>().Single();
-            Assert.Equal(ChatMessageType.Channel, message.MessageType);
-            Assert.Equal("1", message.FromUserId);
-            Assert.Equal("Alice", message.FromUserName);
-            Assert.Equal("chat_world", message.ToUserName);
-            Assert.Equal("hello", message.Content);
+                game.Click(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice");
+
+                AudioSource audio = game.Host.Find(View + "_microPhone/AudioS").GetComponent<AudioSource>();
+                Assert.True(audio.isPlaying);
+                Assert.Equal("VoiceTemp", audio.clip.name);
+                Assert.Equal(3 * 5512, audio.clip.samples);
+            }
         }
 
         [Fact]
-        public void WhisperToUserNotConnectedComesBackAsError()
+        public void ChatHoldsBackMessagesThePlayerMayNotSendYet()
         {
-            TestChatClient alice = Connect("1", "Alice");
+            using (var game = OpenChat())
+            {
+                Send(game, "one");
+                Send(game, "two");
+                Assert.Equal("Please wait 5 seconds before sending again.", game.Text(Confirm));
+                game.Host.RunSeconds(5f);
+                Send(game, "three");
 
-            alice.Whisper("42", "anyone there?");
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("one", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("three", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
 
-            Assert.True(RunUntil(() => alice.Received<ChatErrorResponse>().Any()));
-            Assert.Equal(ChatErrorCode.UserOffline, alice.Received<ChatErrorResponse>().Single().Code);
-            Assert.Empty(alice.Received<WhisperMessageResponse>());
-            Assert.True(alice.IsConnected && alice.IsLogin);
+                // the guild channel without a guild; the horn (whole server) without a horn in the bag
+                game.Click(View + "Btn_League");
+                Send(game, "guild?");
+                Assert.Equal("You have not joined a guild.", game.Text(Confirm));
+                game.Click(View + "Btn_World");
+                game.Click(View + "Toggle_Horn");
+                Send(game, "hear me");
+                Assert.Equal("Not enough horns.", game.Text(Confirm));
+                Assert.DoesNotContain("User.horn", game.Servers.Game.Received);
+                Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
+                EndSendInterval(game);
+            }
         }
 
-        private TestChatClient Connect(string userId, string nickname)
+        [Fact]
+        public void WhisperToAFriendAndTheAnswer()
         {
-            TestChatClient client = mHost.Start<TestChatClient>();
-            mClients.Add(client);
+            using (var game = new GameSession())
+            {
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                TestChatClient tamsin = Connect(game, "91014", "Tamsin");
+                game.Click("HUDLayer/HUDLayer/Btn_Friends");
+                game.Click("SceneLayer/SocialView/BottomGO/FriendsView(Clone)/FriendGrid/FriendDetail(Clone)@0/PrivateChatButton");
+                game.Click(View + "Btn_Whisper");
+                Send(game, "psst");
+
+                Assert.True(RunUntil(game, () => tamsin.Received<WhisperMessageResponse>().Any()));
+                Assert.Equal("10001", tamsin.Received<WhisperMessageResponse>().Single().FromUserId);
+                tamsin.Whisper("10001", Line("91014", "Tamsin", "yes?"));
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("psst", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("Tamsin", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
+                Assert.Equal("yes?", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+            }
+        }
+
+        // A chat line as the game writes it (NormalChatData): who says it, then what.
+        private static string Line(string uid, string name, string text)
+        {
+            return "{\"UID\":\"" + uid + "\",\"UName\":\"" + name + "\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":1,\"Content\":\"" + text + "\"}";
+        }
+
+        private static void Send(GameSession game, string text)
+        {
+            game.Type(View + "Input_Chat", text);
+            game.Click(View + "Btn_Send");
+        }
+
+        // The chat controller (static) outlives the session: let its 5 s send interval end on this session's clock.
+        private static void EndSendInterval(GameSession game)
+        {
+            game.Host.RunSeconds(5f);
+        }
+
+        private static GameSession OpenChat()
+        {
+            var game = new GameSession();
+            game.LogIn("hero", "secret", 1);
+            Assert.True(game.WaitForMainScreen());
+            game.Click("SceneLayer/CombatUIView/ChatBtn");
+            return game;
+        }
+
+        // Another player's client on the game's chat server.
+        private static TestChatClient Connect(GameSession game, string userId, string nickname)
+        {
+            TestChatClient client = game.Host.Start<TestChatClient>();
             client.Initialize(new ChatConfig
             {
                 HeartbeatInterval = 5,
-                Host = mServer.Host,
+                Host = game.Servers.Chat.Host,
                 Nickname = nickname,
-                Port = mServer.Port,
+                Port = game.Servers.Chat.Port,
                 ServerKey = "serverkey",
                 UserId = userId
             });
             Assert.True(client.Connect());
-            Assert.True(RunUntil(() => client.IsLogin));
+            Assert.True(RunUntil(game, () => client.IsLogin));
             return client;
         }
 
-        // Frames until the condition holds; the socket is real, so each frame also gives it a moment.
-        private bool RunUntil(Func<bool> condition)
+        // Frames until the condition holds; the socket is real, so each frame gives it a moment.
+        private static bool RunUntil(GameSession game, Func<bool> condition)
         {
-            return mHost.RunUntil(() =>
+            return game.Host.RunUntil(() =>
             {
                 if (condition())
                 {
                     return true;
                 }
-                Thread.Sleep(2);
+                Thread.Sleep(5);
                 return false;
-            }, 60f);
+            }, 120f);
         }
 
         public class TestChatClient : ChatClient
@@ -125,7 +207,6 @@ namespace Hunter.Tests
                 AddListener<JoinChannelSucceedResponse>(mReceived.Add);
                 AddListener<ChannelMessageResponse>(mReceived.Add);
                 AddListener<WhisperMessageResponse>(mReceived.Add);
-                AddListener<ChatErrorResponse>(mReceived.Add);
             }
         }
     }

@@ -84,8 +84,10 @@ namespace Hunter.Tests
             return shown;
         }
 
+        /// <summary>The game quits once its requests are answered (nothing of this run waits on a later one).</summary>
         public void Dispose()
         {
+            Host.RunUntil(() => !Host.NetworkBusy, 30f);
             Application.Quit();
             Host.RunFrames(1);
             Servers.Dispose();

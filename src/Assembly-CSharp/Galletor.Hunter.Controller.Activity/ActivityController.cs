@@ -208,7 +208,7 @@ namespace Galletor.Hunter.Controller.Activity
                     return false;
                 })["remainTime"];
 
-                this.View.ShowSingleRebateBtn(remainTime > 0);
+                this.View.ShowSingleRechargeBtn(remainTime > 0);
             }
                 , true);
         }

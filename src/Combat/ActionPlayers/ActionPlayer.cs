@@ -3,12 +3,13 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Combat.Data.Configs;
+using Galletor.Hunter.Combat.Effects;
 using Galletor.Hunter.Combat.Entities;
 
 namespace Galletor.Hunter.Combat.ActionPlayers
 {
     /// <summary>
-    /// 播放战报中的一个动作：按配置的 handler 表现攻击、伤害、闪避、治疗、回蓝、加 buff、死亡，
+    /// 播放战报中的一个动作：按配置的 handler 表现攻击、技能、伤害、暴击（震屏）、闪避、治疗、回蓝、加 buff、死亡，
     /// 再依次播放它的目标（to）和附加效果（effect）
     /// </summary>
     public class ActionPlayer
@@ -34,24 +35,42 @@ namespace Galletor.Hunter.Combat.ActionPlayers
                 case "attack":
                     yield return mPlayer.StartCoroutine(playAttack(action));
                     break;
+                case "skill":
+                    //val：技能初始 id，当前玩家的技能进入冷却、扣蓝
+                    Unit caster = action.@from != null ? mPlayer.Map.GetUnitById(action.@from.id) : null;
+                    UnitSkill skill = caster != null ? caster.Skills.GetSkillByInitialId(action.val) : null;
+                    if (skill != null)
+                    {
+                        skill.Cast();
+                    }
+                    yield return mPlayer.StartCoroutine(playAttack(action));
+                    break;
                 case "damage":
                 case "crit":
                     if (unit != null)
                     {
-                        mPlayer.Hud.ShowDamage(unit, action.val, handler == "crit");
+                        mPlayer.Hud.ShowFloatText(unit, -action.val, handler == "crit");
                         unit.Properties.SetHp(unit.Properties.Hp - action.val);
+                        if (handler == "crit")
+                        {
+                            CameraShake shake = Object.FindObjectOfType<CameraShake>();
+                            if (shake != null)
+                            {
+                                shake.Play();
+                            }
+                        }
                     }
                     break;
                 case "dodge":
                     if (unit != null)
                     {
-                        mPlayer.Hud.ShowDodge(unit);
+                        mPlayer.Hud.ShowDodgeTextImg(unit);
                     }
                     break;
                 case "heal":
                     if (unit != null)
                     {
-                        mPlayer.Hud.ShowBuff(unit, action.val);
+                        mPlayer.Hud.ShowFloatText(unit, action.val, false);
                         unit.Properties.SetHp(unit.Properties.Hp + action.val);
                     }
                     break;
@@ -63,13 +82,16 @@ namespace Galletor.Hunter.Combat.ActionPlayers
                     }
                     break;
                 case "buff":
-                    if (unit != null)
+                    //val：buff id，持续时间取战斗配置的 buffs（0 为一直有效）
+                    if (unit != null && unit.Properties.IsAlive)
                     {
-                        unit.Buffs.Add<UnitBuff>(action.val).Id = action.val;
+                        UnitBuff buff = unit.Buffs.Add<UnitBuff>(action.val);
+                        buff.Id = action.val;
+                        buff.Duration = getBuffDuration(action.val, buff.Duration);
                     }
                     break;
                 case "dead":
-                    if (unit != null)
+                    if (unit != null && unit.Properties.IsAlive)
                     {
                         unit.Properties.SetHp(0);
                     }
@@ -129,6 +151,22 @@ namespace Galletor.Hunter.Combat.ActionPlayers
             {
                 yield return mPlayer.StartCoroutine(mPlayer.Play(child));
             }
+        }
+
+        private float getBuffDuration(int buffId, float defaultValue)
+        {
+            if (mPlayer.Config == null || mPlayer.Config.BuffConfigs == null)
+            {
+                return defaultValue;
+            }
+            foreach (BuffConfigInfo buffConfig in mPlayer.Config.BuffConfigs)
+            {
+                if (buffConfig.Id == buffId && buffConfig.Parameter != null && buffConfig.Parameter["duration"] != null)
+                {
+                    return buffConfig.Parameter["duration"].ToObject<float>();
+                }
+            }
+            return defaultValue;
         }
 
         private T getParam<T>(string name, T defaultValue)

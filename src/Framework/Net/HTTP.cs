@@ -135,7 +135,8 @@ namespace Galletor.Hunter.Framework.Net
             }
         }
 
-        private void saveCookies(string url, Dictionary<string, string> responseHeaders)
+        /// <summary>记下该地址的服务器给的 cookie（账号服务器的请求也交给这里记）</summary>
+        public void saveCookies(string url, Dictionary<string, string> responseHeaders)
         {
             string setCookie;
             if (responseHeaders == null || !responseHeaders.TryGetValue("SET-COOKIE", out setCookie) || string.IsNullOrEmpty(setCookie))

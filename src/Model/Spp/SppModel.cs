@@ -151,6 +151,8 @@ namespace Galletor.Hunter.Model.Spp
             }
             else
             {
+                // 账号服务器的会话 cookie（有的平台登录要带上）
+                Framework.Net.HTTP.Instance.saveCookies(url, www.responseHeaders);
                 response = SppResponse.Parse(www.text);
             }
             if (callback != null)

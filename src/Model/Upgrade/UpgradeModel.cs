@@ -80,6 +80,10 @@ namespace Galletor.Hunter.Model.Upgrade
                 HUDController.Instance.Show();
                 IndexController.Instance.Show();
                 ShowIconTipsController.Instance.Init();
+                // 身上的装备（锻造、穿戴都读 UserModel 里的装备）
+                Singleton<User.UserModel>.Instance.RequestUserInfo();
+                // 背包（商城购买、喇叭、升级补偿都改/读背包，不等打开背包界面）
+                Singleton<Package.PackageModel>.Instance.GetBag();
             });
         }
 

@@ -224,6 +224,16 @@ namespace GameServer
             }
         }
 
+        /// <summary>A notice of the game server to a logged-in user: a whisper of that type from the system (user "0").</summary>
+        public void Notify(string userId, int type, string content)
+        {
+            var system = new Session { UserId = "0", Nickname = string.Empty };
+            lock (mLock)
+            {
+                mSessions.FindAll(s => s.UserId == userId).ForEach(s => send(s, whisper(type, system, s, content)));
+            }
+        }
+
         private static byte[] whisper(int type, Session from, Session to, string content)
         {
             return packet(new WhisperMessageResponse().OpCode, w =>

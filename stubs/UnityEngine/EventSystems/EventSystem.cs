@@ -52,12 +52,17 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// A touch on go: pointer down, up and click, each sent to the first object from go up its parents with a
         /// handler for it; a pressed control (Selectable) becomes the selection. Returns whether anything handled the click.
+        /// whileHeld runs between down and up (a touch held down while the host runs frames).
         /// </summary>
-        public bool Click(GameObject go)
+        public bool Click(GameObject go, System.Action whileHeld = null)
         {
             var data = new PointerEventData(this);
             SetSelectedGameObject(null);
             var downTarget = Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            if (whileHeld != null)
+            {
+                whileHeld();
+            }
             var clickTarget = FindHandler<IPointerClickHandler>(go);
             data.pointerPress = downTarget ?? clickTarget;
             Execute<IPointerUpHandler>(data.pointerPress ?? go, h => h.OnPointerUp(data));

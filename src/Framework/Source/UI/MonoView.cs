@@ -8,7 +8,8 @@ namespace Galletor.Hunter.Framework
 {
     /// <summary>
     /// 界面基类：由 Create&lt;T&gt;() 按 [RequirePrefab] 的路径加载预制体并实例化；
-    /// Show/Hide/Dispose 对应 OnShow/OnHide/OnDispose（还显示着的界面释放时先 OnHide），第一次 Update 前 OnStart
+    /// Show/Hide/Dispose 对应 OnShow/OnHide/OnDispose（还显示着的界面释放时先 OnHide）；
+    /// OnStart 只一次，在第一次 OnShow 之前（界面常是数据回来后才 Show，OnStart 要用到那些数据）
     /// </summary>
     public class MonoView : MonoBehaviour
     {
@@ -48,6 +49,7 @@ namespace Galletor.Hunter.Framework
         private GameObject mCachedGameObject;
         private Transform mCachedTransform;
         private bool mShown;
+        private bool mStarted;
 
         #endregion
 
@@ -80,10 +82,10 @@ namespace Galletor.Hunter.Framework
 
         public bool IsDisposing { get; private set; }
 
-        /// <summary>界面在层级里可见（自己和父节点都是激活的）</summary>
+        /// <summary>界面已 Show（没 Hide）且在层级里可见（自己和父节点都是激活的）；刚创建还没 Show 的界面不可见</summary>
         public bool IsVisible
         {
-            get { return !this.IsDisposed && this.CachedGameObject.activeInHierarchy; }
+            get { return !this.IsDisposed && this.mShown && this.CachedGameObject.activeInHierarchy; }
         }
 
         #endregion
@@ -139,6 +141,11 @@ namespace Galletor.Hunter.Framework
 
             this.CachedGameObject.SetActive(true);
             this.mShown = true;
+            if (!this.mStarted)
+            {
+                this.mStarted = true;
+                this.OnStart();
+            }
             this.OnShow();
             if (this.Shown != null)
                 this.Shown();
@@ -169,11 +176,6 @@ namespace Galletor.Hunter.Framework
 
         protected virtual void Awake()
         {
-        }
-
-        protected virtual void Start()
-        {
-            this.OnStart();
         }
 
         protected virtual void OnEnable()

@@ -213,7 +213,7 @@ namespace Galletor.Hunter.Controller.Leaderboard
                         return true;
                     else
                     {
-                        registerAlarm((TimeManager.NowServer + cdTime) * 1000);
+                        registerAlarm((TimeManager.NowServer + cdTime) * 1000L);
                         return false;
                     }
                 }

@@ -50,7 +50,7 @@ namespace Galletor.Hunter.Controller.MainInterface
             {
                 TimeManager.Instance.UnRegisterAlarm(alarm);
             }
-            alarm = new Alarm((TimeManager.NowServer + chatInterval) * 1000, () => { waitchatInterval = false; });
+            alarm = new Alarm((TimeManager.NowServer + chatInterval) * 1000L, () => { waitchatInterval = false; });
             TimeManager.Instance.RegisterAlarm(alarm);
         }
 

@@ -47,6 +47,11 @@ namespace Galletor.Hunter.View.Activity
             SingleRebateBtn.gameObject.SetActive(isShow);
         }
 
+        public void ShowSingleRechargeBtn(bool isShow)
+        {
+            SingleRechargeBtn.gameObject.SetActive(isShow);
+        }
+
         public void ShowConsumeRebateBtn(bool isShow)
         {
             ConsumeRebateBtn.gameObject.SetActive(isShow);

@@ -64,7 +64,7 @@ namespace Galletor.Hunter.View.Social
 			System.TimeSpan toNow = new System.TimeSpan(lTime);
 			System.DateTime targetDt = dt.Add(toNow);
 
-			LastLoginText.text = LanguageSystem.Instance.getReplaceTxt("FriendDetail", "BattleText", targetDt.Year, targetDt.Month, targetDt.Day);  
+			LastLoginText.text = LanguageSystem.Instance.getReplaceTxt("FriendDetail", "LastLoginText", targetDt.Year, targetDt.Month, targetDt.Day);  
 		}
 
 		void BindBtn()

@@ -42,7 +42,7 @@ namespace Galletor.Hunter.View.CombatUI
                 return;
             }
             CountDownText.text = string.Format(Singleton<LanguageSystem>.Instance.getText("CombatJumpDialog", "mhtz"), countdownTime);
-            _alarm = new Alarm((TimeManager.NowServer + 1) * 1000, () =>
+            _alarm = new Alarm((TimeManager.NowServer + 1) * 1000L, () =>
             {
                 countdownTime--;
                 RegisterAlarm();

@@ -1,0 +1,151 @@
+// Stand-in for the layout of the game's missing prefabs: where a serialized field's object sits inside its
+// placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
+// shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
+// all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). PropsView's button groups
+// hold the buttons that its callers tell apart by name.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    internal static class PrefabLayout
+    {
+        /// <summary>"Component type.field" -> the path of the field's parent inside the prefab.</summary>
+        private static readonly Dictionary<string, string> s_Parents = new Dictionary<string, string>
+        {
+            { "SocietyView.Btn_SocietyList", "SocietyBtns/CreateSocietyBtns" },
+            { "SocietyView.Btn_CreateSociety", "SocietyBtns/CreateSocietyBtns" },
+            { "SocietyView.Btn_SearchSociety", "SocietyBtns/CreateSocietyBtns" },
+            { "SocietyView.Btn_Info", "SocietyBtns/HasSocietyBtns" },
+            { "SocietyView.Btn_Manage", "SocietyBtns/HasSocietyBtns" },
+            { "SocietyView.Btn_Dup", "SocietyBtns/HasSocietyBtns" },
+            { "SocietyView.Btn_Welfare", "SocietyBtns/HasSocietyBtns" },
+            { "SocietyView.Btn_Manor", "SocietyBtns/HasSocietyBtns" },
+            { "SocietyView.Create_CreateSocietyBtn", "CreateSocietyPanel" },
+            { "SocietyView.Create_Input", "CreateSocietyPanel" },
+            { "SocietyView.CreateInfoText", "CreateSocietyPanel" },
+            { "SocietyView.List_SocietyList", "SocietyListPanel" },
+            { "SocietyView.Btn_Left", "SocietyListPanel" },
+            { "SocietyView.Btn_Right", "SocietyListPanel" },
+            { "SocietyView.SocietyListPage", "SocietyListPanel" },
+            { "SocietyView.SearchInput", "SearchSocietyPanel" },
+            { "SocietyView.Btn_Search", "SearchSocietyPanel" },
+            { "SocietyView.SearchGridList", "SearchSocietyPanel" },
+            { "SocietyView.WelfareGrid", "WelfarePanel" },
+            { "SocietyView.Wel_ContributeText", "WelfarePanel" },
+            { "EquipmentDialog.Tf_Grid", "ScrollView/Viewport" },
+        };
+
+        /// <summary>
+        /// "Component type:path" of an object inside a placeholder prefab -> the buttons it holds, for the objects whose
+        /// code reaches its children only by index or by type and tells them apart by name: PropsView's button groups,
+        /// named as PropsController's button-name classes list them and PackageItem/AttributeView/ShopItemDetail read them.
+        /// SocietyInfoView's two choice lists hold one choice for each of its four gold amounts and four guild tokens.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> s_Buttons = new Dictionary<string, string[]>
+        {
+            { "PropsView:WeaponTips/btns/Package", new[] { "equip_Btn", "melt_btn" } },
+            { "PropsView:WeaponTips/btns/Buy", new[] { "buy_Btn" } },
+            { "PropsView:WeaponTips/btns/AttrUser", new[] { "forge_Btn", "disboard_Btn", "change_Btn" } },
+            { "PropsView:ItemTips/btns/material", new[] { "sell_btn", "close_btn" } },
+            { "PropsView:ItemTips/btns/useItem", new[] { "sell_btn", "use_btn" } },
+            { "PropsView:ItemTips/btns/alluseItem", new[] { "uses_btn", "alluse_btn" } },
+            { "PropsView:ItemTips/btns/Buy", new[] { "buy_Btn" } },
+            { "SocietyInfoView:Grid_ChooseGoldContri", new[] { "0", "1", "2", "3" } },
+            { "SocietyInfoView:Grid_ChooseItemContri", new[] { "0", "1", "2", "3" } },
+        };
+
+        /// <summary>"Component type:path" of objects that are buttons themselves, found by type only: the choose
+        /// button of WeaponListDetail, which WeaponListView finds among the list's buttons.</summary>
+        private static readonly HashSet<string> s_ButtonObjects = new HashSet<string>
+        {
+            "WeaponListDetail:chooseBtn",
+        };
+
+        /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds.</summary>
+        internal static void AddButtons(Transform t)
+        {
+            string path = t.m_GameObject.name;
+            for (Transform root = t.m_Parent; root != null; path = root.m_GameObject.name + "/" + path, root = root.m_Parent)
+            {
+                foreach (Component c in root.m_GameObject.m_Components)
+                {
+                    string[] buttons;
+                    string key = c.GetType().Name + ":" + path;
+                    if (c is MonoBehaviour && s_Buttons.TryGetValue(key, out buttons))
+                    {
+                        foreach (string name in buttons)
+                        {
+                            PlayerLoop.AddComponent(PlayerLoop.CreatePlaceholderChild(t, name).m_GameObject, typeof(UI.Button));
+                        }
+                        return;
+                    }
+                    if (c is MonoBehaviour && s_ButtonObjects.Contains(key))
+                    {
+                        PlayerLoop.AddComponent(t.m_GameObject, typeof(UI.Button));
+                        return;
+                    }
+                }
+            }
+        }
+
+        /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
+        /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path.</summary>
+        private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
+        {
+            { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
+        };
+
+        /// <summary>"Component type.field" -> the paths of an array field's elements, where the code reads a fixed
+        /// number of them: EndlessView's five monster heads, each image under its own slot; LeaderboardView's four tab
+        /// panels (one a LeaderboardType, the Challenge panel named by its Awake); ChallengeItem's badge group and the
+        /// badges of ranks 1 to 3 inside it (ActiveAllChild(GO_Badge[0], false, GO_Badge[rank])); ComposeView's three
+        /// states (choose a gem, compose, highest gem), the views its Awake names, shown one at a time by index.</summary>
+        private static readonly Dictionary<string, string[]> s_Arrays = new Dictionary<string, string[]>
+        {
+            { "EndlessView.Img_Monsters", new[] { "Content/Monsters/0/Image", "Content/Monsters/1/Image", "Content/Monsters/2/Image", "Content/Monsters/3/Image", "Content/Monsters/4/Image" } },
+            { "QuestionsView.Txt_Answers", new[] { "Answers/A/Text", "Answers/B/Text", "Answers/C/Text", "Answers/D/Text" } },
+            { "LeaderboardView.GO_Children", new[] { "Center/Content/Challenge", "Center/Content/TotalList", "Center/Content/Exchange", "Center/Content/Reward" } },
+            { "ChallengeItem.GO_Badge", new[] { "Badge", "Badge/1", "Badge/2", "Badge/3" } },
+            { "ComposeView.ComposeGO", new[] { "ChooseCompoundGemView", "CompoundGemView", "CompoundGemMaxView" } },
+        };
+
+        /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and
+        /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
+        /// SocietyInfoView's choice lists open when touched.</summary>
+        private static readonly HashSet<string> s_Inactive = new HashSet<string>
+        {
+            "SocietyListDetail.AddBtn", "SocietyListDetail.hasApplyBtn",
+            "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
+        };
+
+        /// <summary>A field's object just filled in a placeholder starts as the prefab holds it (active unless listed).</summary>
+        internal static void SetStartState(Component c, string field, object value)
+        {
+            if (s_Inactive.Contains(c.GetType().Name + "." + field))
+            {
+                (value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+            }
+        }
+
+        /// <summary>The path of a field's object inside the placeholder prefab of component c.</summary>
+        internal static string PathOf(Component c, string field)
+        {
+            string key = c.GetType().Name + "." + field;
+            string path;
+            if (s_Paths.TryGetValue(key, out path))
+            {
+                return path;
+            }
+            string parent;
+            return s_Parents.TryGetValue(key, out parent) ? parent + "/" + field : field;
+        }
+
+        /// <summary>The paths of an array field's elements inside the placeholder prefab of component c; null: none known.</summary>
+        internal static string[] ElementPathsOf(Component c, string field)
+        {
+            string[] paths;
+            return s_Arrays.TryGetValue(c.GetType().Name + "." + field, out paths) ? paths : null;
+        }
+    }
+}

@@ -1,0 +1,149 @@
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>Activities, tasks and the leaderboard (job 10), from the main screen's HUD.</summary>
+    [Collection("Engine")]
+    public class ActivityTests
+    {
+        private const string Hud = "HUDLayer/HUDLayer/";
+        private const string Activity = "SceneLayer/ActivityView/";
+        private const string Rebate = Activity + "BottomPanel/AllServerRebatePanel(Clone)/";
+        private const string Tasks = "SceneLayer/TaskView/taskGrid/";
+        private const string Board = "SceneLayer/LeaderboardView/";
+
+        [Fact]
+        public void ActivityScreenListsARebateAndTakesItsAward()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "AllServerRebateBtn");
+
+                Assert.Equal("Recharge 1000 diamonds in total during the event to claim the reward", game.Text(Rebate + "Grid/RebateDetail(Clone)/IntroText"));
+                game.Click(Rebate + "Grid/RebateDetail(Clone)/AllServer/Button");
+
+                Assert.Contains("Recharge.award", game.Servers.Game.Received);
+                Assert.Equal("Enhance Stone", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/name"));
+                Assert.Equal("×3", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                Assert.False(game.Shows("DialogLayer/GetItemDialog"));
+                Assert.False(Interactable(game, Rebate + "Grid/RebateDetail(Clone)/AllServer/Button"));
+            }
+        }
+
+        [Fact]
+        public void ActivityButtonsAndCountdownFollowTheServersTimeWindows()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Activity");
+
+                // remaining seconds by rebate type: single 3 days, all-server 1d 1h 1m 1s, spending 7 days, single recharge over
+                Assert.True(game.Shows(Activity + "SingleRebateBtn"));
+                Assert.True(game.Shows(Activity + "AllServerRebateBtn"));
+                Assert.True(game.Shows(Activity + "ConsumeRebateBtn"));
+                Assert.False(game.Shows(Activity + "SingleRechargeBtn"));
+                // red bags until a day after server time; seven-day login within a week of registering; artifact return dates
+                Assert.True(game.Shows(Activity + "RedBagBtn"));
+                Assert.True(game.Shows(Activity + "SevenLogin"));
+                Assert.True(game.Shows(Activity + "ArtifactReturnBtn"));
+
+                game.Click(Activity + "AllServerRebateBtn");
+                Assert.StartsWith("Ends in 1 days 1 hours 0 minutes", game.Text(Rebate + "RuleText"));
+                game.Host.RunSeconds(60f);
+                Assert.StartsWith("Ends in 1 days 0 hours 59 minutes", game.Text(Rebate + "RuleText"));
+            }
+        }
+
+        [Fact]
+        public void TaskScreenTakesADailyAward()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Task");
+
+                Assert.Equal("Win 3 fights", game.Text(Tasks + "TaskList(Clone)@0/TaskName"));
+                Assert.Equal("(3/3)", game.Text(Tasks + "TaskList(Clone)@0/TaskProgress"));
+                game.Click(Tasks + "TaskList(Clone)@0/TaskBtn");
+
+                Assert.Contains("Assignment.drawAward", game.Servers.Game.Received);
+                Assert.Equal("×500", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                // the list comes again from the server: the task taken, after those still to do
+                Assert.Equal("Win 3 fights", game.Text(Tasks + "TaskList(Clone)@2/TaskName"));
+                Assert.False(Interactable(game, Tasks + "TaskList(Clone)@2/TaskBtn"));
+            }
+        }
+
+        [Fact]
+        public void TaskStatesOrderHideAndChainTheTasks()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Task");
+
+                // claimable first, then to do, then claimed (no progress shown); above the player's level: hidden
+                Assert.Equal(new[] { "Win 3 fights", "Enhance gear once", "Challenge 2 rivals", "Check your bag" }, Names(game, 4));
+                Assert.False(game.Shows(Tasks + "TaskList(Clone)@4"));
+                Assert.True(Interactable(game, Tasks + "TaskList(Clone)@1/TaskBtn"));
+                Assert.False(Interactable(game, Tasks + "TaskList(Clone)@3/TaskBtn"));
+                Assert.Equal("", game.Text(Tasks + "TaskList(Clone)@3/TaskProgress"));
+
+                game.Click("SceneLayer/TaskView/TaskPanel/TopBtn/BtnMask/BtnRect/Grid/AchievementTaskBtn");
+
+                // a finished achievement gives way to the next of its chain; gold achievements count the player's gold
+                Assert.Equal(new[] { "Reach level 10", "Hold 50000 gold" }, Names(game, 2));
+                Assert.False(game.Shows(Tasks + "TaskList(Clone)@2"));
+                Assert.Equal("(5/10)", game.Text(Tasks + "TaskList(Clone)@0/TaskProgress"));
+                Assert.Equal("(5000/5万)", game.Text(Tasks + "TaskList(Clone)@1/TaskProgress"));
+                Assert.False(Interactable(game, Tasks + "TaskList(Clone)@0/TaskBtn"));
+            }
+        }
+
+        [Fact]
+        public void ChallengeTaskLeadsToTheLeaderboardAndItsFight()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Task");
+                game.Click(Tasks + "TaskList(Clone)@2/TaskBtn");
+
+                Assert.Equal("Rank: 12  Score: 340", game.Text(Board + "Txt_Rank"));
+                Assert.Equal("Challenges left: 4/5", game.Text(Board + "Txt_Time"));
+                Assert.Equal("Bram", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Name"));
+                Assert.Equal("<color=#ffffff>Rank 8</color>", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
+                game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Btn_Challenge");
+
+                Assert.Contains("Arena.battle", game.Servers.Game.Received);
+                Assert.False(game.Shows("SceneLayer/LeaderboardView"));
+                Assert.True(game.Shows("SceneLayer/CombatUIView/ExitBtn"));
+            }
+        }
+
+        private static GameSession Start()
+        {
+            var game = new GameSession();
+            game.LogIn("hero", "secret", 1);
+            Assert.True(game.WaitForMainScreen());
+            return game;
+        }
+
+        private static string[] Names(GameSession game, int count)
+        {
+            var names = new string[count];
+            for (int i = 0; i < count; i++)
+            {
+                names[i] = game.Text(Tasks + "TaskList(Clone)@" + i + "/TaskName");
+            }
+            return names;
+        }
+
+        private static bool Interactable(GameSession game, string path)
+        {
+            return game.Host.Find(path).GetComponent<UnityEngine.UI.Button>().IsInteractable();
+        }
+    }
+}

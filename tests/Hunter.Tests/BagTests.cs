@@ -1,0 +1,125 @@
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>The bag (job 3): open it from the HUD, turn its pages, item details, use, sell, the get-item dialog.</summary>
+    [Collection("Engine")]
+    public class BagTests
+    {
+        private const string Bag = "SceneLayer/PackageView/";
+        private const string Items = Bag + "Grid/PackageItem(Clone)@";
+        private const string Tips = "DialogLayer/PropsView/";
+
+        /// <summary>Logged in as the hero (level 5) with the bag open; the bag sorts by quality, then type.</summary>
+        private static GameSession OpenBag()
+        {
+            var game = new GameSession();
+            game.LogIn("hero", "secret", 1);
+            Assert.True(game.WaitForMainScreen());
+            game.Click("HUDLayer/HUDLayer/Btn_Package");
+            return game;
+        }
+
+        [Fact]
+        public void OpensTheBagAndPricesItsLockedSlots()
+        {
+            using (var game = OpenBag())
+            {
+                Assert.Contains("Bag.main", game.Servers.Game.Received);
+                Assert.Equal("6/30", game.Text(Bag + "text"));
+                Assert.Equal("1/2", game.Text(Bag + "PageText"));
+                Assert.Equal("×20", game.Text(Items + "2/Num"));
+                Assert.Equal("+2", game.Text(Items + "5/Text"));
+                Assert.False(game.Shows(Bag + "LeftBtn"));
+
+                game.Click(Bag + "RightBtn");
+
+                Assert.Equal("2/2", game.Text(Bag + "PageText"));
+                Assert.Equal("00:59:59", game.Text(Items + "0/LockTime"));
+                Assert.False(game.Shows(Bag + "RightBtn"));
+
+                // opening the second locked slot opens the first too: both slots' prices add up
+                game.Click(Items + "1");
+                Assert.Equal("Spend 30 diamonds to open more bag slots?", game.Text("DialogLayer/PackageDialog/txt_content"));
+                Assert.Equal("×2", game.Text("DialogLayer/PackageDialog/txt_num"));
+                game.Click(Bag + "LeftBtn");
+                Assert.Equal("1/2", game.Text(Bag + "PageText"));
+            }
+        }
+
+        [Fact]
+        public void OpensAllGiftsAndShowsWhatTheyGave()
+        {
+            using (var game = OpenBag())
+            {
+                game.Click(Items + "1");
+                Assert.Equal("Hunter Gift Box", game.Text(Tips + "ItemTips/TopInfo/ItemType"));
+                Assert.Equal("Gift bag", game.Text(Tips + "ItemTips/TopName/name"));
+                Assert.Equal("2", game.Text(Tips + "ItemTips/TopInfo/ItemNum"));
+
+                game.Click(Tips + "ItemTips/btns/alluseItem/alluse_btn");
+
+                const string got = "DialogLayer/GetItemDialog/";
+                Assert.Equal("Gift Opened", game.Text(got + "TopNameText"));
+                Assert.Equal("Enhance Stone", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/name"));
+                Assert.Equal("×5", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click(got + "OKBtn");
+                Assert.Equal("5/30", game.Text(Bag + "text"));
+                Assert.Equal("×25", game.Text(Items + "1/Num"));
+            }
+        }
+
+        [Fact]
+        public void UsesAPackAndTheBagForgetsIt()
+        {
+            using (var game = OpenBag())
+            {
+                game.Click(Items + "0");
+                Assert.Equal("Starter Pack", game.Text(Tips + "ItemTips/TopInfo/ItemType"));
+                game.Click(Tips + "ItemTips/btns/useItem/use_btn");
+
+                Assert.Contains("Bag.useItem", game.Servers.Game.Received);
+                Assert.False(game.Shows("DialogLayer/GetItemDialog"));
+                Assert.Equal("5/30", game.Text(Bag + "text"));
+                Assert.Equal("×2", game.Text(Items + "0/Num"));
+            }
+        }
+
+        [Fact]
+        public void SellsAGemAndTellsItsPrice()
+        {
+            using (var game = OpenBag())
+            {
+                game.Click(Items + "3");
+                Assert.Equal("Attack gem", game.Text(Tips + "ItemTips/TopName/name"));
+                Assert.Equal("30", game.Text(Tips + "ItemTips/SaleInfo/SaleItem/Sale"));
+
+                game.Click(Tips + "ItemTips/btns/material/sell_btn");
+
+                Assert.Contains("Bag.sellItem", game.Servers.Game.Received);
+                Assert.Equal("Sell for 30 gold?", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+            }
+        }
+
+        [Fact]
+        public void EquipmentDetailsShowPowerAndAttributesAndWearIt()
+        {
+            using (var game = OpenBag())
+            {
+                game.Click(Items + "5");
+
+                const string weapon = Tips + "WeaponTips/";
+                Assert.Equal("Leather Helmet", game.Text(weapon + "TopInfo/type"));
+                Assert.Equal("【All classes】Helmet", game.Text(weapon + "TopName/name"));
+                Assert.Equal("+2", game.Text(weapon + "TopInfo/plus"));
+                Assert.Equal("238", game.Text(weapon + "TopInfo/BattleNum"));
+                Assert.StartsWith("HP +120", game.Text(weapon + "MiddleInfo/WeaponInfo"));
+                Assert.Equal("Gem slot 1: empty", game.Text(weapon + "InlayList/inlay0/EffectText"));
+
+                game.Click(weapon + "btns/Package/equip_Btn");
+                Assert.Contains("Equip.fitup", game.Servers.Game.Received);
+                Assert.True(game.Shows("SceneLayer/AttributeView"));
+            }
+        }
+    }
+}

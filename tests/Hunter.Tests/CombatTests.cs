@@ -1,0 +1,174 @@
+using System.Collections.Generic;
+using System.Linq;
+using Galletor.Hunter.Combat.Entities;
+using UnityEngine;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>Combat (job 9) and adventure (job 8): fights started from the screens, played back from the server's combat log.</summary>
+    [Collection("Engine")]
+    public class CombatTests
+    {
+        private const string Hud = "HUDLayer/HUDLayer/", Arena = "SceneLayer/AdventureView/AbattoirView/";
+        private const string Tabs = "SceneLayer/AdventureView/TabButton/Mask/Scroll/Grid/";
+        private const string Endless = "SceneLayer/AdventureView/EndlessView/";
+
+        /// <summary>Logs in (secret: Hero, lv 5; veteran: Vera, lv 20) and closes the offline battles: the combat screen starts.</summary>
+        private static GameSession Start(string password)
+        {
+            var game = new GameSession();
+            game.LogIn("player", password, 1);
+            Assert.True(game.WaitForMainScreen());
+            game.Click("DialogLayer/offLineFightDialog/CloseBtn");
+            return game;
+        }
+
+        private static int Count(GameSession game, string act)
+        {
+            lock (game.Servers.Game.Received)
+            {
+                return game.Servers.Game.Received.Count(a => a == act);
+            }
+        }
+
+        private static Unit UnitOf(GameSession game, string pid)
+        {
+            return game.Shows("Map/Units/" + pid) ? game.Host.Find("Map/Units/" + pid).GetComponent<Unit>() : null;
+        }
+
+        [Fact]
+        public void FightOnTheCombatScreenPlaysToItsReward()
+        {
+            using (var game = Start("secret"))
+            {
+                Assert.True(game.Shows("SceneLayer/CombatUIView/FightBossBtn"));
+                Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log") != "", 30f));
+
+                Assert.Contains("Fight.offLineAward", game.Servers.Game.Received);
+                Assert.Equal("Green Meadow", game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text"));
+                Assert.Equal("Gold +40\nEXP +20\n", game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log"));
+            }
+        }
+
+        [Fact]
+        public void LogPlayerAppliesEachActionOfAFight()
+        {
+            using (var game = Start("secret"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                int fights = Count(game, "Fight.fight");
+                game.Click("SceneLayer/AdventureView/TowerView/Btn_Challenge");
+
+                // the tower fight's last frame before the combat screen's own fights come back
+                float orcHp = 0, heroHp = 0, heroMp = 0;
+                bool goblinDead = false, shaken = false, cooling = false;
+                var buffs = new HashSet<string>();
+                Animation shake = game.Host.Find("CombatCamera/Camera").GetComponent<Animation>();
+                Assert.True(game.Host.RunUntil(() =>
+                {
+                    Unit hero = UnitOf(game, "p_10001"), orc = UnitOf(game, "m_1002"), goblin = UnitOf(game, "m_1001");
+                    if (hero != null && orc != null && goblin != null)
+                    {
+                        orcHp = orc.Properties.Hp;
+                        heroHp = hero.Properties.Hp;
+                        heroMp = hero.Properties.Mp;
+                        goblinDead = !goblin.Properties.IsAlive && !game.Shows("Canvas - CombatHud/FloatBars/m_1001");
+                        UnitSkill skill = hero.Skills.GetSkillByInitialId(102);
+                        cooling |= skill != null && skill.Cooldown > 0;
+                        hero.Buffs.Items.ForEach(b => buffs.Add(b.Id + ":" + b.Duration));
+                    }
+                    shaken |= shake.isPlaying;
+                    return Count(game, "Fight.fight") > fights;
+                }, 40f));
+
+                Assert.Equal(400 - 50 - 60, orcHp);       // damage, crit, a dodge
+                Assert.Equal(300 - 40 - 50 + 30, heroHp); // two hits, a heal
+                Assert.Equal(100 - 20 + 15, heroMp);      // skill 102 costs 20, then +15
+                Assert.True(goblinDead);
+                Assert.True(shaken);                    // the crit shakes the camera
+                Assert.True(cooling);
+                Assert.Equal(new[] { "1:5", "2:0" }, buffs.OrderBy(b => b));  // durations from Configs/Combat
+            }
+        }
+
+        [Fact]
+        public void TowerChallengeWonShowsTheWinDialog()
+        {
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                Assert.Equal("Floor 1", game.Text("SceneLayer/AdventureView/TowerView/Txt_Title"));
+
+                game.Click("SceneLayer/AdventureView/TowerView/Btn_Challenge");
+                Assert.True(game.Shows("DialogLayer/CombatJumpDialog"));
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/TowerWinDialog"), 30f));
+
+                Assert.Equal("Floor 1: Goblin", game.Text("DialogLayer/TowerWinDialog/Txt_Name"));
+                Assert.Contains(">260<", game.Text("DialogLayer/TowerWinDialog/Txt_Damage"));
+                Assert.Equal(1, Count(game, "Tower.fight"));
+            }
+        }
+
+        [Fact]
+        public void LostFightShowsBattleFailedThenTheLossAndNormalFightsResume()
+        {
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "Endless");
+                game.Click(Endless + "Btn_Fight");
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/BattleFailDialog"), 30f));
+                int fights = Count(game, "Fight.fight");
+
+                Assert.Equal("Defeated", game.Text("DialogLayer/BattleFailDialog/TopName/name"));
+                Assert.True(game.Shows("Canvas - CombatHud/deadInfoPanel/Num"));
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/TowerLosDialog"), 15f));
+                Assert.Equal("Floor 2: Orc Chief", game.Text("DialogLayer/TowerLosDialog/Txt_Name"));
+                Assert.True(game.Host.RunUntil(() => Count(game, "Fight.fight") > fights, 10f));
+            }
+        }
+
+        [Fact]
+        public void EndlessResetsToTheFirstFloorAndMopsUpClearedFloors()
+        {
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "Endless");
+                Assert.Equal("Floor 2", game.Text(Endless + "Txt_Title"));
+
+                game.Click(Endless + "Btn_Reset");
+                Assert.Equal("Floor 1", game.Text(Endless + "Txt_Title"));
+                Assert.True(game.Shows(Endless + "EndlessResetSuccesView(Clone)"));
+                game.Host.RunSeconds(2f);
+                Assert.False(game.Shows(Endless + "EndlessResetSuccesView(Clone)"));
+
+                game.Click(Endless + "Btn_MobUp");
+                Assert.Equal(1, Count(game, "Endless.mopup"));
+                Assert.Equal("Floor 2", game.Text(Endless + "Txt_Title"));
+                Assert.Contains("total 20", game.Text("DialogLayer/TowerWinDialog/Txt_Endless"));
+            }
+        }
+
+        [Fact]
+        public void ArenaMatchPlaysTheTeamFightAndShowsTheResult()
+        {
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "Abattoir");
+                game.Click(Arena + "Btn_CreateTeam");
+                game.Click(Arena + "AbattoirCreateBtn");
+                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+                Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
+
+                game.Click(Arena + "Btn_StartBattle");
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirEndDialog"), 30f));
+                Assert.Equal("Victory", game.Text("DialogLayer/AbattoirEndDialog/Title"));
+                Assert.Equal("1230", game.Text("DialogLayer/AbattoirEndDialog/PointText"));
+                Assert.Equal(1, Count(game, "Abattoir.getFight"));
+            }
+        }
+    }
+}

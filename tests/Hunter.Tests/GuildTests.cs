@@ -1,0 +1,183 @@
+using UnityEngine.UI;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>The guild (job 7) from the HUD as Warden ("guild", leader), Mira ("vice"), Ash ("rookie", level 32) or the hero.</summary>
+    [Collection("Engine")]
+    public class GuildTests
+    {
+        private const string Guild = "SceneLayer/SocietyView/";
+        private const string Tabs = Guild + "SocietyBtns/HasSocietyBtns/";
+        private const string Members = Guild + "SocietyMemberPanel/Info_MiddleGrid/MemberDetail(Clone)@";
+        private const string Create = Guild + "CreateSocietyPanel/";
+        private const string List = Guild + "SocietyListPanel/List_SocietyList/SocietyDetail(Clone)@";
+        private const string Info = Guild + "SocietyInfoPanel/";
+        private const string Confirm = "DialogLayer/ConfirmDialog/txt_content";
+        private const string Menu = "DialogLayer/MemberBtnList/";
+
+        private static GameSession OpenGuild(string password)
+        {
+            var game = new GameSession();
+            game.LogIn("hunter", password, 1);
+            Assert.True(game.WaitForMainScreen());
+            game.Click("HUDLayer/HUDLayer/Btn_Society");
+            return game;
+        }
+
+        private static bool Enabled(GameSession game, string path)
+        {
+            return game.Host.Find(path).GetComponent<Button>().interactable;
+        }
+
+        [Fact]
+        public void LeaderSignsInAndTakesAnApplicantIn()
+        {
+            using (var game = OpenGuild("guild"))
+            {
+                Assert.Equal("Joined for 12 days, contributed for 5 days", game.Text("DialogLayer/SocietySignDialog/TipsText"));
+                game.Click("DialogLayer/SocietySignDialog/SignBtn");
+
+                Assert.Equal("Signed in!", game.Text(Confirm));
+                Assert.Equal("Iron Wolves", game.Text(Guild + "SocietyMemberPanel/SocietyNameText"));
+                Assert.Equal("Warden", game.Text(Members + "0/Name"));
+                Assert.Equal("1000", game.Text(Members + "0/ContruBute"));
+
+                game.Click(Tabs + "Btn_Manage");
+                game.Click(Info + "Btn_ApplySociety");
+                Assert.Equal("Lia", game.Text("DialogLayer/ApplyListView/Grid/ApplyDetail(Clone)@0/NameText"));
+                game.Click("DialogLayer/ApplyListView/Grid/ApplyDetail(Clone)@0/AgreeBtn");
+
+                Assert.Equal("Lia joined the guild.", game.Text(Confirm));
+                Assert.Equal(new[] { "Sociaty.getSociaty", "Sociaty.sign", "Sociaty.getApplyList", "Sociaty.agree" },
+                    game.Servers.Game.Received.FindAll(act => act.StartsWith("Sociaty.")));
+            }
+        }
+
+        /// <summary>Touches member row n and checks which of promote, demote and kick its menu offers.</summary>
+        private static void AssertMenu(GameSession game, int n, string name, bool up, bool low, bool kick)
+        {
+            Assert.Equal(name, game.Text(Members + n + "/Name"));
+            game.Click(Members + n);
+            Assert.True(Enabled(game, Menu + "ViewInfoBtn"));
+            Assert.Equal(new[] { up, low, kick },
+                new[] { Enabled(game, Menu + "UpPostBtn"), Enabled(game, Menu + "LowPostBtn"), Enabled(game, Menu + "KickBtn") });
+            game.Click(Menu + "Mask");
+        }
+
+        [Fact]
+        public void OfficesDecideWhoMayPromoteDemoteAndKick()
+        {
+            using (var game = OpenGuild("guild"))
+            {
+                AssertMenu(game, 1, "Mira", false, true, true);
+                AssertMenu(game, 2, "Tamsin", true, false, true);
+                game.Click(Members + "4");
+                game.Click(Menu + "UpPostBtn");
+                Assert.Equal("Elite", game.Text("DialogLayer/SocietyOfficeDlg/OfficeBeforeTxt"));
+                Assert.Equal("Elder", game.Text("DialogLayer/SocietyOfficeDlg/OfficeAfterTxt"));
+                game.Click("DialogLayer/SocietyOfficeDlg/OKbtn");
+
+                Assert.Equal("Elder", game.Text(Members + "4/Post"));
+                Assert.Contains("Sociaty.office", game.Servers.Game.Received);
+            }
+            using (var game = OpenGuild("vice"))
+            {
+                Assert.False(game.Shows("DialogLayer/SocietySignDialog"));
+                AssertMenu(game, 5, "Brom", false, true, true);
+                AssertMenu(game, 0, "Warden", false, false, false);
+            }
+        }
+
+        [Fact]
+        public void CreatingAndJoiningFollowLevelAndNameRules()
+        {
+            using (var game = OpenGuild("secret"))
+            {
+                Assert.Equal("<color=#E41401>Player level 30</color>", game.Text(Create + "CreateInfoText/0"));
+                game.Type(Create + "Create_Input", "Wolves");
+                game.Click(Create + "Create_CreateSocietyBtn");
+                Assert.Equal("You do not meet the requirements to create a guild.", game.Text(Confirm));
+
+                game.Click(Guild + "SocietyBtns/CreateSocietyBtns/Btn_SocietyList");
+                Assert.False(Enabled(game, List + "0/ApplyBtn"));
+                Assert.False(game.Shows(List + "0/AddBtn"));
+            }
+            using (var game = OpenGuild("rookie"))
+            {
+                Assert.Equal("<color=#E41401>VIP level 9</color>", game.Text(Create + "CreateInfoText/1"));
+                game.Click(Create + "Create_CreateSocietyBtn");
+                Assert.Equal("Please enter a guild name.", game.Text(Confirm));
+                game.Type(Create + "Create_Input", "Moonlit Pack");
+                game.Click(Create + "Create_CreateSocietyBtn");
+                Assert.Equal("The name is too long.", game.Text(Confirm));
+                game.Type(Create + "Create_Input", "Moonlit");
+                game.Click(Create + "Create_CreateSocietyBtn");
+                Assert.Equal("Guild created!", game.Text(Confirm));
+                Assert.Single(game.Servers.Game.Received.FindAll(act => act == "Sociaty.create"));
+
+                game.Click(Guild + "SocietyBtns/CreateSocietyBtns/Btn_SocietyList");
+                Assert.True(game.Shows(List + "0/AddBtn") && !game.Shows(List + "0/ApplyBtn"));
+                Assert.True(game.Shows(List + "1/ApplyBtn") && !game.Shows(List + "1/AddBtn"));
+            }
+        }
+
+        [Fact]
+        public void ContributionsLevelTheGuildUp()
+        {
+            using (var game = OpenGuild("guild"))
+            {
+                game.Click(Tabs + "Btn_Manage");
+                game.Click(Info + "Btn_ItemContribute");
+                Assert.Equal("You have none of this item.", game.Text(Confirm));
+
+                game.Click(Info + "Btn_ChooseGoldContri");
+                Assert.Equal("500w", game.Text(Info + "Grid_ChooseGoldContri/2/Num"));
+                game.Click(Info + "Grid_ChooseGoldContri/1");
+                game.Click(Info + "Btn_GoldContribute");
+                Assert.Equal("Guild contribution: 525/500", game.Text(Info + "AllContributionText"));
+                Assert.Equal(1f, game.Host.Find(Info + "GoldContributionBar").GetComponent<Slider>().value);
+
+                game.Click(Info + "Btn_SocietyLvUp");
+                Assert.Equal("<color=#57F10B>1003000/10000</color>", game.Text("DialogLayer/SocietyLvUpDlg/GoldText"));
+                game.Click("DialogLayer/SocietyLvUpDlg/LvupBtn");
+
+                Assert.Equal("Up to 25 members.", game.Text(Info + "LvUpDscText"));
+                Assert.Equal("Guild contribution: 20/1000", game.Text(Info + "AllContributionText"));
+            }
+        }
+
+        [Fact]
+        public void GuildSceneAndManorTeamsLeadIntoFights()
+        {
+            using (var game = OpenGuild("guild"))
+            {
+                const string Scene = Guild + "SocietySencePanel/";
+                game.Click(Tabs + "Btn_Dup");
+                Assert.Equal("Guild Scene - Layer 2", game.Text(Scene + "TitleText"));
+                game.Click(Scene + "LeftBtn");
+                Assert.Equal("Brom", game.Text(Scene + "PassNameText"));
+
+                const string Manor = Guild + "SocietyManorPanel/";
+                game.Click(Tabs + "Btn_Manor");
+                Assert.Equal("Manors held: 1/2", game.Text(Manor + "HoldText"));
+                game.Click(Manor + "ScrollGO/SocietyManorItem(Clone)@0");
+                game.Click("DialogLayer/ManorDetailDialog/UseBtn");
+                game.Click(Manor + "TeamListGO/CreateTeamBtn");
+                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+                game.Click(Manor + "ScrollGO/SocietyManorItem(Clone)@0");
+                game.Click("DialogLayer/ManorDetailDialog/UseBtn");
+                Assert.Equal("Warden", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)/NameText"));
+                game.Click(Manor + "MyTeamGO/StartBattleBtn");
+                Assert.Contains("GulidFight.startMatch", game.Servers.Game.Received);
+
+                game.Click(Tabs + "Btn_Dup");
+                game.Click(Scene + "BattleBtn");
+                Assert.Equal("Guild Scene", game.Text("DialogLayer/CombatJumpDialog/BattleName"));
+                game.Host.RunSeconds(3);
+                game.Settle();
+                Assert.Contains("Sociaty.fight", game.Servers.Game.Received);
+            }
+        }
+    }
+}

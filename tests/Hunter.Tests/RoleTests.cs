@@ -1,0 +1,160 @@
+using Galletor.Hunter.View.Common;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Hunter.Tests
+{
+    /// <summary>Role, titles, god head, martial (job 6): the role screens from the HUD against the stand-in servers.</summary>
+    [Collection("Engine")]
+    public class RoleTests
+    {
+        private const string Hud = "HUDLayer/HUDLayer/";
+        private const string Role = "SceneLayer/AttributeView/";
+        private const string Titles = "DialogLayer/TitleDialog/";
+        private const string Martial = "SceneLayer/MartialView/";
+
+        private static GameSession Start(string password, string hudButton)
+        {
+            var game = new GameSession();
+            game.LogIn("hero", password, 1);
+            Assert.True(game.WaitForMainScreen());
+            game.Click(Hud + hudButton);
+            return game;
+        }
+
+        private static string Number(GameSession game, string path)
+        {
+            return game.Host.Find(path).GetComponent<ImgStrView>().value;
+        }
+
+        private static string Sprite(GameSession game, string path)
+        {
+            return game.Host.Find(path).GetComponent<Image>().sprite.name;
+        }
+
+        [Fact]
+        public void RoleScreenShowsAttributesAndPowerAndChangesTitle()
+        {
+            using (var game = Start("secret", "Btn_Attribut"))
+            {
+                Assert.Equal("60", game.Text(Role + "Txt_Fighting"));
+                Assert.Equal("40", game.Text(Role + "Txt_Defense"));
+                Assert.Equal("900", game.Text(Role + "Txt_Life"));
+                Assert.Equal("2292", Number(game, Role + "Isv_power"));
+                Assert.Equal("rookie", Sprite(game, Role + "TitleButton"));
+
+                game.Click(Role + "TitleButton");
+                game.Click(Titles + "TitleGrid/TitleDetail(Clone)@2");
+                Assert.Equal("Title bonus (owned)", game.Text(Titles + "AddAttriTitleText"));
+                Assert.Contains("Attack +50", game.Text(Titles + "AddAttriText"));
+                game.Click(Titles + "EquipButton");
+
+                Assert.False(game.Shows(Titles + "EquipButton"));
+                Assert.Contains("User.changeTitle", game.Servers.Game.Received);
+                Assert.Equal("105", game.Text(Role + "Txt_Fighting"));
+                Assert.Equal("1350", game.Text(Role + "Txt_Life"));
+                Assert.Equal("3527", Number(game, Role + "Isv_power"));
+                Assert.Equal("1235", Number(game, Role + "Isv_addPower"));
+                Assert.Equal("dragon_slayer", Sprite(game, Role + "TitleButton"));
+            }
+        }
+
+        [Fact]
+        public void TitleListMarksTitlesNotOwnedAndTakesTheTitleOff()
+        {
+            using (var game = Start("secret", "Btn_Attribut"))
+            {
+                game.Click(Role + "TitleButton");
+                game.Click(Titles + "TitleGrid/TitleDetail(Clone)@3");
+                Assert.Equal("Title bonus (not owned)", game.Text(Titles + "AddAttriTitleText"));
+                Assert.Equal("Reach level 50.", game.Text(Titles + "GetWayText"));
+                Assert.False(game.Host.Find(Titles + "EquipButton").GetComponent<Button>().interactable);
+
+                game.Click(Titles + "TitleGrid/TitleDetail(Clone)@0");
+                Assert.Equal("", game.Text(Titles + "AddAttriText"));
+                game.Click(Titles + "EquipButton");
+
+                Assert.Equal("0", Sprite(game, Role + "TitleButton"));
+                Assert.Equal("55", game.Text(Role + "Txt_Fighting"));
+            }
+        }
+
+        [Fact]
+        public void GodHeadStarUpBuysMissingEssenceOrAddsStarExperience()
+        {
+            using (var game = Start("secret", "Btn_GodHead"))
+            {
+                Assert.Equal("<color=#0054ff>Sun God +1</color>", game.Text(Role + "Center/GodHead/AdvanceLevel/name"));
+                Assert.Equal("55", game.Text(Role + "Txt_Fighting"));
+                Assert.Equal("1540", Number(game, Role + "Isv_power"));
+
+                game.Click(Role + "StarLevelUpButton");
+                const string View = "SceneLayer/GodHeadView/";
+                Assert.Equal("40/200", game.Text(View + "Txt_Progress"));
+                Assert.Equal("Cost: Divine Essence 0/<color=#ff0000>2</color>", game.Text(View + "Txt_Consume"));
+
+                // not enough essence: the buy dialog offers the two missing, nothing is sent
+                game.Click(View + "Btn_StarUp");
+                Assert.Equal("Divine Essence", game.Text("DialogLayer/AttriBuyItemView/ItemNameText"));
+                Assert.Equal("40", game.Text("DialogLayer/AttriBuyItemView/ItemBuyPriceText"));
+                Assert.DoesNotContain("Godhead.starLevelUp", game.Servers.Game.Received);
+                game.Click("DialogLayer/AttriBuyItemView/Mask");
+
+                // auto buy: the server pays and adds star experience
+                game.Click(View + "Toggle_AutoBuy");
+                game.Click(View + "Btn_StarUp");
+                Assert.Contains("Godhead.starLevelUp", game.Servers.Game.Received);
+                Assert.Equal("50/200", game.Text(View + "Txt_Progress"));
+            }
+        }
+
+        [Fact]
+        public void MartialSkillLevelsUpToItsLastLevel()
+        {
+            using (var game = Start("secret", "Btn_Martial"))
+            {
+                const string Detail = Martial + "bottom/MartialDetail/";
+                Assert.Equal("1级", game.Text(Detail + "BringSkillList/0/Level"));
+                Assert.Equal("Description: A quick cut.\nNext level: A quicker, deeper cut.\nRequires level lime3",
+                    game.Text(Detail + "martialState/detailText"));
+                Assert.Equal("Enhance Stone\t<color=#57F10B>20/1</color>", game.Text(Detail + "UseInfo/material/materialText"));
+
+                game.Click(Detail + "martialState/martialUpBtn");
+                game.Host.RunSeconds(5f);
+
+                Assert.Contains("Skill.levelUp", game.Servers.Game.Received);
+                Assert.Equal("2级", game.Text(Detail + "BringSkillList/0/Level"));
+                Assert.StartsWith("Description: A quicker, deeper cut.\nMax level reached", game.Text(Detail + "martialState/detailText"));
+                Assert.False(game.Host.Find(Detail + "martialState/martialUpBtn").GetComponent<Button>().interactable);
+                Assert.Equal("4900", game.Text(Hud + "Txt_Coin"));
+            }
+        }
+
+        [Fact]
+        public void MeridiansOpenAtLevelTwelveAndLightTheNextAcupoint()
+        {
+            using (var game = Start("secret", "Btn_Martial"))
+            {
+                game.Click(Martial + "RegulatingBtn");
+                Assert.Equal("Meridians unlock at level 12.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.False(game.Shows(Martial + "bottom/RegulatingDetail/LevelUpBtn"));
+            }
+            using (var game = Start("master", "Btn_Martial"))
+            {
+                const string Detail = Martial + "bottom/RegulatingDetail/";
+                game.Click(Martial + "RegulatingBtn");
+                Assert.Equal("HP+50", game.Text(Detail + "RegulatingPont/Star_1/1001/PointName"));
+                Assert.Equal("可激活", game.Text(Detail + "RegulatingPont/Star_1/1002/PointName"));
+                Assert.Equal("Success chance: 70%", game.Text(Detail + "CurrentInfoGO/Posiility"));
+
+                game.Click(Detail + "LevelUpBtn");
+                game.Host.RunSeconds(5f);
+
+                Assert.Contains("Acupoint.charge", game.Servers.Game.Received);
+                Assert.Equal("Cloud Gate", game.Text(Detail + "RegulatingPont/Star_2/2001/name"));
+                Assert.Equal("Attribute bonus\nAttack+5%", game.Text(Detail + "TopInfo/detail"));
+                Assert.False(game.Shows(Detail + "RegulatingPont/Star_1"));
+            }
+        }
+    }
+}
