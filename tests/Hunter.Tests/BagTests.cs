@@ -98,6 +98,9 @@ namespace Hunter.Tests
 
                 Assert.Contains("Bag.sellItem", game.Servers.Game.Received);
                 Assert.Equal("Sell for 30 gold?", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                Assert.Equal("5/30", game.Text(Bag + "text"));
             }
         }
 

@@ -119,6 +119,22 @@ namespace Hunter.Tests
             }
         }
 
+        [Fact]
+        public void WhisperToAUserNotConnectedComesBackAsError()
+        {
+            using (var game = new GameSession())
+            {
+                TestChatClient alice = Connect(game, "1", "Alice");
+
+                alice.Whisper("42", "anyone there?");
+
+                Assert.True(RunUntil(game, () => alice.Received<ChatErrorResponse>().Any()));
+                Assert.Equal(ChatErrorCode.UserOffline, alice.Received<ChatErrorResponse>().Single().Code);
+                Assert.Empty(alice.Received<WhisperMessageResponse>());
+                Assert.True(alice.IsConnected && alice.IsLogin);
+            }
+        }
+
         // A chat line as the game writes it (NormalChatData): who says it, then what.
         private static string Line(string uid, string name, string text)
         {
@@ -207,6 +223,7 @@ namespace Hunter.Tests
                 AddListener<JoinChannelSucceedResponse>(mReceived.Add);
                 AddListener<ChannelMessageResponse>(mReceived.Add);
                 AddListener<WhisperMessageResponse>(mReceived.Add);
+                AddListener<ChatErrorResponse>(mReceived.Add);
             }
         }
     }
