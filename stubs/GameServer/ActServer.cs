@@ -8,7 +8,8 @@
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
-// server's Values (the addresses of the other stand-in servers).
+// server's Values (the addresses of the other stand-in servers). {ct} is the game clock's time (Unix seconds: the
+// servers' start time plus the engine's virtual time), {start+N} / {start-N} a time N seconds from the start.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,18 @@ namespace GameServer
         public string Url
         {
             get { return "http://127.0.0.1:" + Port + "/"; }
+        }
+
+        /// <summary>
+        /// The clock's start, Unix seconds: today at 10:00 on this machine's clock, so that a run meets the same times
+        /// of day (the world boss's hours) whenever it runs.
+        /// </summary>
+        public long StartTime = new DateTimeOffset(DateTime.Today.AddHours(10)).ToUnixTimeSeconds();
+
+        /// <summary>The game clock: the start time plus the engine's virtual time, which stands still while a request is answered.</summary>
+        public long Now
+        {
+            get { return StartTime + (long)UnityEngine.Time.realtimeSinceStartup; }
         }
 
         /// <summary>Values that answers may name besides the request's fields.</summary>
@@ -196,6 +209,8 @@ namespace GameServer
                 string conf = Path.Combine(mConf, Path.GetFileName(dtype) + ".json");
                 text = text.Replace("{conf}", File.Exists(conf) ? File.ReadAllText(conf) : "[]");
             }
+            text = Regex.Replace(text, @"\{ct\}|\{start([+-][0-9]+)?\}", m =>
+                (m.Value == "{ct}" ? Now : StartTime + (m.Groups[1].Success ? long.Parse(m.Groups[1].Value) : 0)).ToString());
             return Regex.Replace(text, @"\{([A-Za-z_][A-Za-z0-9_]*)\}", m =>
             {
                 string value;

@@ -20,6 +20,7 @@ namespace GameServer
             Game = new ActServer(Path.Combine(data, "acts"), Path.Combine(data, "conf"), gamePort);
             Spp = new ActServer(Path.Combine(data, "spp"), null, sppPort);
             Spp.SessionCookie = "sid";
+            Spp.StartTime = Game.StartTime;
             Chat = new ChatServer(chatPort);
             Chat.Start();
             string push = Path.Combine(data, "push");

@@ -15,8 +15,8 @@ namespace UnityEngine
         internal const float FrameStep = 1f / 30f;
         /// <summary>Virtual seconds between FixedUpdate calls (Unity's default).</summary>
         internal const float FixedStep = 0.02f;
-        /// <summary>Real milliseconds a frame waits at most for a request in flight.</summary>
-        private const int NetworkWaitMs = 5;
+        /// <summary>Real milliseconds a frame waits at most for the requests in flight before the host fails.</summary>
+        private const int NetworkWaitMs = 60000;
 
         private const BindingFlags AllInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
@@ -166,14 +166,18 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Network I/O is real: while a request is in flight a frame waits a little real time for it.</summary>
+        /// <summary>
+        /// Network I/O is real, but virtual time does not advance while a request is in flight: the next frame waits in
+        /// real time for every answer, so a run gives the same result at any load. An answer that never comes fails the host.
+        /// </summary>
         private static void WaitForRequests()
         {
             s_Requests.RemoveAll(t => t.IsCompleted);
-            if (s_Requests.Count > 0)
+            if (s_Requests.Count > 0 && !Task.WaitAll(s_Requests.ToArray(), NetworkWaitMs))
             {
-                Task.WaitAny(s_Requests.ToArray(), NetworkWaitMs);
+                throw new TimeoutException("No answer to a request in " + NetworkWaitMs / 1000 + " real seconds");
             }
+            s_Requests.Clear();
         }
 
         internal static int RequestsInFlight

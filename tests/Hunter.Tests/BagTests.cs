@@ -35,7 +35,9 @@ namespace Hunter.Tests
                 game.Click(Bag + "RightBtn");
 
                 Assert.Equal("2/2", game.Text(Bag + "PageText"));
-                Assert.Equal("00:59:59", game.Text(Items + "0/LockTime"));
+                // the slot opens an hour after the servers' start (nextOpenTime): the countdown to it, give or take a second
+                System.TimeSpan left = System.TimeSpan.Parse(game.Text(Items + "0/LockTime"));
+                Assert.InRange(left.TotalSeconds, game.Servers.Game.StartTime + 3600 - game.Servers.Game.Now - 1, game.Servers.Game.StartTime + 3600 - game.Servers.Game.Now + 1);
                 Assert.False(game.Shows(Bag + "RightBtn"));
 
                 // opening the second locked slot opens the first too: both slots' prices add up

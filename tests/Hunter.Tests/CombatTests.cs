@@ -20,6 +20,12 @@ namespace Hunter.Tests
             var game = new GameSession();
             game.LogIn("player", password, 1);
             Assert.True(game.WaitForMainScreen());
+            if (password == "veteran")
+            {
+                // level 15 and over: the world boss (open all day) calls first, then the offline battles show
+                Assert.Equal("The world boss has appeared! Go fight it?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/cancel_btn");
+            }
             game.Click("DialogLayer/offLineFightDialog/CloseBtn");
             return game;
         }
@@ -141,8 +147,7 @@ namespace Hunter.Tests
                 game.Click(Endless + "Btn_Reset");
                 Assert.Equal("Floor 1", game.Text(Endless + "Txt_Title"));
                 Assert.True(game.Shows(Endless + "EndlessResetSuccesView(Clone)"));
-                game.Host.RunSeconds(2f);
-                Assert.False(game.Shows(Endless + "EndlessResetSuccesView(Clone)"));
+                Assert.True(game.Host.RunUntil(() => !game.Shows(Endless + "EndlessResetSuccesView(Clone)"), 5f));
 
                 game.Click(Endless + "Btn_MobUp");
                 Assert.Equal(1, Count(game, "Endless.mopup"));

@@ -48,7 +48,8 @@ namespace Hunter.Tests
                 Assert.Equal("Friends: <color=#57F10B>2</color>", game.Text(Friends + "FriendNumText"));
                 Assert.Equal("Tamsin", game.Text(Friends + "FriendGrid/FriendDetail(Clone)@0/NameText"));
                 Assert.Equal("Power: 7210", game.Text(Friends + "FriendGrid/FriendDetail(Clone)@1/BattleText"));
-                Assert.StartsWith("Last online 2023/11/", game.Text(Friends + "FriendGrid/FriendDetail(Clone)@1/LastLoginText"));
+                System.DateTime lastOnline = System.DateTimeOffset.FromUnixTimeSeconds(game.Servers.Game.StartTime - 100000).LocalDateTime;
+                Assert.Equal("Last online " + lastOnline.ToString("yyyy/M/d"), game.Text(Friends + "FriendGrid/FriendDetail(Clone)@1/LastLoginText"));
 
                 game.Click(Friends + "SearchFriendBtn");
                 game.Type(Search + "InputNameField", "Nobody");

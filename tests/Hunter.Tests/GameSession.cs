@@ -18,8 +18,16 @@ namespace Hunter.Tests
         public readonly StandInServers Servers = new StandInServers();
         public readonly EngineHost Host;
 
+        // the session a failed test left open: the next one ends it first
+        private static GameSession sOpen;
+
         public GameSession()
         {
+            if (sOpen != null)
+            {
+                sOpen.Dispose();
+            }
+            sOpen = this;
             UpgradeConfig.SetServers(Servers.Game.Url, Servers.Spp.Url, Servers.Chat.Host, Servers.Chat.Port);
             Host = new EngineHost();
             Host.Start<M6Main>();
@@ -87,6 +95,11 @@ namespace Hunter.Tests
         /// <summary>The game quits once its requests are answered (nothing of this run waits on a later one).</summary>
         public void Dispose()
         {
+            if (sOpen != this)
+            {
+                return;
+            }
+            sOpen = null;
             Host.RunUntil(() => !Host.NetworkBusy, 30f);
             Application.Quit();
             Host.RunFrames(1);

@@ -174,9 +174,7 @@ namespace Hunter.Tests
                 game.Click(Tabs + "Btn_Dup");
                 game.Click(Scene + "BattleBtn");
                 Assert.Equal("Guild Scene", game.Text("DialogLayer/CombatJumpDialog/BattleName"));
-                game.Host.RunSeconds(3);
-                game.Settle();
-                Assert.Contains("Sociaty.fight", game.Servers.Game.Received);
+                Assert.True(game.Host.RunUntil(() => { lock (game.Servers.Game.Received) return game.Servers.Game.Received.Contains("Sociaty.fight"); }, 10f));
             }
         }
     }

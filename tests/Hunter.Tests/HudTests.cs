@@ -178,7 +178,7 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/VIPView/LogoutBtn");
                 game.Type(GameSession.Login + "pwdInput", "secret");
                 game.Host.Click(GameSession.Login + "loginBtn");
-                Assert.True(game.Shows("TopMsgLayer/LoadingView(Clone)"));
+                Assert.True(game.Host.RunUntil(() => game.Shows("TopMsgLayer/LoadingView(Clone)"), 10f));
 
                 Assert.True(game.WaitForMainScreen());
                 Assert.False(game.Shows("TopMsgLayer/LoadingView(Clone)"));

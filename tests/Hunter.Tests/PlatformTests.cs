@@ -47,7 +47,7 @@ namespace Hunter.Tests
         {
             game.Click(Hud + "Btn_Recharge");
             game.Click("SceneLayer/RechargeView/Grid/RechargeDetail(Clone)");
-            game.Host.RunSeconds(4f);
+            Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/ConfirmDialog"), 10f));
             game.Settle();
         }
 

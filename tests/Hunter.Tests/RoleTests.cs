@@ -120,7 +120,7 @@ namespace Hunter.Tests
                 Assert.Equal("Enhance Stone\t<color=#57F10B>20/1</color>", game.Text(Detail + "UseInfo/material/materialText"));
 
                 game.Click(Detail + "martialState/martialUpBtn");
-                game.Host.RunSeconds(5f);
+                Assert.True(game.Host.RunUntil(() => game.Text(Detail + "BringSkillList/0/Level") == "2级", 10f));
 
                 Assert.Contains("Skill.levelUp", game.Servers.Game.Received);
                 Assert.Equal("2级", game.Text(Detail + "BringSkillList/0/Level"));
@@ -148,7 +148,7 @@ namespace Hunter.Tests
                 Assert.Equal("Success chance: 70%", game.Text(Detail + "CurrentInfoGO/Posiility"));
 
                 game.Click(Detail + "LevelUpBtn");
-                game.Host.RunSeconds(5f);
+                Assert.True(game.Host.RunUntil(() => game.Shows(Detail + "RegulatingPont/Star_2/2001/name"), 10f));
 
                 Assert.Contains("Acupoint.charge", game.Servers.Game.Received);
                 Assert.Equal("Cloud Gate", game.Text(Detail + "RegulatingPont/Star_2/2001/name"));

@@ -61,7 +61,7 @@ namespace Hunter.Tests
                 string chests = Panel + "TresurePanel(Clone)/";
                 Assert.Equal("Free", game.Text(chests + "RightOneText"));
                 game.Click(chests + "LeftOneBtn");
-                game.Host.RunSeconds(2f);
+                Assert.True(game.Host.RunUntil(() => game.Shows(Dialog + "ShopChestAwardDialog"), 10f));
                 Assert.Equal("Enhance Stone", game.Text(Dialog + "ShopChestAwardDialog/ItemGrid/AwardItem(Clone)/Name"));
                 Assert.Equal("Left today: 4", game.Text(chests + "LeftLastText"));
 
@@ -100,7 +100,7 @@ namespace Hunter.Tests
                 Assert.Equal("Get diamonds (double on first purchase)", game.Text(offers + "/InfoText"));
 
                 game.Click(offers);
-                game.Host.RunSeconds(4f);
+                Assert.True(game.Host.RunUntil(() => game.Shows(Dialog + "ConfirmDialog"), 10f));
                 game.Settle();
                 Assert.Equal(new[] { "Order.create", "Order.get" }, game.Servers.Spp.Received.FindAll(act => act.StartsWith("Order.")));
                 Assert.Equal("Recharge failed.", game.Text(Dialog + "ConfirmDialog/txt_content"));
