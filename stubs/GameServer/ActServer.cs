@@ -25,7 +25,7 @@ namespace GameServer
     {
         private readonly string mActs;
         private readonly string mConf;
-        private readonly HttpListener mListener = new HttpListener();
+        private HttpListener mListener = new HttpListener();
         private Thread mThread;
 
         public int Port { get; private set; }
@@ -69,8 +69,27 @@ namespace GameServer
         {
             mActs = actsFolder;
             mConf = confFolder;
-            Port = port != 0 ? port : FreePort();
-            mListener.Prefixes.Add(Url);
+            Port = port;
+            if (port != 0)
+            {
+                mListener.Prefixes.Add(Url);
+                return;
+            }
+            // any free port: listening from now on, as another program may take a probed port before Start
+            for (int tries = 1; ; tries++)
+            {
+                Port = FreePort();
+                mListener = new HttpListener();
+                mListener.Prefixes.Add(Url);
+                try
+                {
+                    mListener.Start();
+                    return;
+                }
+                catch (HttpListenerException) when (tries < 10)
+                {
+                }
+            }
         }
 
         public static int FreePort()
@@ -84,7 +103,10 @@ namespace GameServer
 
         public void Start()
         {
-            mListener.Start();
+            if (!mListener.IsListening)
+            {
+                mListener.Start();
+            }
             mThread = new Thread(Serve) { IsBackground = true, Name = "ActServer:" + Port };
             mThread.Start();
         }
