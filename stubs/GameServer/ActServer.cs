@@ -2,7 +2,7 @@
 // each "?act=Module.method" request from a data file.
 //   <acts>/X.json               the answer to act X
 //   <acts>/X/field=value.json   the answer when the request's field has that value (first match by name wins);
-//                               the account (puid) that logged in, and the name it created (User.main), come back
+//                               the account (puid) that logged in, and the name and sex it created (User.main), come back
 //                               as cookies with every later request
 //   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
@@ -127,7 +127,7 @@ namespace GameServer
                 body = Respond(act, fields);
                 answeredAct = act;
                 answeredFields = fields;
-                // the login's account (puid) and the nickname it created (User.main) are kept as session cookies,
+                // the login's account (puid) and the nickname and sex it created (User.main) are kept as session cookies,
                 // so later answers may differ by account and name it
                 string puid, nick;
                 Cookie session = context.Request.Cookies["puid"];
@@ -138,6 +138,7 @@ namespace GameServer
                 if (act == "User.main" && fields.TryGetValue("name", out nick))
                 {
                     context.Response.AppendHeader("Set-Cookie", "name=" + Uri.EscapeDataString(nick) + "; Path=/");
+                    context.Response.AppendHeader("Set-Cookie", "sex=" + Uri.EscapeDataString(fields["sex"]) + "; Path=/");
                 }
             }
             catch (Exception e)

@@ -152,6 +152,14 @@ namespace Hunter.Tests
                 game.Click(Hud + "Btn_Adventure");
                 Assert.Equal("Adventure unlocks at level 5.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
                 Assert.False(game.Shows("SceneLayer/AdventureView"));
+
+                // the idle fight that the finished guide started stops with the logout
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                game.Click(Hud + "Btn_Head");
+                game.Click("DialogLayer/VIPView/LogoutBtn");
+                int fights = game.Servers.Game.Received.FindAll(act => act == "Fight.fight").Count;
+                game.Host.RunSeconds(30f);
+                Assert.Equal(fights, game.Servers.Game.Received.FindAll(act => act == "Fight.fight").Count);
             }
         }
 
