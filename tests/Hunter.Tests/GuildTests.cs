@@ -165,11 +165,12 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/ManorDetailDialog/UseBtn");
                 game.Click(Manor + "TeamListGO/CreateTeamBtn");
                 game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
-                game.Click(Manor + "ScrollGO/SocietyManorItem(Clone)@0");
-                game.Click("DialogLayer/ManorDetailDialog/UseBtn");
                 Assert.Equal("Warden", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)/NameText"));
                 game.Click(Manor + "MyTeamGO/StartBattleBtn");
                 Assert.Contains("GulidFight.startMatch", game.Servers.Game.Received);
+                game.Click(Manor + "MyTeamGO/ExitTeamBtn");
+                game.Click(Manor + "TeamListGO/TeamGrid/ManorTeamItem(Clone)");
+                Assert.Equal("Mira", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)@0/NameText"));
 
                 game.Click(Tabs + "Btn_Dup");
                 game.Click(Scene + "BattleBtn");

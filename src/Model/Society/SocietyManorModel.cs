@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine;
 using Galletor.Hunter.Combat.Data;
 using Galletor.Hunter.Controller.CombatUI;
+using Galletor.Hunter.Controller.Society;
 using Galletor.Hunter.Framework.Common;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
@@ -111,7 +112,7 @@ namespace Galletor.Hunter.Model.Society
             form.AddField("sid", sid);
             form.AddField("power", heroPower);
             form.AddField("passwd", pwd);
-            TeamAct("?act=GulidFight.createTeam", form);
+            TeamAct("?act=GulidFight.createTeam", form, true);
         }
 
         public void AddTeam(long teamId, string pwd)
@@ -119,7 +120,7 @@ namespace Galletor.Hunter.Model.Society
             WWWForm form = new WWWForm();
             form.AddField("teamId", teamId.ToString());
             form.AddField("passwd", pwd);
-            TeamAct("?act=GulidFight.joinTeam", form);
+            TeamAct("?act=GulidFight.joinTeam", form, true);
         }
 
         public void KickTeam(long uid)
@@ -259,11 +260,16 @@ namespace Galletor.Hunter.Model.Society
             GetTeamInfo();
         }
 
-        private void TeamAct(string act, WWWForm form)
+        private void TeamAct(string act, WWWForm form, bool joined = false)
         {
             HTTP.JsonAct(act, form, ret =>
             {
                 SetTeam(ret.data == null ? null : ret.data["team"]);
+                //创建/加入后：队伍列表换成我的队伍（我的队伍随 ChangedEvent 刷新）
+                if (joined)
+                {
+                    SocietyController.Instance.View.SocietyManorPanel.ShowTeamView(_currentMap);
+                }
             }, true, false);
         }
 
