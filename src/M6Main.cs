@@ -3,10 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using Galletor.Hunter.Controller.Common;
 using Galletor.Hunter.Controller.Spp;
 using Galletor.Hunter.Framework;
 using Galletor.Hunter.Framework.Dialog;
 using Galletor.Hunter.Framework.GameTime;
+using Galletor.Hunter.Framework.Resource;
 using Galletor.Hunter.Framework.UI;
 using Galletor.Hunter.Platform;
 
@@ -74,7 +76,7 @@ namespace Galletor.Hunter
             player.SetActive(true);
         }
 
-        private void Start()
+        private IEnumerator Start()
         {
             //框架
             var time = TimeManager.Instance;
@@ -83,6 +85,17 @@ namespace Galletor.Hunter
 
             //平台 SDK
             MpassportController.Instance().InitSDK();
+
+            //资源更新：注册表在游戏服务器上，资源包的 CDN 也用它的地址；与本地资源版本比较，变了的包重新下载，更新完（或失败）再登录
+            var resources = ResourceSystem.Instance;
+            resources.Initialize(new ResourceSystemConfig { CdnRoot = Framework.Config.Config.HTTPROOT, UpdateMode = UpdateMode.ONLINE });
+            resources.BeginUpdate(true);
+            LoadingViewController.Instance.Show("update");
+            while (resources.Status == ResourceStatus.Unchecked && resources.Progress < 1)
+            {
+                yield return null;
+            }
+            LoadingViewController.Instance.close("update");
 
             //服务器列表 + 登录界面
             SppController.Instance.InitStart(false);

@@ -5,6 +5,7 @@
 //                               the account (puid) that logged in, and the name and sex it created (User.main), come back
 //                               as cookies with every later request
 //   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
+//   <acts>/<path>.json          the answer to a request with no act, by its path (the resource registry, packages)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
@@ -119,7 +120,8 @@ namespace GameServer
             try
             {
                 Dictionary<string, string> fields = ReadFields(context.Request);
-                string act = context.Request.QueryString["act"] ?? string.Empty;
+                // a request with no act (the resource registry and packages) is answered by its path: acts/<path>.json
+                string act = context.Request.QueryString["act"] ?? context.Request.Url.AbsolutePath.TrimStart('/');
                 lock (Received)
                 {
                     Received.Add(act);

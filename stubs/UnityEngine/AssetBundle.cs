@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.AssetBundle): bundles are missing art; a bundle hands out blank
-// placeholders named after the asset's last path part (text assets come from the game's Resources folder).
+// placeholders named after the asset's last path part (text assets come from the game's Resources folder, else from
+// a downloaded bundle's body).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,6 +10,9 @@ namespace UnityEngine
     public sealed class AssetBundle : Object
     {
         private readonly Dictionary<string, Object> m_Assets = new Dictionary<string, Object>();
+
+        /// <summary>A downloaded bundle: the body the server sent, its text asset when the Resources folder has none (a registry).</summary>
+        internal byte[] Body;
 
         private AssetBundle(string name)
         {
@@ -36,8 +40,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A TextAsset is read from the Resources folder ("Assets/Resources/" and the extension dropped);
-        /// anything else is a placeholder. The same name gives the same object until Unload.
+        /// A TextAsset is read from the Resources folder ("Assets/Resources/" and the extension dropped), else from a
+        /// downloaded bundle's body; anything else is a placeholder. The same name gives the same object until Unload.
         /// </summary>
         public Object LoadAsset(string name, Type type)
         {
@@ -52,6 +56,10 @@ namespace UnityEngine
                 string path = name.StartsWith("Assets/Resources/") ? name.Substring("Assets/Resources/".Length) : name;
                 string ext = Path.GetExtension(path);
                 asset = Resources.Load<TextAsset>(ext.Length > 0 ? path.Substring(0, path.Length - ext.Length) : path);
+                if (asset == null && Body != null && Body.Length > 0)
+                {
+                    asset = new TextAsset(name, Body);
+                }
             }
             else
             {

@@ -156,7 +156,7 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>A downloaded bundle is missing art: a placeholder bundle; null when the download failed.</summary>
+        /// <summary>A downloaded bundle is missing art: a placeholder bundle holding the downloaded body; null when the download failed.</summary>
         public AssetBundle assetBundle
         {
             get
@@ -165,6 +165,7 @@ namespace UnityEngine
                 if (m_AssetBundle == null && m_Error == null)
                 {
                     m_AssetBundle = AssetBundle.Placeholder(m_Url.Split('?')[0]);
+                    m_AssetBundle.Body = m_Bytes;
                 }
                 return m_AssetBundle;
             }

@@ -13,6 +13,10 @@ namespace Hunter.Tests
         {
             using (var game = new GameSession())
             {
+                // the start's resource check: the registry, then the changed package (not the built-in one)
+                Assert.Contains("public/u3d_registry/zh_cn/registry_1.patch", game.Servers.Game.Received);
+                Assert.Contains("u3d_1/zh_cn/ui_login.unity3d", game.Servers.Game.Received);
+                Assert.DoesNotContain("u3d_1/zh_cn/builtin_font.unity3d", game.Servers.Game.Received);
                 Assert.Equal("Server 1 Dawn", game.Text(GameSession.Login + "serverText"));
                 game.LogIn("hero", "secret", 1);
 
