@@ -99,7 +99,7 @@ namespace Hunter.Tests
                 game.Click(Tips + "ItemTips/btns/material/sell_btn");
 
                 Assert.Contains("Bag.sellItem", game.Servers.Game.Received);
-                Assert.Equal("Sell for 30 gold?", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.Equal("Sold for 30 gold.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
 
                 game.Click("DialogLayer/ConfirmDialog/Button");
                 Assert.Equal("5/30", game.Text(Bag + "text"));

@@ -165,7 +165,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenForge("smith"))
             {
-                Assert.Equal("Max enhance level reached (+11)", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
+                Assert.Equal("Enhance cap reached. Advance it to enhance further (up to +11).", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
                 game.Click(Panel + "EquipMax(Clone)/UseBtn");
                 Assert.Equal("1星", game.Text(Panel + "Upstar(Clone)/BeforeStar"));
                 Assert.DoesNotContain("Equip.levelUp", game.Servers.Game.Received);
@@ -186,7 +186,7 @@ namespace Hunter.Tests
                 game.Click(Smelt + "SmeltButton");
 
                 Assert.Equal("25", game.Text(Smelt + "SmeltNumText"));
-                Assert.Equal("Smelting value +25", game.Text(Smelt + "SmeltResult/TextLayer/InfoLabe"));
+                Assert.Equal("Smelting points +25", game.Text(Smelt + "SmeltResult/TextLayer/InfoLabe"));
             }
         }
 

@@ -115,7 +115,7 @@ namespace Hunter.Tests
             {
                 const string Detail = Martial + "bottom/MartialDetail/";
                 Assert.Equal("1级", game.Text(Detail + "BringSkillList/0/Level"));
-                Assert.Equal("Description: A quick cut.\nNext level: A quicker, deeper cut.\nRequires level lime3",
+                Assert.Equal("Description: A quick cut.\nNext level: A quicker, deeper cut.\nRequires level <color=lime>3</color>",
                     game.Text(Detail + "martialState/detailText"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>20/1</color>", game.Text(Detail + "UseInfo/material/materialText"));
 
@@ -124,7 +124,7 @@ namespace Hunter.Tests
 
                 Assert.Contains("Skill.levelUp", game.Servers.Game.Received);
                 Assert.Equal("2级", game.Text(Detail + "BringSkillList/0/Level"));
-                Assert.StartsWith("Description: A quicker, deeper cut.\nMax level reached", game.Text(Detail + "martialState/detailText"));
+                Assert.Equal("Description: A quicker, deeper cut.\nNext level: none\nMax level reached", game.Text(Detail + "martialState/detailText"));
                 Assert.False(game.Host.Find(Detail + "martialState/martialUpBtn").GetComponent<Button>().interactable);
                 Assert.Equal("4900", game.Text(Hud + "Txt_Coin"));
             }
