@@ -11,10 +11,6 @@ namespace Galletor.Hunter.Framework
     {
         private T mView;
 
-        public MonoViewController()
-        {
-        }
-
         #region Instance Properties
 
         public T View

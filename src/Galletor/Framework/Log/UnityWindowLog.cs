@@ -11,11 +11,6 @@ namespace Galletor.Framework.Log
 
         private readonly List<string> mLines = new List<string>();
 
-        public IList<string> Lines
-        {
-            get { return mLines.AsReadOnly(); }
-        }
-
         public void Write(LogLevel level, string message, object context)
         {
             mLines.Add("[" + level + "] " + message);
@@ -23,11 +18,6 @@ namespace Galletor.Framework.Log
             {
                 mLines.RemoveAt(0);
             }
-        }
-
-        public void Clear()
-        {
-            mLines.Clear();
         }
     }
 }
