@@ -21,15 +21,8 @@ namespace Galletor.Hunter.Model.Society
     /// </summary>
     public class SocietyManorModel : Singleton<SocietyManorModel>, IModel
     {
-        private class ManorFight
-        {
-            public CombatLog log;
-            public bool isContinue;
-        }
-
         private int _currentMap;
-        private readonly Queue<ManorFight> _fights = new Queue<ManorFight>();
-        private bool _isShowing;
+        private readonly FightQueue _fights = new FightQueue();
 
         /// <summary>
         /// 领地战开始、结束时间（登录时下发）
@@ -207,11 +200,14 @@ namespace Galletor.Hunter.Model.Society
             form.AddField("fightId", fightId);
             HTTP.JsonAct("?act=GulidFight.getFight", form, ret =>
             {
-                _fights.Enqueue(new ManorFight { log = ret.data.GetType<CombatLog>(), isContinue = isContinue });
-                if (!_isShowing)
+                CombatLog log = ret.data.GetType<CombatLog>();
+                _fights.Add(() =>
                 {
-                    PlayNext();
-                }
+                    DialogSystem.Instance.ShowAbattoirBattleDlg(log.playerList, AbattoirMatchDialog.MathDlgType.ManorFight, () =>
+                    {
+                        M6Main.Instance.StartCoroutine(Play(log));
+                    });
+                }, isContinue);
             }, true, true);
         }
 
@@ -227,37 +223,24 @@ namespace Galletor.Hunter.Model.Society
                 ManorEndTime = 0;
                 _currentMap = 0;
                 _fights.Clear();
-                _isShowing = false;
             }
         }
 
-        private void PlayNext()
-        {
-            ManorFight fight = _fights.Dequeue();
-            _isShowing = true;
-            DialogSystem.Instance.ShowAbattoirBattleDlg(fight.log.playerList, AbattoirMatchDialog.MathDlgType.ManorFight, () =>
-            {
-                M6Main.Instance.StartCoroutine(Play(fight));
-            });
-        }
-
-        private IEnumerator Play(ManorFight fight)
+        private IEnumerator Play(CombatLog log)
         {
             CombatUIController.Instance.CurCombatType = CombatUIController.CombatType.SocietySence;
-            yield return M6Main.Instance.StartCoroutine(CombatUIController.Instance.ShowCombat(fight.log));
-            //后面还有战斗时等待
-            while (_fights.Count == 0 && fight.isContinue && _isShowing)
+            yield return M6Main.Instance.StartCoroutine(CombatUIController.Instance.ShowCombat(log));
+            //播下一场；后面还有战斗时等待
+            while (!_fights.ShowNext(true))
             {
+                if (!_fights.IsShowing)
+                {
+                    CombatUIController.Instance.ContinueNormalCombat();
+                    GetTeamInfo();
+                    yield break;
+                }
                 yield return new WaitForSeconds(1f);
             }
-            if (_fights.Count > 0)
-            {
-                PlayNext();
-                yield break;
-            }
-            _isShowing = false;
-            CombatUIController.Instance.ContinueNormalCombat();
-            GetTeamInfo();
         }
 
         private void TeamAct(string act, WWWForm form, bool joined = false)

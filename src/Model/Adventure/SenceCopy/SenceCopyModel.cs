@@ -15,15 +15,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
     /// </summary>
     public class SenceCopyModel : Singleton<SenceCopyModel>, IModel
     {
-        private class SenceFight
-        {
-            public CombatLog log;
-            public bool isContinue;
-        }
-
-        private readonly Queue<SenceFight> _fights = new Queue<SenceFight>();
-        private bool _isShowing;
-        private bool _lastContinue;
+        private readonly FightQueue _fights = new FightQueue();
         private Action _battleEndCallback;
 
         /// <summary>
@@ -184,11 +176,17 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
             form.AddField("fightId", fightId);
             HTTP.JsonAct("?act=SenceCopy.getFight", form, ret =>
             {
-                _fights.Enqueue(new SenceFight { log = ret.data.GetType<CombatLog>(), isContinue = isContinue });
-                if (!_isShowing)
+                CombatLog log = ret.data.GetType<CombatLog>();
+                _fights.Add(() =>
                 {
-                    ShowFight(false);
-                }
+                    M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveSenceCopyBossData(log, isContinue, () =>
+                    {
+                        if (_battleEndCallback != null)
+                        {
+                            _battleEndCallback();
+                        }
+                    }));
+                }, isContinue);
             }, true, true);
         }
 
@@ -198,25 +196,7 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         /// </summary>
         public bool ShowFight(bool isNext)
         {
-            if (_fights.Count == 0)
-            {
-                if (isNext)
-                {
-                    _isShowing = _lastContinue;
-                }
-                return false;
-            }
-            SenceFight fight = _fights.Dequeue();
-            _isShowing = true;
-            _lastContinue = fight.isContinue;
-            M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveSenceCopyBossData(fight.log, fight.isContinue, () =>
-            {
-                if (_battleEndCallback != null)
-                {
-                    _battleEndCallback();
-                }
-            }));
-            return true;
+            return _fights.ShowNext(isNext);
         }
 
         /// <summary>
@@ -225,8 +205,6 @@ namespace Galletor.Hunter.Model.Adventure.SenceCopy
         public void Clear()
         {
             _fights.Clear();
-            _isShowing = false;
-            _lastContinue = false;
             _battleEndCallback = null;
             _monsters.Clear();
             _monsterIndex = 0;

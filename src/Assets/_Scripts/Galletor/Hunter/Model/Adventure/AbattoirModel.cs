@@ -21,25 +21,10 @@ namespace Galletor.Hunter.Model.Adventure
     /// </summary>
     public class AbattoirModel : Singleton<AbattoirModel>, IModel
     {
-        /// <summary>
-        /// 一场等待播放的战斗
-        /// </summary>
-        private class AbattoirFight
-        {
-            public CombatLog log;
-            public bool isContinue;
-            public int rank;
-            public int rankChange;
-            public int score;
-            public int scoreChange;
-        }
-
         private int _startTime;
         private int _endTime;
         private AbattoirMemberVO _userInfo;
-        private readonly Queue<AbattoirFight> _fights = new Queue<AbattoirFight>();
-        private bool _isShowing;
-        private bool _lastContinue;
+        private readonly FightQueue _fights = new FightQueue();
 
         /// <summary>
         /// 队伍信息改变
@@ -206,19 +191,22 @@ namespace Galletor.Hunter.Model.Adventure
             form.AddField("fightId", fightId);
             HTTP.JsonAct("?act=Abattoir.getFight", form, ret =>
             {
-                _fights.Enqueue(new AbattoirFight
+                CombatLog log = ret.data["fight"].GetType<CombatLog>();
+                int rank = (int)ret.data["rank"];
+                int rankChange = (int)ret.data["rankChange"];
+                int score = (int)ret.data["score"];
+                int scoreChange = (int)ret.data["scoreChange"];
+                _fights.Add(() =>
                 {
-                    log = ret.data["fight"].GetType<CombatLog>(),
-                    isContinue = isContinue,
-                    rank = (int)ret.data["rank"],
-                    rankChange = (int)ret.data["rankChange"],
-                    score = (int)ret.data["score"],
-                    scoreChange = (int)ret.data["scoreChange"]
-                });
-                if (!_isShowing)
-                {
-                    ShowFight(false);
-                }
+                    currentScore = score;
+                    DialogSystem.Instance.ShowAbattoirBattleDlg(log.playerList, AbattoirMatchDialog.MathDlgType.Abattoir, () =>
+                    {
+                        M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveAbattoirBossData(log, isContinue, () =>
+                        {
+                            DialogSystem.Instance.ShowAbattoirEndDlg(log.IsWin, rank, rankChange, score, scoreChange, () => RequestMain());
+                        }));
+                    });
+                }, isContinue);
             }, true, true);
         }
 
@@ -228,27 +216,7 @@ namespace Galletor.Hunter.Model.Adventure
         /// </summary>
         public bool ShowFight(bool isNext)
         {
-            if (_fights.Count == 0)
-            {
-                if (isNext)
-                {
-                    //后面还有战斗(isContinue)时保持播放状态，等待新战斗
-                    _isShowing = _lastContinue;
-                }
-                return false;
-            }
-            AbattoirFight fight = _fights.Dequeue();
-            _isShowing = true;
-            _lastContinue = fight.isContinue;
-            currentScore = fight.score;
-            DialogSystem.Instance.ShowAbattoirBattleDlg(fight.log.playerList, AbattoirMatchDialog.MathDlgType.Abattoir, () =>
-            {
-                M6Main.Instance.StartCoroutine(CombatUIController.Instance.GiveAbattoirBossData(fight.log, fight.isContinue, () =>
-                {
-                    DialogSystem.Instance.ShowAbattoirEndDlg(fight.log.IsWin, fight.rank, fight.rankChange, fight.score, fight.scoreChange, () => RequestMain());
-                }));
-            });
-            return true;
+            return _fights.ShowNext(isNext);
         }
 
         private void TeamAct(string act, WWWForm form)
