@@ -2,9 +2,10 @@
 // each "?act=Module.method" request from a data file.
 //   <acts>/X.json               the answer to act X
 //   <acts>/X/field=value.json   the answer when the request's field has that value (first match by name wins);
-//                               the account (puid) that logged in, and the name it created (User.main), come back
+//                               the account (puid) that logged in, and the name and sex it created (User.main), come back
 //                               as cookies with every later request
 //   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
+//   <acts>/<path>.json          the answer to a request with no act, by its path (the resource registry, packages)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
@@ -141,7 +142,8 @@ namespace GameServer
             try
             {
                 Dictionary<string, string> fields = ReadFields(context.Request);
-                string act = context.Request.QueryString["act"] ?? string.Empty;
+                // a request with no act (the resource registry and packages) is answered by its path: acts/<path>.json
+                string act = context.Request.QueryString["act"] ?? context.Request.Url.AbsolutePath.TrimStart('/');
                 lock (Received)
                 {
                     Received.Add(act);
@@ -149,7 +151,7 @@ namespace GameServer
                 body = Respond(act, fields);
                 answeredAct = act;
                 answeredFields = fields;
-                // the login's account (puid) and the nickname it created (User.main) are kept as session cookies,
+                // the login's account (puid) and the nickname and sex it created (User.main) are kept as session cookies,
                 // so later answers may differ by account and name it
                 string puid, nick;
                 Cookie session = context.Request.Cookies["puid"];
@@ -160,6 +162,7 @@ namespace GameServer
                 if (act == "User.main" && fields.TryGetValue("name", out nick))
                 {
                     context.Response.AppendHeader("Set-Cookie", "name=" + Uri.EscapeDataString(nick) + "; Path=/");
+                    context.Response.AppendHeader("Set-Cookie", "sex=" + Uri.EscapeDataString(fields["sex"]) + "; Path=/");
                 }
             }
             catch (Exception e)
