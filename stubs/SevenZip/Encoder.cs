@@ -1,27 +1,22 @@
-// Stand-in for the LZMA SDK (SevenZip.Compression.LZMA.Encoder): compresses a stream for real, with
-// System.IO.Compression's Deflate doing the work; the 5 property bytes keep the LZMA header layout.
+// Replacement of the LZMA SDK's encoder (SevenZip.Compression.LZMA.Encoder): the members the game calls, handed on to
+// SharpCompress's LZMA coder, so what it writes is LZMA that any LZMA decoder reads.
 using System;
 using System.IO;
-using System.IO.Compression;
+using SharpCompress.Compressors.LZMA;
 
 namespace SevenZip.Compression.LZMA
 {
     public class Encoder
     {
-        // LZMA 的默认属性: lc=3 lp=0 pb=2 -> 0x5D, 字典 1 << 23
-        internal const byte PropertiesByte = 0x5D;
-        internal const int DictionarySize = 1 << 23;
-        internal const int PropertiesSize = 5;
+        private readonly LzmaEncoderProperties mProperties = LzmaEncoderProperties.Default;
 
+        // the 5 property bytes (lc/lp/pb, dictionary size) of the coder that Code uses
         public void WriteCoderProperties(Stream outStream)
         {
-            byte[] props = new byte[PropertiesSize];
-            props[0] = PropertiesByte;
-            for (int i = 0; i < 4; i++)
+            using (LzmaStream lzma = new LzmaStream(mProperties, false, Stream.Null))
             {
-                props[1 + i] = (byte)(DictionarySize >> (8 * i));
+                outStream.Write(lzma.Properties, 0, lzma.Properties.Length);
             }
-            outStream.Write(props, 0, PropertiesSize);
         }
 
         // inSize: bytes to read from inStream (-1: to its end); outSize is not used when encoding
@@ -29,7 +24,7 @@ namespace SevenZip.Compression.LZMA
         {
             long read = 0;
             byte[] buffer = new byte[81920];
-            using (DeflateStream deflate = new DeflateStream(outStream, CompressionLevel.Optimal, true))
+            using (LzmaStream lzma = new LzmaStream(mProperties, false, outStream))
             {
                 while (inSize < 0 || read < inSize)
                 {
@@ -39,7 +34,7 @@ namespace SevenZip.Compression.LZMA
                     {
                         break;
                     }
-                    deflate.Write(buffer, 0, n);
+                    lzma.Write(buffer, 0, n);
                     read += n;
                 }
             }
