@@ -1,7 +1,8 @@
 // Stand-in for the game's chat server (T2PChat): not the real server. It speaks the client's own protocol
 // (the packet framing of T2PChat.IO.PacketProcessor, the field encoding of MessageReader/MessageWriter, the
 // opcodes of T2PChat.Data.Messages), accepts login and channel joins, answers heartbeats and history queries
-// (the last messages of each channel), and relays channel and whisper messages between connected clients.
+// (the last messages of a channel the client has joined), and relays channel and whisper messages between
+// connected clients.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -172,8 +173,10 @@ namespace GameServer
             }
             else if (opCode == OpQueryHistory)
             {
+                // 只回答已加入的频道的历史（登录后、加入前的查询没有回答）
+                var channel = reader.ReadString();
                 List<byte[]> history;
-                if (mHistory.TryGetValue(reader.ReadString(), out history))
+                if (session.Channels.Contains(channel) && mHistory.TryGetValue(channel, out history))
                 {
                     history.ForEach(p => send(session, p));
                 }
