@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Galletor.Hunter.Managers;
 using T2PChat;
 using T2PChat.Data;
 using T2PChat.Data.Configs;
@@ -63,6 +64,35 @@ namespace Hunter.Tests
                 Assert.True(audio.isPlaying);
                 Assert.Equal("VoiceTemp", audio.clip.name);
                 Assert.Equal(3 * 5512, audio.clip.samples);
+            }
+        }
+
+        [Fact]
+        public void HistoryShowsALineOnceAndTheChatStaysClosedAfterLeaving()
+        {
+            using (var game = new GameSession())
+            {
+                TestChatClient bob = Connect(game, "2", "Bob");
+                bob.Join("chat_world");
+                bob.Say("chat_world", Line("2", "Bob", "early bird"));
+                Assert.True(RunUntil(game, () => bob.Received<ChannelMessageResponse>().Any()));
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("SceneLayer/CombatUIView/ChatBtn");
+                // the hero's own line comes back after the history that the client asked for before it
+                Send(game, "me too");
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("early bird", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("me too", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+                Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
+
+                game.Click("HUDLayer/HUDLayer/Btn_Index");
+                bob.Say("chat_world", Line("2", "Bob", "anyone?"));
+                Assert.True(RunUntil(game, () => ChatManager.Instance.WorldChatCache.Messages.Count == 3));
+                Assert.True(game.Shows("SceneLayer/IndexView"));
+                Assert.False(game.Shows(View + "MsgList"));
+                EndSendInterval(game);
             }
         }
 

@@ -55,16 +55,16 @@ namespace Galletor.Hunter.View.MainInterFace
             Btn_Whisper.onClick.AddListener(() => SwitchChannel(ChatChannel.Whisper));
         }
 
-        protected override void OnShow()
+        // 只在聊天界面显示（激活）时收听新消息：切到别的界面时层被隐藏，不再弹出聊天
+        protected override void OnEnable()
         {
-            base.OnShow();
-            ChatManager.Instance.NewMessageReceived -= OnNewMessage;
+            base.OnEnable();
             ChatManager.Instance.NewMessageReceived += OnNewMessage;
         }
 
-        protected override void OnHide()
+        protected override void OnDisable()
         {
-            base.OnHide();
+            base.OnDisable();
             ChatManager.Instance.NewMessageReceived -= OnNewMessage;
         }
 
