@@ -10,6 +10,7 @@
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
 // server's Values (the addresses of the other stand-in servers). {ct} is the game clock's time (Unix seconds: the
 // servers' start time plus the engine's virtual time), {start+N} / {start-N} a time N seconds from the start.
+// A file sent in a multipart form is kept and served at uploads/<id> (a GET of that path); its field names that path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +61,9 @@ namespace GameServer
         public string SessionCookie;
 
         private readonly HashSet<string> mSessions = new HashSet<string>();
+
+        // the files sent in forms, by the path they are served at
+        private readonly Dictionary<string, byte[]> mUploads = new Dictionary<string, byte[]>();
 
         // each request's act and fields, in order (for the field@Y variants)
         private readonly List<KeyValuePair<string, Dictionary<string, string>>> mRequests =
@@ -113,6 +117,19 @@ namespace GameServer
 
         private void Answer(HttpListenerContext context)
         {
+            byte[] upload;
+            lock (mUploads)
+            {
+                mUploads.TryGetValue(context.Request.Url.AbsolutePath.TrimStart('/'), out upload);
+            }
+            if (upload != null)
+            {
+                context.Response.ContentType = "application/octet-stream";
+                context.Response.ContentLength64 = upload.Length;
+                context.Response.OutputStream.Write(upload, 0, upload.Length);
+                context.Response.Close();
+                return;
+            }
             string body;
             string answeredAct = null;
             Dictionary<string, string> answeredFields = null;
@@ -249,8 +266,8 @@ namespace GameServer
             return sb.ToString();
         }
 
-        /// <summary>The request's fields: its cookies, then the query string, then the form (urlencoded or multipart text parts).</summary>
-        private static Dictionary<string, string> ReadFields(HttpListenerRequest request)
+        /// <summary>The request's fields: its cookies, then the query string, then the form (urlencoded or multipart; a file part is kept, its field names where).</summary>
+        private Dictionary<string, string> ReadFields(HttpListenerRequest request)
         {
             var fields = new Dictionary<string, string>();
             foreach (Cookie cookie in request.Cookies)
@@ -268,23 +285,40 @@ namespace GameServer
             {
                 return fields;
             }
-            string body;
-            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+            byte[] data;
+            using (var copy = new MemoryStream())
             {
-                body = reader.ReadToEnd();
+                request.InputStream.CopyTo(copy);
+                data = copy.ToArray();
             }
+            string body = Encoding.UTF8.GetString(data);
             string type = request.ContentType ?? string.Empty;
             int boundaryAt = type.IndexOf("boundary=", StringComparison.OrdinalIgnoreCase);
             if (type.StartsWith("multipart/form-data", StringComparison.OrdinalIgnoreCase) && boundaryAt >= 0)
             {
+                // Latin-1 keeps each byte as one char, so a file part comes back byte for byte
                 string boundary = "--" + type.Substring(boundaryAt + 9).Trim('"');
-                foreach (string part in body.Split(new[] { boundary }, StringSplitOptions.None))
+                foreach (string part in Encoding.Latin1.GetString(data).Split(new[] { boundary }, StringSplitOptions.None))
                 {
                     Match name = Regex.Match(part, "; name=\"?([^\";\r\n]*)");
                     int start = part.IndexOf("\r\n\r\n", StringComparison.Ordinal);
-                    if (name.Success && start >= 0 && !part.Contains("filename="))
+                    if (!name.Success || start < 0)
                     {
-                        fields[name.Groups[1].Value] = part.Substring(start + 4).TrimEnd('\r', '\n');
+                        continue;
+                    }
+                    if (part.Contains("filename="))
+                    {
+                        // the part ends with the line break before the next boundary
+                        string path = "uploads/" + Guid.NewGuid().ToString("N");
+                        lock (mUploads)
+                        {
+                            mUploads[path] = Encoding.Latin1.GetBytes(part.Substring(start + 4, part.Length - start - 6));
+                        }
+                        fields[name.Groups[1].Value] = path;
+                    }
+                    else
+                    {
+                        fields[name.Groups[1].Value] = Encoding.UTF8.GetString(Encoding.Latin1.GetBytes(part.Substring(start + 4).TrimEnd('\r', '\n')));
                     }
                 }
                 return fields;

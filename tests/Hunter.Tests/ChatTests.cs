@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
 using Galletor.Hunter.Managers;
 using T2PChat;
@@ -64,6 +66,39 @@ namespace Hunter.Tests
                 Assert.True(audio.isPlaying);
                 Assert.Equal("VoiceTemp", audio.clip.name);
                 Assert.Equal(3 * 5512, audio.clip.samples);
+            }
+        }
+
+        [Fact]
+        public void AnotherPlayersVoiceMessageIsDownloadedUnpackedAndPlayed()
+        {
+            using (var game = OpenChat())
+            {
+                TestChatClient bob = Connect(game, "2", "Bob");
+                // Bob's client records 2 s (a 44-byte wav header, then 16-bit samples), LZMA-packs it and uploads it
+                string wav = Path.GetTempFileName();
+                short[] samples = Enumerable.Range(0, 2 * 5512).Select(i => (short)(i % 100 * 100)).ToArray();
+                File.WriteAllBytes(wav, new byte[44].Concat(samples.SelectMany(BitConverter.GetBytes)).ToArray());
+                ComPressFile.CompressFileLZMA(wav, wav + ".zip");
+                var form = new MultipartFormDataContent();
+                form.Add(new StringContent("2"), "puid");
+                form.Add(new ByteArrayContent(File.ReadAllBytes(wav + ".zip")), "VoiceTemp", "VoiceTemp.dat");
+                string answer = new HttpClient().PostAsync(game.Servers.Game.Url + "?act=User.upload", form).Result.Content.ReadAsStringAsync().Result;
+                File.Delete(wav);
+                File.Delete(wav + ".zip");
+                string url = LitJson.JsonParse.decode(answer)["data"]["httpUrl"].ToString();
+                bob.Say("chat_world", Line("2", "Bob", "{\\\"Address\\\":\\\"" + url + "\\\",\\\"FileName\\\":\\\"bob1\\\",\\\"Length\\\":\\\"2\\\"}", 2));
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice")));
+                Assert.Equal("2\"", game.Text(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice/Text"));
+                game.Click(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice");
+
+                AudioSource audio = game.Host.Find(View + "_microPhone/AudioS").GetComponent<AudioSource>();
+                Assert.True(RunUntil(game, () => audio.isPlaying));
+                Assert.Equal(2 * 5512, audio.clip.samples);
+                float[] played = new float[2 * 5512];
+                audio.clip.GetData(played, 0);
+                Assert.Equal(500 / 32767f * 2, played[5]);
             }
         }
 
@@ -166,9 +201,9 @@ namespace Hunter.Tests
         }
 
         // A chat line as the game writes it (NormalChatData): who says it, then what.
-        private static string Line(string uid, string name, string text)
+        private static string Line(string uid, string name, string text, int type = 1)
         {
-            return "{\"UID\":\"" + uid + "\",\"UName\":\"" + name + "\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":1,\"Content\":\"" + text + "\"}";
+            return "{\"UID\":\"" + uid + "\",\"UName\":\"" + name + "\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":" + type + ",\"Content\":\"" + text + "\"}";
         }
 
         private static void Send(GameSession game, string text)
