@@ -13,6 +13,9 @@ namespace GameServer
         public readonly ActServer Spp;
         public readonly ChatServer Chat;
 
+        // the push files, chosen and filled as the game's answers are (variants, request fields); never started
+        private readonly ActServer mPush;
+
         /// <summary>Port 0: any free port.</summary>
         public StandInServers(int gamePort = 0, int sppPort = 0, int chatPort = 0)
         {
@@ -24,7 +27,8 @@ namespace GameServer
             Chat = new ChatServer(chatPort);
             Chat.Start();
             string push = Path.Combine(data, "push");
-            Game.Answered += (act, fields) => Notify(Path.Combine(push, act + ".json"), fields);
+            mPush = new ActServer(push);
+            Game.Answered += (act, fields) => Notify(Path.Combine(push, act + ".json"), act, fields);
             foreach (ActServer server in new[] { Game, Spp })
             {
                 server.Values["gameUrl"] = Game.Url;
@@ -35,21 +39,32 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The notices the game server sends through the chat server after an act (matches found, fights ready):
-        /// push/X.json, a list of {"type": chat message type, "content": text}, each sent to the account that asked.
+        /// The notices the game server sends through the chat server after an act (matches found, fights ready, a horn):
+        /// push/X.json, a list of {"type": chat message type, "content": text or JSON object}, each sent to the account
+        /// that asked, or with "channel" to everyone in that channel. Variants and request fields as in the answers.
         /// </summary>
-        private void Notify(string file, System.Collections.Generic.Dictionary<string, string> fields)
+        private void Notify(string file, string act, System.Collections.Generic.Dictionary<string, string> fields)
         {
             string puid;
             if (!File.Exists(file) || !fields.TryGetValue("puid", out puid))
             {
                 return;
             }
-            using (JsonDocument notices = JsonDocument.Parse(File.ReadAllText(file)))
+            using (JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields)))
             {
                 foreach (JsonElement notice in notices.RootElement.EnumerateArray())
                 {
-                    Chat.Notify(puid, notice.GetProperty("type").GetInt32(), notice.GetProperty("content").GetString());
+                    JsonElement content = notice.GetProperty("content");
+                    string text = content.ValueKind == JsonValueKind.String ? content.GetString() : content.GetRawText();
+                    JsonElement channel;
+                    if (notice.TryGetProperty("channel", out channel))
+                    {
+                        Chat.Broadcast(channel.GetString(), notice.GetProperty("type").GetInt32(), text);
+                    }
+                    else
+                    {
+                        Chat.Notify(puid, notice.GetProperty("type").GetInt32(), text);
+                    }
                 }
             }
         }

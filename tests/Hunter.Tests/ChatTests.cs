@@ -103,6 +103,37 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void HornIsSpentAndScrollsOnTheNoticeOfEveryClient()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                // a Big Horn from the shop (the second goods)
+                game.Click("HUDLayer/HUDLayer/BuyGoldBtn");
+                game.Click("SceneLayer/ShopView/ShopIconBtn");
+                game.Click("SceneLayer/ShopView/ButtonPanel/ShopPanel(Clone)/SpecialItemMask/Rect/Grid/SpecialItem(Clone)@1");
+                game.Click("DialogLayer/ShopBuyItemView/BuyBtn");
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+                game.Click("HUDLayer/HUDLayer/Btn_Combat");
+                game.Click("SceneLayer/CombatUIView/ChatBtn");
+                game.Click(View + "Toggle_Horn");
+                Send(game, "hear me");
+
+                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Hero:hear me"));
+                Assert.Equal("hear me", game.Text(View + "MsgList/ChatMsgItem(Clone)/Txt_Content"));
+                Send(game, "again");
+                Assert.Equal("Not enough horns.", game.Text(Confirm));
+
+                // Scout, on another client, blows the horn from his login gift: it scrolls on the hero's notice next
+                var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "puid", "50005" }, { "message", "follow me" } });
+                new HttpClient().PostAsync(game.Servers.Game.Url + "?act=User.horn", form).Wait();
+                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Scout:follow me"));
+                Assert.Equal("follow me", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+            }
+        }
+
+        [Fact]
         public void HistoryShowsALineOnceAndTheChatStaysClosedAfterLeaving()
         {
             using (var game = new GameSession())

@@ -237,6 +237,23 @@ namespace GameServer
             }
         }
 
+        /// <summary>A notice of the game server to everyone in a channel (a horn): a channel message of that type from the game server (user "php").</summary>
+        public void Broadcast(string channel, int type, string content)
+        {
+            var message = packet(new ChannelMessageResponse().OpCode, w =>
+            {
+                w.Write(type);
+                w.Write("php");
+                w.Write(string.Empty);
+                w.Write(channel);
+                w.Write(content);
+            });
+            lock (mLock)
+            {
+                mSessions.FindAll(s => s.Channels.Contains(channel)).ForEach(s => send(s, message));
+            }
+        }
+
         private static byte[] whisper(int type, Session from, Session to, string content)
         {
             return packet(new WhisperMessageResponse().OpCode, w =>
