@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Threading;
+using Galletor.Hunter.Managers;
 using T2PChat;
 using T2PChat.Data;
 using T2PChat.Data.Configs;
@@ -63,6 +66,99 @@ namespace Hunter.Tests
                 Assert.True(audio.isPlaying);
                 Assert.Equal("VoiceTemp", audio.clip.name);
                 Assert.Equal(3 * 5512, audio.clip.samples);
+            }
+        }
+
+        [Fact]
+        public void AnotherPlayersVoiceMessageIsDownloadedUnpackedAndPlayed()
+        {
+            using (var game = OpenChat())
+            {
+                TestChatClient bob = Connect(game, "2", "Bob");
+                // Bob's client records 2 s (a 44-byte wav header, then 16-bit samples), LZMA-packs it and uploads it
+                string wav = Path.GetTempFileName();
+                short[] samples = Enumerable.Range(0, 2 * 5512).Select(i => (short)(i % 100 * 100)).ToArray();
+                File.WriteAllBytes(wav, new byte[44].Concat(samples.SelectMany(BitConverter.GetBytes)).ToArray());
+                ComPressFile.CompressFileLZMA(wav, wav + ".zip");
+                var form = new MultipartFormDataContent();
+                form.Add(new StringContent("2"), "puid");
+                form.Add(new ByteArrayContent(File.ReadAllBytes(wav + ".zip")), "VoiceTemp", "VoiceTemp.dat");
+                string answer = new HttpClient().PostAsync(game.Servers.Game.Url + "?act=User.upload", form).Result.Content.ReadAsStringAsync().Result;
+                File.Delete(wav);
+                File.Delete(wav + ".zip");
+                string url = LitJson.JsonParse.decode(answer)["data"]["httpUrl"].ToString();
+                bob.Say("chat_world", Line("2", "Bob", "{\\\"Address\\\":\\\"" + url + "\\\",\\\"FileName\\\":\\\"bob1\\\",\\\"Length\\\":\\\"2\\\"}", 2));
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice")));
+                Assert.Equal("2\"", game.Text(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice/Text"));
+                game.Click(View + "MsgList/ChatMsgItem(Clone)/Btn_Voice");
+
+                AudioSource audio = game.Host.Find(View + "_microPhone/AudioS").GetComponent<AudioSource>();
+                Assert.True(RunUntil(game, () => audio.isPlaying));
+                Assert.Equal(2 * 5512, audio.clip.samples);
+                float[] played = new float[2 * 5512];
+                audio.clip.GetData(played, 0);
+                Assert.Equal(500 / 32767f * 2, played[5]);
+            }
+        }
+
+        [Fact]
+        public void HornIsSpentAndScrollsOnTheNoticeOfEveryClient()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                // a Big Horn from the shop (the second goods)
+                game.Click("HUDLayer/HUDLayer/BuyGoldBtn");
+                game.Click("SceneLayer/ShopView/ShopIconBtn");
+                game.Click("SceneLayer/ShopView/ButtonPanel/ShopPanel(Clone)/SpecialItemMask/Rect/Grid/SpecialItem(Clone)@1");
+                game.Click("DialogLayer/ShopBuyItemView/BuyBtn");
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+                game.Click("HUDLayer/HUDLayer/Btn_Combat");
+                game.Click("SceneLayer/CombatUIView/ChatBtn");
+                game.Click(View + "Toggle_Horn");
+                Send(game, "hear me");
+
+                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Hero:hear me"));
+                Assert.Equal("hear me", game.Text(View + "MsgList/ChatMsgItem(Clone)/Txt_Content"));
+                Send(game, "again");
+                Assert.Equal("Not enough horns.", game.Text(Confirm));
+
+                // Scout, on another client, blows the horn from his login gift: it scrolls on the hero's notice next
+                var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "puid", "50005" }, { "message", "follow me" } });
+                new HttpClient().PostAsync(game.Servers.Game.Url + "?act=User.horn", form).Wait();
+                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Scout:follow me"));
+                Assert.Equal("follow me", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+            }
+        }
+
+        [Fact]
+        public void HistoryShowsALineOnceAndTheChatStaysClosedAfterLeaving()
+        {
+            using (var game = new GameSession())
+            {
+                TestChatClient bob = Connect(game, "2", "Bob");
+                bob.Join("chat_world");
+                bob.Say("chat_world", Line("2", "Bob", "early bird"));
+                Assert.True(RunUntil(game, () => bob.Received<ChannelMessageResponse>().Any()));
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("SceneLayer/CombatUIView/ChatBtn");
+                // the hero's own line comes back after the history that the client asked for before it
+                Send(game, "me too");
+
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("early bird", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("me too", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+                Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
+
+                game.Click("HUDLayer/HUDLayer/Btn_Index");
+                bob.Say("chat_world", Line("2", "Bob", "anyone?"));
+                Assert.True(RunUntil(game, () => ChatManager.Instance.WorldChatCache.Messages.Count == 3));
+                Assert.True(game.Shows("SceneLayer/IndexView"));
+                Assert.False(game.Shows(View + "MsgList"));
+                EndSendInterval(game);
             }
         }
 
@@ -136,9 +232,9 @@ namespace Hunter.Tests
         }
 
         // A chat line as the game writes it (NormalChatData): who says it, then what.
-        private static string Line(string uid, string name, string text)
+        private static string Line(string uid, string name, string text, int type = 1)
         {
-            return "{\"UID\":\"" + uid + "\",\"UName\":\"" + name + "\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":1,\"Content\":\"" + text + "\"}";
+            return "{\"UID\":\"" + uid + "\",\"UName\":\"" + name + "\",\"Sex\":1,\"VipLv\":0,\"SocietyID\":0,\"SocietyName\":\"\",\"Type\":" + type + ",\"Content\":\"" + text + "\"}";
         }
 
         private static void Send(GameSession game, string text)

@@ -1,7 +1,8 @@
 // Stand-in for the game's chat server (T2PChat): not the real server. It speaks the client's own protocol
 // (the packet framing of T2PChat.IO.PacketProcessor, the field encoding of MessageReader/MessageWriter, the
 // opcodes of T2PChat.Data.Messages), accepts login and channel joins, answers heartbeats and history queries
-// (the last messages of each channel), and relays channel and whisper messages between connected clients.
+// (the last messages of a channel the client has joined), and relays channel and whisper messages between
+// connected clients.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -172,8 +173,10 @@ namespace GameServer
             }
             else if (opCode == OpQueryHistory)
             {
+                // 只回答已加入的频道的历史（登录后、加入前的查询没有回答）
+                var channel = reader.ReadString();
                 List<byte[]> history;
-                if (mHistory.TryGetValue(reader.ReadString(), out history))
+                if (session.Channels.Contains(channel) && mHistory.TryGetValue(channel, out history))
                 {
                     history.ForEach(p => send(session, p));
                 }
@@ -231,6 +234,23 @@ namespace GameServer
             lock (mLock)
             {
                 mSessions.FindAll(s => s.UserId == userId).ForEach(s => send(s, whisper(type, system, s, content)));
+            }
+        }
+
+        /// <summary>A notice of the game server to everyone in a channel (a horn): a channel message of that type from the game server (user "php").</summary>
+        public void Broadcast(string channel, int type, string content)
+        {
+            var message = packet(new ChannelMessageResponse().OpCode, w =>
+            {
+                w.Write(type);
+                w.Write("php");
+                w.Write(string.Empty);
+                w.Write(channel);
+                w.Write(content);
+            });
+            lock (mLock)
+            {
+                mSessions.FindAll(s => s.Channels.Contains(channel)).ForEach(s => send(s, message));
             }
         }
 
