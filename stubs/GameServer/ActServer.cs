@@ -28,6 +28,7 @@ namespace GameServer
         private readonly string mActs;
         private readonly string mConf;
         private HttpListener mListener = new HttpListener();
+        private readonly bool mFreePort;
         private Thread mThread;
 
         public int Port { get; private set; }
@@ -74,27 +75,9 @@ namespace GameServer
         {
             mActs = actsFolder;
             mConf = confFolder;
-            Port = port;
-            if (port != 0)
-            {
-                mListener.Prefixes.Add(Url);
-                return;
-            }
-            // any free port: listening from now on, as another program may take a probed port before Start
-            for (int tries = 1; ; tries++)
-            {
-                Port = FreePort();
-                mListener = new HttpListener();
-                mListener.Prefixes.Add(Url);
-                try
-                {
-                    mListener.Start();
-                    return;
-                }
-                catch (HttpListenerException) when (tries < 10)
-                {
-                }
-            }
+            mFreePort = port == 0;
+            Port = mFreePort ? FreePort() : port;
+            mListener.Prefixes.Add(Url);
         }
 
         public static int FreePort()
@@ -108,9 +91,20 @@ namespace GameServer
 
         public void Start()
         {
-            if (!mListener.IsListening)
+            // a free port may be taken by another program between the probe and the start: then another one
+            for (int tries = 1; ; tries++)
             {
-                mListener.Start();
+                try
+                {
+                    mListener.Start();
+                    break;
+                }
+                catch (HttpListenerException) when (mFreePort && tries < 10)
+                {
+                    Port = FreePort();
+                    mListener = new HttpListener();
+                    mListener.Prefixes.Add(Url);
+                }
             }
             mThread = new Thread(Serve) { IsBackground = true, Name = "ActServer:" + Port };
             mThread.Start();

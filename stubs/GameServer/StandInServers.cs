@@ -29,12 +29,13 @@ namespace GameServer
             string push = Path.Combine(data, "push");
             mPush = new ActServer(push);
             Game.Answered += (act, fields) => Notify(Path.Combine(push, act + ".json"), act, fields);
+            Game.Start();
+            Spp.Start();
             foreach (ActServer server in new[] { Game, Spp })
             {
                 server.Values["gameUrl"] = Game.Url;
                 server.Values["chatHost"] = Chat.Host;
                 server.Values["chatPort"] = Chat.Port.ToString();
-                server.Start();
             }
         }
 
