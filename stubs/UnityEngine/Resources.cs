@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.Resources): files of the game's Resources folder are read for real
-// (TextAsset); any other asset is missing art: a blank placeholder named after the path's last part.
+// (TextAsset); any other asset is missing art: a blank placeholder named after the path's last part, of the kind
+// its folder holds when the load names no type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,9 +22,10 @@ namespace UnityEngine
             s_Loaded.Clear();
         }
 
+        /// <summary>Untyped: a file, else a placeholder of the asset's kind (AssetKind).</summary>
         public static Object Load(string path)
         {
-            return Load(path, typeof(Object));
+            return FindFile(path) != null ? Load(path, typeof(Object)) : Load(path, AssetKind(path));
         }
 
         public static T Load<T>(string path) where T : Object
@@ -62,6 +64,22 @@ namespace UnityEngine
                 s_Loaded[key] = asset;
             }
             return asset;
+        }
+
+        /// <summary>The kind of asset the game keeps in the path's top folder (materials, sounds, fonts); else a prefab.</summary>
+        private static Type AssetKind(string path)
+        {
+            switch (path.Split('/')[0])
+            {
+                case "Materials":
+                    return typeof(Material);
+                case "Sounds":
+                    return typeof(AudioClip);
+                case "Fonts":
+                    return typeof(Font);
+                default:
+                    return typeof(GameObject);
+            }
         }
 
         /// <summary>A blank asset standing for missing art: a placeholder prefab, or a new object of the type.</summary>

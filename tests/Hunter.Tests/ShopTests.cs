@@ -79,6 +79,8 @@ namespace Hunter.Tests
                 game.Click(Panel + "MonthCardPanel(Clone)/Buy88Btn");
                 Assert.Equal("Reward claimed.", game.Text(Dialog + "ConfirmDialog/txt_content"));
                 Assert.Equal("260", game.Text(Hud + "Txt_Diamond"));
+                game.Click(Dialog + "ConfirmDialog/Button");
+                Assert.False(game.Host.Find(Panel + "MonthCardPanel(Clone)/Buy88Btn").GetComponent<UnityEngine.UI.Button>().interactable);
 
                 game.Click(Shop + "GrowthBtn");
                 Assert.True(game.Shows(Panel + "GrowthPanel(Clone)/BuyBtn/BuyImg"));

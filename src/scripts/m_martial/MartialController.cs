@@ -66,7 +66,7 @@ namespace Galletor.Hunter.Controller.Martial
             });
             if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Meridian).unlock_lv)
             {
-                Material grey = Resources.Load<Material>("Materials/Grey Material");
+                Material grey = (Material)Resources.Load("Materials/Grey Material");
                 View.RegulatingBtn.GetComponent<Image>().material = grey;
                 View.RegulatingBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                 View.RegulatingBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -80,7 +80,7 @@ namespace Galletor.Hunter.Controller.Martial
 
             if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.GodSacrifice).unlock_lv)
             {
-                Material grey = Resources.Load<Material>("Materials/Grey Material");
+                Material grey = (Material)Resources.Load("Materials/Grey Material");
                 View.UnderstandBtn.GetComponent<Image>().material = grey;
                 View.UnderstandBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                 View.UnderstandBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -93,7 +93,7 @@ namespace Galletor.Hunter.Controller.Martial
             }
             if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Totem).unlock_lv)
             {
-                Material grey = Resources.Load<Material>("Materials/Grey Material");
+                Material grey = (Material)Resources.Load("Materials/Grey Material");
                 View.TotemBtn.GetComponent<Image>().material = grey;
                 View.TotemBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                 View.TotemBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -110,7 +110,7 @@ namespace Galletor.Hunter.Controller.Martial
            ToTotemDetail();
                     if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Meridian).unlock_lv)
                     {
-                        Material grey = Resources.Load<Material>("Materials/Grey Material");
+                        Material grey = (Material)Resources.Load("Materials/Grey Material");
                         View.RegulatingBtn.GetComponent<Image>().material = grey;
                         View.RegulatingBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                         View.RegulatingBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -124,7 +124,7 @@ namespace Galletor.Hunter.Controller.Martial
 
                     if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.GodSacrifice).unlock_lv)
                     {
-                        Material grey = Resources.Load<Material>("Materials/Grey Material");
+                        Material grey = (Material)Resources.Load("Materials/Grey Material");
                         View.UnderstandBtn.GetComponent<Image>().material = grey;
                         View.UnderstandBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                         View.UnderstandBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -137,7 +137,7 @@ namespace Galletor.Hunter.Controller.Martial
                     }
                     if (UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Totem).unlock_lv)
                     {
-                        Material grey = Resources.Load<Material>("Materials/Grey Material");
+                        Material grey = (Material)Resources.Load("Materials/Grey Material");
                         View.TotemBtn.GetComponent<Image>().material = grey;
                         View.TotemBtn.transform.Find("icon").GetComponent<Image>().material = grey;
                         View.TotemBtn.transform.Find("name").GetComponent<Image>().material = grey;
@@ -170,7 +170,7 @@ namespace Galletor.Hunter.Controller.Martial
                 creatMartialView();
                 UnderstandBtn(null);
             });
-            Material greyMaterial = Resources.Load<Material>("Materials/Grey Material");
+            Material greyMaterial = (Material)Resources.Load("Materials/Grey Material");
             bool regulatingLocked = UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.Meridian).unlock_lv;
             SetButtonMaterial(View.RegulatingBtn, regulatingLocked ? greyMaterial : null);
             bool understandLocked = UserModel.Instance.Level < StaticHttpData.Instance.GetUnlockSystem(ModuleEnum.GodSacrifice).unlock_lv;
