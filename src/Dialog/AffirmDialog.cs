@@ -29,8 +29,6 @@ namespace Galletor.Hunter.View.Dialog
             var affirmSpr = Resources.Load<Sprite>(affirmImg);
             var affirmImage = CachedTransform.Find("ItemTips/btns/useItem/ok_btn/Image").GetComponent<Image>();
             affirmImage.sprite = affirmSpr;
-            CachedTransform.Find("ItemTips/btns/useItem/ok_btn").GetComponent<Button>().onClick.AddListener(handleOK);
-            CachedTransform.Find("ItemTips/btns/useItem/cancel_btn").GetComponent<Button>().onClick.AddListener(handleCancel);
         }
         public void init(string content, string topname, Action okFunc, Action cancelFunc,bool CancelToUse)
         {

@@ -24,7 +24,6 @@ namespace Galletor.Hunter.View.Dialog
             var affirmSpr = Resources.Load<Sprite>(affirmImg);
             var affirmImage = CachedTransform.Find("Button/Image").GetComponent<Image>();
             affirmImage.sprite = affirmSpr;
-            CachedTransform.Find("Button").GetComponent<Button>().onClick.AddListener(handleOK);
         }
         public void init(string content, Action okFunc, Action cancelFunc)
         {

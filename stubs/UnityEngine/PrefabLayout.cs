@@ -3,7 +3,8 @@
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
 // EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). PropsView's button groups
-// hold the buttons that its callers tell apart by name.
+// hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
+// buttons' listeners (persistent calls).
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -62,7 +63,8 @@ namespace UnityEngine
             "WeaponListDetail:chooseBtn",
         };
 
-        /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds.</summary>
+        /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds, and the
+        /// listener of the button it is.</summary>
         internal static void AddButtons(Transform t)
         {
             string path = t.m_GameObject.name;
@@ -85,15 +87,48 @@ namespace UnityEngine
                         PlayerLoop.AddComponent(t.m_GameObject, typeof(UI.Button));
                         return;
                     }
+                    string method;
+                    if (c is MonoBehaviour && s_Listeners.TryGetValue(key, out method))
+                    {
+                        ((UI.Button)t.m_GameObject.GetComponent(typeof(UI.Button))).onClick.AddPersistentListener(c, method);
+                        return;
+                    }
                 }
             }
         }
 
+        /// <summary>
+        /// "Component type:path" of a button inside a placeholder prefab -> the component's method its onClick calls, as
+        /// set in the editor. The OK and Cancel of the confirm, affirm, package and input dialogs call their handleOK and
+        /// handleCancel; LoginAddDialog's Cancel ("close") and the Mask behind the dialogs that name no close button of
+        /// their own (GiftInfoDialog says "Tap anywhere to close") call close.
+        /// </summary>
+        private static readonly Dictionary<string, string> s_Listeners = new Dictionary<string, string>
+        {
+            { "ConfirmDialog:Button", "handleOK" },
+            { "AffirmDialog:ItemTips/btns/useItem/ok_btn", "handleOK" },
+            { "AffirmDialog:ItemTips/btns/useItem/cancel_btn", "handleCancel" },
+            { "PackageDialog:Ok", "handleOK" },
+            { "PackageDialog:Cancel", "handleCancel" },
+            { "InputDialog:Info/btns/useItem/ok_btn", "handleOK" },
+            { "InputDialog:Info/btns/useItem/cancel_btn", "handleCancel" },
+            { "LoginAddDialog:ItemTips/btns/useItem/cancel_btn", "close" },
+            { "GiftInfoDialog:Mask", "close" },
+            { "StartTipsDialog:Mask", "close" },
+            { "AbattoirRankDlg:Mask", "close" },
+            { "VipDropDlg:Mask", "close" },
+            { "CombatExpDialog:Mask", "close" },
+            { "SenceCopyEndDlg:Mask", "close" },
+        };
+
         /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
-        /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path.</summary>
+        /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
+        /// LoginAddDialog's buttons are those its Awake names.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
+            { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
+            { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
 
         /// <summary>"Component type.field" -> the paths of an array field's elements, where the code reads a fixed

@@ -58,6 +58,8 @@ namespace Hunter.Tests
                 game.Click(Got + "OKBtn");
                 Assert.Equal("Gold +2000", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
                 Assert.False(game.Shows(Gift + "TitleText"));
+                game.Click("DialogLayer/GiftInfoDialog/Mask");
+                Assert.False(game.Shows("DialogLayer/GiftInfoDialog"));
             }
         }
 

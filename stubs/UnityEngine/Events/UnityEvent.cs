@@ -1,5 +1,8 @@
-// Stand-in for the Unity engine (UnityEngine.Events.UnityEvent): keeps its listeners and calls them on Invoke.
+// Stand-in for the Unity engine (UnityEngine.Events.UnityEvent): keeps its listeners and calls them on Invoke; the
+// listeners a prefab holds (persistent calls: a target's method by name) come first and stay through
+// RemoveAllListeners and Instantiate, as in Unity.
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
@@ -20,8 +23,18 @@ namespace UnityEngine.Events
         }
     }
 
+    /// <summary>A listener the prefab holds: the target's public method of that name, without arguments.</summary>
+    internal sealed class PersistentCall
+    {
+        internal Object m_Target;
+        internal string m_MethodName;
+    }
+
     public class UnityEvent : UnityEventBase
     {
+        // the prefab's listeners; Instantiate copies them, the target re-pointed into the copy
+        private List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+
         public void AddListener(UnityAction call)
         {
             mListeners.Add(call);
@@ -32,11 +45,30 @@ namespace UnityEngine.Events
             mListeners.Remove(call);
         }
 
+        internal void AddPersistentListener(Object target, string methodName)
+        {
+            m_PersistentCalls.Add(new PersistentCall { m_Target = target, m_MethodName = methodName });
+        }
+
+        /// <summary>The prefab's listeners whose target is still there, then those added at run time.</summary>
         public void Invoke()
         {
+            List<UnityAction> calls = new List<UnityAction>();
+            foreach (PersistentCall call in m_PersistentCalls)
+            {
+                if (call.m_Target)
+                {
+                    MethodInfo m = call.m_Target.GetType().GetMethod(call.m_MethodName, BindingFlags.Instance | BindingFlags.Public, null, System.Type.EmptyTypes, null);
+                    calls.Add((UnityAction)System.Delegate.CreateDelegate(typeof(UnityAction), call.m_Target, m));
+                }
+            }
             foreach (var d in Snapshot())
             {
-                ((UnityAction)d)();
+                calls.Add((UnityAction)d);
+            }
+            foreach (var call in calls)
+            {
+                call();
             }
         }
     }

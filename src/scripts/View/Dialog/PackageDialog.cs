@@ -34,8 +34,6 @@ namespace Galletor.Hunter.View.Dialog
             CachedTransform.Find("Cancel/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
             path = ResourceManager.GetPath(false, true, "Common/WenZi/zi-queren-red");
             CachedTransform.Find("Ok/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
-            CachedTransform.Find("Ok").GetComponent<Button>().onClick.AddListener(handleOK);
-            CachedTransform.Find("Cancel").GetComponent<Button>().onClick.AddListener(handleCancel);
         }
 
         public void init(string content, string num, Action okFunc, Action cancelFunc)

@@ -24,8 +24,6 @@ namespace Galletor.Hunter.View.Dialog
 
             path = ResourceManager.GetPath(false, true, "Common/WenZi/zi-queren-red");
             CachedTransform.Find("Info/btns/useItem/ok_btn/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
-            CachedTransform.Find("Info/btns/useItem/ok_btn").GetComponent<Button>().onClick.AddListener(handleOK);
-            CachedTransform.Find("Info/btns/useItem/cancel_btn").GetComponent<Button>().onClick.AddListener(handleCancel);
         }
         public void init(string content,string topname,int limitNum, Action<string> okFunc, Action cancelFunc)
         {
