@@ -2,7 +2,8 @@
 // placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
-// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). PropsView's button groups
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). InputDialog's text is the
+// Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls).
 using System.Collections.Generic;
@@ -35,6 +36,7 @@ namespace UnityEngine
             { "SocietyView.WelfareGrid", "WelfarePanel" },
             { "SocietyView.Wel_ContributeText", "WelfarePanel" },
             { "EquipmentDialog.Tf_Grid", "ScrollView/Viewport" },
+            { "InputDialog.InputText", "Info/InputField" },
         };
 
         /// <summary>

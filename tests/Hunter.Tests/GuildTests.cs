@@ -90,6 +90,21 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void ViceLeaderWritesTheNotice()
+        {
+            using (var game = OpenGuild("vice"))
+            {
+                game.Click(Guild + "SocietyMemberPanel/Info_AlterBtn");
+                game.Type("DialogLayer/InputDialog/Info/InputField", "Hunt at dawn");
+                game.Click("DialogLayer/InputDialog/Info/btns/useItem/ok_btn");
+                Assert.Equal("Notice updated.", game.Text(Confirm));
+
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                Assert.Equal("Hunt at dawn", game.Text(Guild + "SocietyMemberPanel/Info_NoticeText"));
+            }
+        }
+
+        [Fact]
         public void CreatingAndJoiningFollowLevelAndNameRules()
         {
             using (var game = OpenGuild("secret"))

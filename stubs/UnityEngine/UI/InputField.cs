@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.UI.InputField): keeps the text (cut to characterLimit), raises
-// onValueChanged when it changes and onEndEdit when the host ends an edit (EventSystem.Type).
+// Stand-in for the Unity engine (UnityEngine.UI.InputField): keeps the text (cut to characterLimit), shows it in its
+// textComponent, raises onValueChanged when it changes and onEndEdit when the host ends an edit (EventSystem.Type).
 using System;
 using UnityEngine.Events;
 
@@ -19,6 +19,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private string m_Text = string.Empty;
         [SerializeField] private int m_CharacterLimit;
+        [SerializeField] private Text m_TextComponent;
         [SerializeField] private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
         [SerializeField] private SubmitEvent m_OnEndEdit = new SubmitEvent();
 
@@ -37,8 +38,33 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Text = v;
+                if (textComponent != null)
+                {
+                    textComponent.text = m_Text;
+                }
                 m_OnValueChanged.Invoke(m_Text);
             }
+        }
+
+        /// <summary>The Text that shows the text; in a placeholder prefab, the first Text under the field.</summary>
+        public Text textComponent
+        {
+            get
+            {
+                if (m_TextComponent == null && gameObject.m_Placeholder)
+                {
+                    foreach (Text label in GetComponentsInChildren<Text>(true))
+                    {
+                        if (label.gameObject != gameObject)
+                        {
+                            m_TextComponent = label;
+                            break;
+                        }
+                    }
+                }
+                return m_TextComponent;
+            }
+            set { m_TextComponent = value; }
         }
 
         /// <summary>The most characters the text holds; 0 for no limit.</summary>
