@@ -72,7 +72,7 @@ public class SelectBar : MonoBehaviour
         for (var i = 0; i < _items.Count; i++)
             _items[i].SetSelected(_selectedIndex == i);
 
-        if (Prefab_SelectedBg != null && _selectedIndex < _items.Count && _items[_selectedIndex] != null)
+        if (Prefab_SelectedBg != null && _items[_selectedIndex] != null)
         {
             if (_selectedBg == null)
                 _selectedBg = Instantiate(Prefab_SelectedBg) as GameObject;

@@ -48,7 +48,6 @@ public class UVImage : MonoBehaviour
     
     public void SetCur(int index)
     {
-        if (ChildCount == 0) return;
         index %= ChildCount;
         if (index == 0) index = ChildCount;
         var row = (index - 1)/ Column + 1;

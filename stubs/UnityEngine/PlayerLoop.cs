@@ -400,6 +400,7 @@ namespace UnityEngine
             if (go.m_Placeholder && type.Assembly != typeof(Object).Assembly)
             {
                 FillPlaceholder(c);
+                PrefabLayout.SetValues(c);
             }
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)

@@ -5,8 +5,10 @@
 // EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
-// buttons' listeners (persistent calls).
+// buttons' listeners (persistent calls), tab bars' tabs in order, serialized values.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -123,12 +125,68 @@ namespace UnityEngine
             { "SenceCopyEndDlg:Mask", "close" },
         };
 
+        /// <summary>"Component type.field" -> the children the field's object holds, in their order: the tab bars whose
+        /// index the code reads as its own order (ArtifactType, LeaderboardType), the seven-day login's day buttons (the
+        /// day read from the name).</summary>
+        private static readonly Dictionary<string, string[]> s_Children = new Dictionary<string, string[]>
+        {
+            { "AttributeView.SB_TopBar", new[] { "AttributeBtn", "MountBtn", "ArtifactBtn", "EternalBtn", "GodHeadBtn" } },
+            { "LeaderboardView.SBar", new[] { "ChallengeBtn", "TotalListBtn", "ExchangeBtn", "RewardBtn" } },
+            { "SevenLoginView.BtnList", new[] { "1", "2", "3", "4", "5", "6", "7" } },
+        };
+
+        /// <summary>"Component type.field" -> the component each of those children carries: the leaderboard's tabs.</summary>
+        private static readonly Dictionary<string, string> s_ChildItems = new Dictionary<string, string>
+        {
+            { "LeaderboardView.SBar", "LeaderTabItem" },
+        };
+
+        /// <summary>"Component type" -> the serialized values ("field=value") that every prefab holding it sets: the UV
+        /// images all show the level sheet (Attribute/advanceLevel), levels 1 to 10 one a row.</summary>
+        private static readonly Dictionary<string, string[]> s_Values = new Dictionary<string, string[]>
+        {
+            { "UVImage", new[] { "Row=10", "Column=1" } },
+        };
+
+        /// <summary>A game component just added to a placeholder gets the values its prefab sets, before Awake.</summary>
+        internal static void SetValues(Component c)
+        {
+            string[] values;
+            if (s_Values.TryGetValue(c.GetType().Name, out values))
+            {
+                SetValues(c, values);
+            }
+        }
+
+        private static void SetValues(Component c, string[] values)
+        {
+            foreach (string pair in values)
+            {
+                string[] parts = pair.Split('=');
+                FieldInfo f = c.GetType().GetField(parts[0]);
+                f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, parts[1]) : Convert.ChangeType(parts[1], f.FieldType));
+            }
+        }
+
         /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
         /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
-        /// LoginAddDialog's buttons are those its Awake names.</summary>
+        /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts and the
+        /// leaderboard's tab bar are where their screens' code finds them by path; the god head's equipment slots are
+        /// named as SetGodHeadEquip tells them apart.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
+            { "AttributeView.SB_TopBar", "Top/Scroll/Grid" },
+            { "AttributeView.Tran_GodHead", "Center/GodHead" },
+            { "AttributeView.UnlockGO", "Center/GodHead/UnlockGO" },
+            { "AttributeView.UseGO", "Center/GodHead/UseGO" },
+            { "AttributeView.GodhHead_weapon", "Center/GodHead/UseGO/weapon" },
+            { "AttributeView.GodHead_clothe", "Center/GodHead/UseGO/clothe" },
+            { "AttributeView.GodHead_shoe", "Center/GodHead/UseGO/shoe" },
+            { "AttributeView.Godhead_helmet", "Center/GodHead/UseGO/helmet" },
+            { "AttributeView.Godhead_ring", "Center/GodHead/UseGO/ring" },
+            { "AttributeView.Godhead_necklace", "Center/GodHead/UseGO/necklace" },
+            { "LeaderboardView.SBar", "Center/SelectBar" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
@@ -156,12 +214,33 @@ namespace UnityEngine
             "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
         };
 
-        /// <summary>A field's object just filled in a placeholder starts as the prefab holds it (active unless listed).</summary>
+        /// <summary>A field's object just filled in a placeholder starts as the prefab holds it: active unless listed, with
+        /// the children listed for it.</summary>
         internal static void SetStartState(Component c, string field, object value)
         {
-            if (s_Inactive.Contains(c.GetType().Name + "." + field))
+            GameObject go = value as GameObject ?? (value is Component ? ((Component)value).gameObject : null);
+            if (go == null)
             {
-                (value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+                return;
+            }
+            string key = c.GetType().Name + "." + field;
+            if (s_Inactive.Contains(key))
+            {
+                go.SetActive(false);
+            }
+            string[] children;
+            if (s_Children.TryGetValue(key, out children))
+            {
+                string item;
+                s_ChildItems.TryGetValue(key, out item);
+                foreach (string name in children)
+                {
+                    Transform child = go.transform.Find(name);
+                    if (item != null)
+                    {
+                        child.gameObject.GetComponent(item);
+                    }
+                }
             }
         }
 
