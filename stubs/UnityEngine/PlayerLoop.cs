@@ -371,6 +371,12 @@ namespace UnityEngine
 
         internal static Component AddComponent(GameObject go, Type type)
         {
+            return AddComponent(go, type, null);
+        }
+
+        /// <summary>Adds the component; configure sets the values a prefab holds in it, before Awake.</summary>
+        internal static Component AddComponent(GameObject go, Type type, Action<Component> configure)
+        {
             if (typeof(Transform).IsAssignableFrom(type))
             {
                 if (type == typeof(RectTransform) && !(go.m_Transform is RectTransform))
@@ -401,6 +407,10 @@ namespace UnityEngine
             {
                 FillPlaceholder(c);
                 PrefabLayout.SetValues(c);
+            }
+            if (configure != null)
+            {
+                configure(c);
             }
             MonoBehaviour mb = c as MonoBehaviour;
             if (mb != null)

@@ -5,7 +5,7 @@
 // EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
-// buttons' listeners (persistent calls), tab bars' tabs in order, serialized values.
+// buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -141,6 +141,29 @@ namespace UnityEngine
             { "LeaderboardView.SBar", "LeaderTabItem" },
         };
 
+        /// <summary>"Component type.field" -> the tip item (ShowTipsIconItem) the button carries: the name that
+        /// ShowIconTipsController notices it by and how it shows (the HUD's blinking "new" icon, a glow elsewhere).</summary>
+        private static readonly Dictionary<string, string[]> s_TipItems = new Dictionary<string, string[]>
+        {
+            { "HUDView.Btn_Activity", new[] { "BtnName=HUD_ActivityBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Adventure", new[] { "BtnName=HUD_AdventureBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Attribut", new[] { "BtnName=HUD_AttributeBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Combat", new[] { "BtnName=HUD_CombatBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Fuben", new[] { "BtnName=HUD_Fuben", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Martial", new[] { "BtnName=HUD_MartialBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Package", new[] { "BtnName=HUD_PackageBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Task", new[] { "BtnName=HUD_TaskBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Society", new[] { "BtnName=HUD_FactionBtn", "ShowType=HUDNew" } },
+            { "ActivityView.SevenLogin", new[] { "BtnName=Activity_Top_SevenLoginBtn", "ShowType=NormalBtn" } },
+            { "ActivityView.MonthLogin", new[] { "BtnName=Activity_Top_MonthLoginBtn", "ShowType=NormalBtn" } },
+            { "ActivityView.VipBtn", new[] { "BtnName=Activity_Vip", "ShowType=NormalBtn" } },
+            { "MartialView.martialBtn", new[] { "BtnName=Martial_MartialBtn", "ShowType=NormalBtn" } },
+            { "MartialView.TotemBtn", new[] { "BtnName=Martial_TotemBtn", "ShowType=NormalBtn" } },
+            { "MartialView.RegulatingBtn", new[] { "BtnName=Martial_RegulatingBtn", "ShowType=NormalBtn" } },
+            { "TaskView.dailyTaskBtn", new[] { "BtnName=Task_Daily", "ShowType=NormalBtn" } },
+            { "TaskView.achievementTaskBtn", new[] { "BtnName=Task_Achievement", "ShowType=NormalBtn" } },
+        };
+
         /// <summary>"Component type" -> the serialized values ("field=value") that every prefab holding it sets: the UV
         /// images all show the level sheet (Attribute/advanceLevel), levels 1 to 10 one a row.</summary>
         private static readonly Dictionary<string, string[]> s_Values = new Dictionary<string, string[]>
@@ -170,9 +193,10 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
         /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
-        /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts and the
-        /// leaderboard's tab bar are where their screens' code finds them by path; the god head's equipment slots are
-        /// named as SetGodHeadEquip tells them apart.</summary>
+        /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the
+        /// leaderboard's tab bar and the HUD's bars are where their screens' code finds them by path (the bars HUDController
+        /// shows and hides are those HUDView's Awake fills); the god head's equipment slots are named as SetGodHeadEquip
+        /// tells them apart.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
@@ -187,6 +211,9 @@ namespace UnityEngine
             { "AttributeView.Godhead_ring", "Center/GodHead/UseGO/ring" },
             { "AttributeView.Godhead_necklace", "Center/GodHead/UseGO/necklace" },
             { "LeaderboardView.SBar", "Center/SelectBar" },
+            { "HUDView.GO_TopBtns", "HUDTopBtns" },
+            { "HUDView.GO_PlayerBar", "PlayerBar" },
+            { "HUDView.GO_Bottom", "Bottom" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
@@ -215,7 +242,7 @@ namespace UnityEngine
         };
 
         /// <summary>A field's object just filled in a placeholder starts as the prefab holds it: active unless listed, with
-        /// the children listed for it.</summary>
+        /// the children listed for it and the tip item its button carries.</summary>
         internal static void SetStartState(Component c, string field, object value)
         {
             GameObject go = value as GameObject ?? (value is Component ? ((Component)value).gameObject : null);
@@ -241,6 +268,11 @@ namespace UnityEngine
                         child.gameObject.GetComponent(item);
                     }
                 }
+            }
+            string[] tip;
+            if (s_TipItems.TryGetValue(key, out tip))
+            {
+                PlayerLoop.AddComponent(go, PlayerLoop.ComponentType("ShowTipsIconItem"), item => SetValues(item, tip));
             }
         }
 

@@ -26,18 +26,19 @@ namespace Hunter.Tests
         [Fact]
         public void MainScreenShowsThePlayerAndTheBackButtonLeadsHome()
         {
+            const string Back = Hud + "HUDTopBtns/TopGrid/backBtn";
             using (var game = Enter("hero", "secret"))
             {
                 Assert.Equal("15.00%", game.Text(Hud + "Txt_ExpProgress"));
                 Assert.Equal("10001", game.Text(Hud + "PlayerBar/ID/ID"));
                 Assert.True(game.Shows(Hud + "ISV_Vip/Num/0/1"));
-                Assert.False(game.Shows(Hud + "GO_TopBtns"));
+                Assert.False(game.Shows(Back));
 
                 game.Click(Hud + "Btn_Task");
-                Assert.True(game.Shows("SceneLayer/TaskView") && game.Shows(Hud + "GO_TopBtns"));
-                game.Click(Hud + "HUDTopBtns/TopGrid/backBtn");
+                Assert.True(game.Shows("SceneLayer/TaskView") && game.Shows(Back));
+                game.Click(Back);
                 Assert.True(game.Shows("SceneLayer/IndexView"));
-                Assert.False(game.Shows("SceneLayer/TaskView") || game.Shows(Hud + "GO_TopBtns"));
+                Assert.False(game.Shows("SceneLayer/TaskView") || game.Shows(Back));
             }
         }
 
@@ -46,6 +47,7 @@ namespace Hunter.Tests
         {
             using (var game = Enter("scout", "gifts"))
             {
+                Assert.True(game.Shows(Hud + "Btn_Activity/newIcon"));
                 game.Click(Hud + "GO_Gift");
                 Assert.Equal("Day 2 gift", game.Text(Gift + "TitleText"));
                 Assert.Equal("×2000", game.Text(Gift + "ItemGrid/ItemIcon(Clone)/NumText"));
