@@ -191,6 +191,23 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Resources path of a prefab -> the child that its code reaches by index and the component on it: the
+        /// bag's cell holds its PackageItem on its first child (PackageController.OpenGird).</summary>
+        private static readonly Dictionary<string, string[]> s_FirstChildren = new Dictionary<string, string[]>
+        {
+            { "GUI/Package/PackageItem", new[] { "Slot", "PackageItem" } },
+        };
+
+        /// <summary>A placeholder prefab just loaded from path gets the child the layout knows.</summary>
+        internal static void AddContent(GameObject prefab, string path)
+        {
+            string[] child;
+            if (s_FirstChildren.TryGetValue(path, out child))
+            {
+                prefab.transform.Find(child[0]).gameObject.GetComponent(child[1]);
+            }
+        }
+
         /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
         /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
         /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the

@@ -58,6 +58,10 @@ namespace UnityEngine
             else
             {
                 asset = Placeholder(name, systemTypeInstance);
+                if (asset is GameObject)
+                {
+                    PrefabLayout.AddContent((GameObject)asset, path);
+                }
             }
             if (asset != null)
             {

@@ -28,22 +28,26 @@ namespace Hunter.Tests
                 Assert.Contains("Bag.main", game.Servers.Game.Received);
                 Assert.Equal("6/30", game.Text(Bag + "text"));
                 Assert.Equal("1/2", game.Text(Bag + "PageText"));
-                Assert.Equal("×20", game.Text(Items + "2/Num"));
-                Assert.Equal("+2", game.Text(Items + "5/Text"));
+                Assert.Equal("×20", game.Text(Items + "2/Slot/Num"));
+                Assert.Equal("+2", game.Text(Items + "5/Slot/Text"));
                 Assert.False(game.Shows(Bag + "LeftBtn"));
 
                 game.Click(Bag + "RightBtn");
 
                 Assert.Equal("2/2", game.Text(Bag + "PageText"));
                 // the slot opens an hour after the servers' start (nextOpenTime): the countdown to it, give or take a second
-                System.TimeSpan left = System.TimeSpan.Parse(game.Text(Items + "0/LockTime"));
+                System.TimeSpan left = System.TimeSpan.Parse(game.Text(Items + "0/Slot/LockTime"));
                 Assert.InRange(left.TotalSeconds, game.Servers.Game.StartTime + 3600 - game.Servers.Game.Now - 1, game.Servers.Game.StartTime + 3600 - game.Servers.Game.Now + 1);
                 Assert.False(game.Shows(Bag + "RightBtn"));
 
                 // opening the second locked slot opens the first too: both slots' prices add up
-                game.Click(Items + "1");
+                game.Click(Items + "1/Slot");
                 Assert.Equal("Spend 30 diamonds to open more bag slots?", game.Text("DialogLayer/PackageDialog/txt_content"));
                 Assert.Equal("×2", game.Text("DialogLayer/PackageDialog/txt_num"));
+                game.Click("DialogLayer/PackageDialog/Ok");
+                Assert.Equal("6/32", game.Text(Bag + "text"));
+                Assert.Equal("", game.Text(Items + "0/Slot/LockTime"));
+                Assert.False(game.Host.Find(Items + "1/Slot").GetComponent<UnityEngine.UI.Button>().interactable);
                 game.Click(Bag + "LeftBtn");
                 Assert.Equal("1/2", game.Text(Bag + "PageText"));
             }
@@ -54,7 +58,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenBag())
             {
-                game.Click(Items + "1");
+                game.Click(Items + "1/Slot");
                 Assert.Equal("Hunter Gift Box", game.Text(Tips + "ItemTips/TopInfo/ItemType"));
                 Assert.Equal("Gift bag", game.Text(Tips + "ItemTips/TopName/name"));
                 Assert.Equal("2", game.Text(Tips + "ItemTips/TopInfo/ItemNum"));
@@ -67,7 +71,7 @@ namespace Hunter.Tests
                 Assert.Equal("×5", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/Text"));
                 game.Click(got + "OKBtn");
                 Assert.Equal("5/30", game.Text(Bag + "text"));
-                Assert.Equal("×25", game.Text(Items + "1/Num"));
+                Assert.Equal("×25", game.Text(Items + "1/Slot/Num"));
             }
         }
 
@@ -76,14 +80,14 @@ namespace Hunter.Tests
         {
             using (var game = OpenBag())
             {
-                game.Click(Items + "0");
+                game.Click(Items + "0/Slot");
                 Assert.Equal("Starter Pack", game.Text(Tips + "ItemTips/TopInfo/ItemType"));
                 game.Click(Tips + "ItemTips/btns/useItem/use_btn");
 
                 Assert.Contains("Bag.useItem", game.Servers.Game.Received);
                 Assert.False(game.Shows("DialogLayer/GetItemDialog"));
                 Assert.Equal("5/30", game.Text(Bag + "text"));
-                Assert.Equal("×2", game.Text(Items + "0/Num"));
+                Assert.Equal("×2", game.Text(Items + "0/Slot/Num"));
             }
         }
 
@@ -92,7 +96,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenBag())
             {
-                game.Click(Items + "3");
+                game.Click(Items + "3/Slot");
                 Assert.Equal("Attack gem", game.Text(Tips + "ItemTips/TopName/name"));
                 Assert.Equal("30", game.Text(Tips + "ItemTips/SaleInfo/SaleItem/Sale"));
 
@@ -111,7 +115,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenBag())
             {
-                game.Click(Items + "5");
+                game.Click(Items + "5/Slot");
 
                 const string weapon = Tips + "WeaponTips/";
                 Assert.Equal("Leather Helmet", game.Text(weapon + "TopInfo/type"));
