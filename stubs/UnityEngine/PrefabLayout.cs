@@ -2,7 +2,8 @@
 // placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
-// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). InputDialog's text is the
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). SenceCopyView's fields sit
+// in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
@@ -38,6 +39,16 @@ namespace UnityEngine
             { "SocietyView.WelfareGrid", "WelfarePanel" },
             { "SocietyView.Wel_ContributeText", "WelfarePanel" },
             { "EquipmentDialog.Tf_Grid", "ScrollView/Viewport" },
+            { "SenceCopyView.TF_List", "Content/Sence" },
+            { "SenceCopyView.Btn_MopUp", "Content/Sence" },
+            { "SenceCopyView.TF_TeamList", "Content/Team" },
+            { "SenceCopyView.Txt_TeamTitle", "Content/Team" },
+            { "SenceCopyView.Btn_CreateTeam", "Content/Team" },
+            { "SenceCopyView.Tf_MemberList", "Content/Member" },
+            { "SenceCopyView.Txt_MemberTitle", "Content/Member" },
+            { "SenceCopyView.Btn_Invite", "Content/Member" },
+            { "SenceCopyView.Btn_Fight", "Content/Member" },
+            { "SenceCopyView.Btn_Quit", "Content/Member" },
             { "InputDialog.InputText", "Info/InputField" },
         };
 
@@ -213,10 +224,18 @@ namespace UnityEngine
         /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the
         /// leaderboard's tab bar and the HUD's bars are where their screens' code finds them by path (the bars HUDController
         /// shows and hides are those HUDView's Awake fills); the god head's equipment slots are named as SetGodHeadEquip
-        /// tells them apart.</summary>
+        /// tells them apart. AdventureView's views are its panels (GO_Children), named as the ModuleEnum that
+        /// AdventureView.Show compares them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
+            { "AdventureView.TowerView", "Tower" },
+            { "AdventureView.WorldBossView", "WorldBoss" },
+            { "AdventureView.EndlessView", "Endless" },
+            { "AdventureView.SenceCopyView", "SenceCopy" },
+            { "AdventureView.QuestionsView", "Questions" },
+            { "AdventureView.AbattoirView", "Abattoir" },
+            { "AdventureView.VipSenceView", "VipSence" },
             { "AttributeView.SB_TopBar", "Top/Scroll/Grid" },
             { "AttributeView.Tran_GodHead", "Center/GodHead" },
             { "AttributeView.UnlockGO", "Center/GodHead/UnlockGO" },
@@ -239,7 +258,9 @@ namespace UnityEngine
         /// number of them: EndlessView's five monster heads, each image under its own slot; LeaderboardView's four tab
         /// panels (one a LeaderboardType, the Challenge panel named by its Awake); ChallengeItem's badge group and the
         /// badges of ranks 1 to 3 inside it (ActiveAllChild(GO_Badge[0], false, GO_Badge[rank])); ComposeView's three
-        /// states (choose a gem, compose, highest gem), the views its Awake names, shown one at a time by index.</summary>
+        /// states (choose a gem, compose, highest gem), the views its Awake names, shown one at a time by index;
+        /// AdventureView's panels, one for each adventure; SenceCopyView's three states (scenes, teams, members) shown
+        /// one at a time by index; TowerView's ranking, the top three of the floor.</summary>
         private static readonly Dictionary<string, string[]> s_Arrays = new Dictionary<string, string[]>
         {
             { "EndlessView.Img_Monsters", new[] { "Content/Monsters/0/Image", "Content/Monsters/1/Image", "Content/Monsters/2/Image", "Content/Monsters/3/Image", "Content/Monsters/4/Image" } },
@@ -247,6 +268,9 @@ namespace UnityEngine
             { "LeaderboardView.GO_Children", new[] { "Center/Content/Challenge", "Center/Content/TotalList", "Center/Content/Exchange", "Center/Content/Reward" } },
             { "ChallengeItem.GO_Badge", new[] { "Badge", "Badge/1", "Badge/2", "Badge/3" } },
             { "ComposeView.ComposeGO", new[] { "ChooseCompoundGemView", "CompoundGemView", "CompoundGemMaxView" } },
+            { "AdventureView.GO_Children", new[] { "Tower", "WorldBoss", "Endless", "SenceCopy", "Questions", "Abattoir", "VipSence" } },
+            { "SenceCopyView.ContentChildren", new[] { "Content/Sence", "Content/Team", "Content/Member" } },
+            { "TowerView.Txt_List", new[] { "Content/Rank/1", "Content/Rank/2", "Content/Rank/3" } },
         };
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and

@@ -10,9 +10,9 @@ namespace Hunter.Tests
     [Collection("Engine")]
     public class CombatTests
     {
-        private const string Hud = "HUDLayer/HUDLayer/", Arena = "SceneLayer/AdventureView/AbattoirView/";
+        private const string Hud = "HUDLayer/HUDLayer/", Arena = "SceneLayer/AdventureView/Abattoir/";
         private const string Tabs = "SceneLayer/AdventureView/TabButton/Mask/Scroll/Grid/";
-        private const string Endless = "SceneLayer/AdventureView/EndlessView/";
+        private const string Endless = "SceneLayer/AdventureView/Endless/";
 
         /// <summary>Logs in (secret: Hero, lv 5; veteran: Vera, lv 20) and closes the offline battles: the combat screen starts.</summary>
         private static GameSession Start(string password)
@@ -64,7 +64,7 @@ namespace Hunter.Tests
             {
                 game.Click(Hud + "Btn_Fuben");
                 int fights = Count(game, "Fight.fight");
-                game.Click("SceneLayer/AdventureView/TowerView/Btn_Challenge");
+                game.Click("SceneLayer/AdventureView/Tower/Btn_Challenge");
 
                 // the tower fight's last frame before the combat screen's own fights come back
                 float orcHp = 0, heroHp = 0, heroMp = 0;
@@ -104,9 +104,9 @@ namespace Hunter.Tests
             using (var game = Start("veteran"))
             {
                 game.Click(Hud + "Btn_Fuben");
-                Assert.Equal("Floor 1", game.Text("SceneLayer/AdventureView/TowerView/Txt_Title"));
+                Assert.Equal("Floor 1", game.Text("SceneLayer/AdventureView/Tower/Txt_Title"));
 
-                game.Click("SceneLayer/AdventureView/TowerView/Btn_Challenge");
+                game.Click("SceneLayer/AdventureView/Tower/Btn_Challenge");
                 Assert.True(game.Shows("DialogLayer/CombatJumpDialog"));
                 Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/TowerWinDialog"), 30f));
 
