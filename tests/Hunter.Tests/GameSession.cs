@@ -1,5 +1,6 @@
 using System;
 using Galletor.Hunter;
+using Galletor.Hunter.Controller.Common;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -31,6 +32,9 @@ namespace Hunter.Tests
             UpgradeConfig.SetServers(Servers.Game.Url, Servers.Spp.Url, Servers.Chat.Host, Servers.Chat.Port);
             Host = new EngineHost();
             Host.Start<M6Main>();
+            // the game's controllers last as long as the process; the loading view's keeps the layer its constructor
+            // found, so each run makes it again, as a new process would
+            typeof(LoadingViewController).GetConstructor(System.Type.EmptyTypes).Invoke(LoadingViewController.Instance, null);
             Settle();
         }
 

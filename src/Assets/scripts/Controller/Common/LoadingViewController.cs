@@ -38,8 +38,6 @@ namespace Galletor.Hunter.Controller.Common
 
         private void addViewToLayer()
         {
-            if (container == null)
-                container = GameObject.FindWithTag(LayerTagNames.TopMsgLayer).transform;
             View.Show();
             View.CachedTransform.SetParent(container.transform);
             View.CachedTransform.localScale = Vector3.one;
