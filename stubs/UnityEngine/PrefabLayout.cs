@@ -2,9 +2,14 @@
 // placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
-// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). PropsView's button groups
-// hold the buttons that its callers tell apart by name.
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). SenceCopyView's fields sit
+// in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
+// Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
+// hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
+// buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -34,6 +39,17 @@ namespace UnityEngine
             { "SocietyView.WelfareGrid", "WelfarePanel" },
             { "SocietyView.Wel_ContributeText", "WelfarePanel" },
             { "EquipmentDialog.Tf_Grid", "ScrollView/Viewport" },
+            { "SenceCopyView.TF_List", "Content/Sence" },
+            { "SenceCopyView.Btn_MopUp", "Content/Sence" },
+            { "SenceCopyView.TF_TeamList", "Content/Team" },
+            { "SenceCopyView.Txt_TeamTitle", "Content/Team" },
+            { "SenceCopyView.Btn_CreateTeam", "Content/Team" },
+            { "SenceCopyView.Tf_MemberList", "Content/Member" },
+            { "SenceCopyView.Txt_MemberTitle", "Content/Member" },
+            { "SenceCopyView.Btn_Invite", "Content/Member" },
+            { "SenceCopyView.Btn_Fight", "Content/Member" },
+            { "SenceCopyView.Btn_Quit", "Content/Member" },
+            { "InputDialog.InputText", "Info/InputField" },
         };
 
         /// <summary>
@@ -62,7 +78,8 @@ namespace UnityEngine
             "WeaponListDetail:chooseBtn",
         };
 
-        /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds.</summary>
+        /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds, and the
+        /// listener of the button it is.</summary>
         internal static void AddButtons(Transform t)
         {
             string path = t.m_GameObject.name;
@@ -85,22 +102,165 @@ namespace UnityEngine
                         PlayerLoop.AddComponent(t.m_GameObject, typeof(UI.Button));
                         return;
                     }
+                    string method;
+                    if (c is MonoBehaviour && s_Listeners.TryGetValue(key, out method))
+                    {
+                        ((UI.Button)t.m_GameObject.GetComponent(typeof(UI.Button))).onClick.AddPersistentListener(c, method);
+                        return;
+                    }
                 }
             }
         }
 
+        /// <summary>
+        /// "Component type:path" of a button inside a placeholder prefab -> the component's method its onClick calls, as
+        /// set in the editor. The OK and Cancel of the confirm, affirm, package and input dialogs call their handleOK and
+        /// handleCancel; LoginAddDialog's Cancel ("close") and the Mask behind the dialogs that name no close button of
+        /// their own (GiftInfoDialog says "Tap anywhere to close") call close.
+        /// </summary>
+        private static readonly Dictionary<string, string> s_Listeners = new Dictionary<string, string>
+        {
+            { "ConfirmDialog:Button", "handleOK" },
+            { "AffirmDialog:ItemTips/btns/useItem/ok_btn", "handleOK" },
+            { "AffirmDialog:ItemTips/btns/useItem/cancel_btn", "handleCancel" },
+            { "PackageDialog:Ok", "handleOK" },
+            { "PackageDialog:Cancel", "handleCancel" },
+            { "InputDialog:Info/btns/useItem/ok_btn", "handleOK" },
+            { "InputDialog:Info/btns/useItem/cancel_btn", "handleCancel" },
+            { "LoginAddDialog:ItemTips/btns/useItem/cancel_btn", "close" },
+            { "GiftInfoDialog:Mask", "close" },
+            { "StartTipsDialog:Mask", "close" },
+            { "AbattoirRankDlg:Mask", "close" },
+            { "VipDropDlg:Mask", "close" },
+            { "CombatExpDialog:Mask", "close" },
+            { "SenceCopyEndDlg:Mask", "close" },
+        };
+
+        /// <summary>"Component type.field" -> the children the field's object holds, in their order: the tab bars whose
+        /// index the code reads as its own order (ArtifactType, LeaderboardType), the seven-day login's day buttons (the
+        /// day read from the name).</summary>
+        private static readonly Dictionary<string, string[]> s_Children = new Dictionary<string, string[]>
+        {
+            { "AttributeView.SB_TopBar", new[] { "AttributeBtn", "MountBtn", "ArtifactBtn", "EternalBtn", "GodHeadBtn" } },
+            { "LeaderboardView.SBar", new[] { "ChallengeBtn", "TotalListBtn", "ExchangeBtn", "RewardBtn" } },
+            { "SevenLoginView.BtnList", new[] { "1", "2", "3", "4", "5", "6", "7" } },
+        };
+
+        /// <summary>"Component type.field" -> the component each of those children carries: the leaderboard's tabs.</summary>
+        private static readonly Dictionary<string, string> s_ChildItems = new Dictionary<string, string>
+        {
+            { "LeaderboardView.SBar", "LeaderTabItem" },
+        };
+
+        /// <summary>"Component type.field" -> the tip item (ShowTipsIconItem) the button carries: the name that
+        /// ShowIconTipsController notices it by and how it shows (the HUD's blinking "new" icon, a glow elsewhere).</summary>
+        private static readonly Dictionary<string, string[]> s_TipItems = new Dictionary<string, string[]>
+        {
+            { "HUDView.Btn_Activity", new[] { "BtnName=HUD_ActivityBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Adventure", new[] { "BtnName=HUD_AdventureBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Attribut", new[] { "BtnName=HUD_AttributeBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Combat", new[] { "BtnName=HUD_CombatBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Fuben", new[] { "BtnName=HUD_Fuben", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Martial", new[] { "BtnName=HUD_MartialBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Package", new[] { "BtnName=HUD_PackageBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Task", new[] { "BtnName=HUD_TaskBtn", "ShowType=HUDNew" } },
+            { "HUDView.Btn_Society", new[] { "BtnName=HUD_FactionBtn", "ShowType=HUDNew" } },
+            { "ActivityView.SevenLogin", new[] { "BtnName=Activity_Top_SevenLoginBtn", "ShowType=NormalBtn" } },
+            { "ActivityView.MonthLogin", new[] { "BtnName=Activity_Top_MonthLoginBtn", "ShowType=NormalBtn" } },
+            { "ActivityView.VipBtn", new[] { "BtnName=Activity_Vip", "ShowType=NormalBtn" } },
+            { "MartialView.martialBtn", new[] { "BtnName=Martial_MartialBtn", "ShowType=NormalBtn" } },
+            { "MartialView.TotemBtn", new[] { "BtnName=Martial_TotemBtn", "ShowType=NormalBtn" } },
+            { "MartialView.RegulatingBtn", new[] { "BtnName=Martial_RegulatingBtn", "ShowType=NormalBtn" } },
+            { "TaskView.dailyTaskBtn", new[] { "BtnName=Task_Daily", "ShowType=NormalBtn" } },
+            { "TaskView.achievementTaskBtn", new[] { "BtnName=Task_Achievement", "ShowType=NormalBtn" } },
+        };
+
+        /// <summary>"Component type" -> the serialized values ("field=value") that every prefab holding it sets: the UV
+        /// images all show the level sheet (Attribute/advanceLevel), levels 1 to 10 one a row.</summary>
+        private static readonly Dictionary<string, string[]> s_Values = new Dictionary<string, string[]>
+        {
+            { "UVImage", new[] { "Row=10", "Column=1" } },
+        };
+
+        /// <summary>A game component just added to a placeholder gets the values its prefab sets, before Awake.</summary>
+        internal static void SetValues(Component c)
+        {
+            string[] values;
+            if (s_Values.TryGetValue(c.GetType().Name, out values))
+            {
+                SetValues(c, values);
+            }
+        }
+
+        private static void SetValues(Component c, string[] values)
+        {
+            foreach (string pair in values)
+            {
+                string[] parts = pair.Split('=');
+                FieldInfo f = c.GetType().GetField(parts[0]);
+                f.SetValue(c, f.FieldType.IsEnum ? Enum.Parse(f.FieldType, parts[1]) : Convert.ChangeType(parts[1], f.FieldType));
+            }
+        }
+
+        /// <summary>Resources path of a prefab -> the child that its code reaches by index and the component on it: the
+        /// bag's cell holds its PackageItem on its first child (PackageController.OpenGird).</summary>
+        private static readonly Dictionary<string, string[]> s_FirstChildren = new Dictionary<string, string[]>
+        {
+            { "GUI/Package/PackageItem", new[] { "Slot", "PackageItem" } },
+        };
+
+        /// <summary>A placeholder prefab just loaded from path gets the child the layout knows.</summary>
+        internal static void AddContent(GameObject prefab, string path)
+        {
+            string[] child;
+            if (s_FirstChildren.TryGetValue(path, out child))
+            {
+                prefab.transform.Find(child[0]).gameObject.GetComponent(child[1]);
+            }
+        }
+
         /// <summary>"Component type.field" -> the whole path of the field's object, where the code names it otherwise.
-        /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path.</summary>
+        /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
+        /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the
+        /// leaderboard's tab bar and the HUD's bars are where their screens' code finds them by path (the bars HUDController
+        /// shows and hides are those HUDView's Awake fills); the god head's equipment slots are named as SetGodHeadEquip
+        /// tells them apart. AdventureView's views are its panels (GO_Children), named as the ModuleEnum that
+        /// AdventureView.Show compares them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
+            { "AdventureView.TowerView", "Tower" },
+            { "AdventureView.WorldBossView", "WorldBoss" },
+            { "AdventureView.EndlessView", "Endless" },
+            { "AdventureView.SenceCopyView", "SenceCopy" },
+            { "AdventureView.QuestionsView", "Questions" },
+            { "AdventureView.AbattoirView", "Abattoir" },
+            { "AdventureView.VipSenceView", "VipSence" },
+            { "AttributeView.SB_TopBar", "Top/Scroll/Grid" },
+            { "AttributeView.Tran_GodHead", "Center/GodHead" },
+            { "AttributeView.UnlockGO", "Center/GodHead/UnlockGO" },
+            { "AttributeView.UseGO", "Center/GodHead/UseGO" },
+            { "AttributeView.GodhHead_weapon", "Center/GodHead/UseGO/weapon" },
+            { "AttributeView.GodHead_clothe", "Center/GodHead/UseGO/clothe" },
+            { "AttributeView.GodHead_shoe", "Center/GodHead/UseGO/shoe" },
+            { "AttributeView.Godhead_helmet", "Center/GodHead/UseGO/helmet" },
+            { "AttributeView.Godhead_ring", "Center/GodHead/UseGO/ring" },
+            { "AttributeView.Godhead_necklace", "Center/GodHead/UseGO/necklace" },
+            { "LeaderboardView.SBar", "Center/SelectBar" },
+            { "HUDView.GO_TopBtns", "HUDTopBtns" },
+            { "HUDView.GO_PlayerBar", "PlayerBar" },
+            { "HUDView.GO_Bottom", "Bottom" },
+            { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
+            { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
 
         /// <summary>"Component type.field" -> the paths of an array field's elements, where the code reads a fixed
         /// number of them: EndlessView's five monster heads, each image under its own slot; LeaderboardView's four tab
         /// panels (one a LeaderboardType, the Challenge panel named by its Awake); ChallengeItem's badge group and the
         /// badges of ranks 1 to 3 inside it (ActiveAllChild(GO_Badge[0], false, GO_Badge[rank])); ComposeView's three
-        /// states (choose a gem, compose, highest gem), the views its Awake names, shown one at a time by index.</summary>
+        /// states (choose a gem, compose, highest gem), the views its Awake names, shown one at a time by index;
+        /// AdventureView's panels, one for each adventure; SenceCopyView's three states (scenes, teams, members) shown
+        /// one at a time by index; TowerView's ranking, the top three of the floor.</summary>
         private static readonly Dictionary<string, string[]> s_Arrays = new Dictionary<string, string[]>
         {
             { "EndlessView.Img_Monsters", new[] { "Content/Monsters/0/Image", "Content/Monsters/1/Image", "Content/Monsters/2/Image", "Content/Monsters/3/Image", "Content/Monsters/4/Image" } },
@@ -108,6 +268,9 @@ namespace UnityEngine
             { "LeaderboardView.GO_Children", new[] { "Center/Content/Challenge", "Center/Content/TotalList", "Center/Content/Exchange", "Center/Content/Reward" } },
             { "ChallengeItem.GO_Badge", new[] { "Badge", "Badge/1", "Badge/2", "Badge/3" } },
             { "ComposeView.ComposeGO", new[] { "ChooseCompoundGemView", "CompoundGemView", "CompoundGemMaxView" } },
+            { "AdventureView.GO_Children", new[] { "Tower", "WorldBoss", "Endless", "SenceCopy", "Questions", "Abattoir", "VipSence" } },
+            { "SenceCopyView.ContentChildren", new[] { "Content/Sence", "Content/Team", "Content/Member" } },
+            { "TowerView.Txt_List", new[] { "Content/Rank/1", "Content/Rank/2", "Content/Rank/3" } },
         };
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and
@@ -119,12 +282,38 @@ namespace UnityEngine
             "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
         };
 
-        /// <summary>A field's object just filled in a placeholder starts as the prefab holds it (active unless listed).</summary>
+        /// <summary>A field's object just filled in a placeholder starts as the prefab holds it: active unless listed, with
+        /// the children listed for it and the tip item its button carries.</summary>
         internal static void SetStartState(Component c, string field, object value)
         {
-            if (s_Inactive.Contains(c.GetType().Name + "." + field))
+            GameObject go = value as GameObject ?? (value is Component ? ((Component)value).gameObject : null);
+            if (go == null)
             {
-                (value as GameObject ?? ((Component)value).gameObject).SetActive(false);
+                return;
+            }
+            string key = c.GetType().Name + "." + field;
+            if (s_Inactive.Contains(key))
+            {
+                go.SetActive(false);
+            }
+            string[] children;
+            if (s_Children.TryGetValue(key, out children))
+            {
+                string item;
+                s_ChildItems.TryGetValue(key, out item);
+                foreach (string name in children)
+                {
+                    Transform child = go.transform.Find(name);
+                    if (item != null)
+                    {
+                        child.gameObject.GetComponent(item);
+                    }
+                }
+            }
+            string[] tip;
+            if (s_TipItems.TryGetValue(key, out tip))
+            {
+                PlayerLoop.AddComponent(go, PlayerLoop.ComponentType("ShowTipsIconItem"), item => SetValues(item, tip));
             }
         }
 
