@@ -5,6 +5,9 @@
 //                               the account (puid) that logged in, and the name it created (User.main), come back
 //                               as cookies with every later request
 //   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
+//                               (on this server or its Peer)
+//   <acts>/X/field=value/...    a variant's own variants, tried when the request meets it (field=value.json beside
+//                               it answers when none of them is met)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
@@ -55,6 +58,9 @@ namespace GameServer
 
         /// <summary>Every act received, in order ("Module.method").</summary>
         public readonly List<string> Received = new List<string>();
+
+        /// <summary>When set: the server whose requests count as earlier ones for field@Act variants too (the account server's paid orders, for the game server).</summary>
+        public ActServer Peer;
 
         /// <summary>When set: the session cookie's name; a request without a session of this server gets a new one (Set-Cookie), as the account server does.</summary>
         public string SessionCookie;
@@ -172,26 +178,7 @@ namespace GameServer
         /// <summary>The answer to one act with its request fields.</summary>
         public string Respond(string act, Dictionary<string, string> fields)
         {
-            string file = Path.Combine(mActs, act + ".json");
-            string variants = Path.Combine(mActs, act);
-            if (Directory.Exists(variants))
-            {
-                string[] files = Directory.GetFiles(variants, "*.json");
-                Array.Sort(files, StringComparer.Ordinal);
-                foreach (string variant in files)
-                {
-                    string name = Path.GetFileNameWithoutExtension(variant);
-                    string[] pair = name.Split(new[] { '=' }, 2);
-                    string[] earlier = name.Split(new[] { '@' }, 2);
-                    string value;
-                    if (pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1]
-                        || earlier.Length == 2 && fields.TryGetValue(earlier[0], out value) && SentBefore(earlier[1], earlier[0], value))
-                    {
-                        file = variant;
-                        break;
-                    }
-                }
-            }
+            string file = Choose(mActs, act, fields);
             lock (mRequests)
             {
                 mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
@@ -219,13 +206,85 @@ namespace GameServer
             });
         }
 
-        /// <summary>Whether an earlier request of act carried that value of field.</summary>
-        private bool SentBefore(string act, string field, string value)
+        /// <summary>
+        /// The file under folder for act: the first variant (by name) whose condition the request meets, then the first of
+        /// that variant's own variants (in its folder of the same name) that it meets, and so on; else act.json.
+        /// </summary>
+        public string Choose(string folder, string act, Dictionary<string, string> fields)
         {
+            string file = Path.Combine(folder, act + ".json");
+            string variants = Path.Combine(folder, act);
+            while (Directory.Exists(variants))
+            {
+                var names = new List<string>();
+                foreach (string path in Directory.GetFiles(variants, "*.json"))
+                {
+                    names.Add(Path.GetFileNameWithoutExtension(path));
+                }
+                foreach (string path in Directory.GetDirectories(variants))
+                {
+                    names.Add(Path.GetFileName(path));
+                }
+                names.Sort(StringComparer.Ordinal);
+                string met = names.Find(name => Meets(name, fields));
+                if (met == null)
+                {
+                    break;
+                }
+                if (File.Exists(Path.Combine(variants, met + ".json")))
+                {
+                    file = Path.Combine(variants, met + ".json");
+                }
+                variants = Path.Combine(variants, met);
+            }
+            return file;
+        }
+
+        /// <summary>Whether the request meets a variant's condition: field=value, or field@Act.</summary>
+        private bool Meets(string condition, Dictionary<string, string> fields)
+        {
+            string[] pair = condition.Split(new[] { '=' }, 2);
+            string[] earlier = condition.Split(new[] { '@' }, 2);
+            string value;
+            return pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1]
+                || earlier.Length == 2 && fields.TryGetValue(earlier[0], out value) && SentSince(0, earlier[1], earlier[0], value);
+        }
+
+        /// <summary>How many requests have been answered: a mark for SentSince.</summary>
+        public int Mark
+        {
+            get
+            {
+                lock (mRequests)
+                {
+                    return mRequests.Count;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Whether a request of act after the mark carried that value of field; from the start (mark 0) the Peer's
+        /// requests count too.
+        /// </summary>
+        public bool SentSince(int mark, string act, string field, string value)
+        {
+            Predicate<KeyValuePair<string, Dictionary<string, string>>> sent =
+                r => r.Key == act && r.Value.TryGetValue(field, out string had) && had == value;
             lock (mRequests)
             {
-                return mRequests.Exists(r => r.Key == act && r.Value.TryGetValue(field, out string sent) && sent == value);
+                if (mRequests.FindIndex(mark, sent) >= 0)
+                {
+                    return true;
+                }
             }
+            if (mark == 0 && Peer != null)
+            {
+                lock (Peer.mRequests)
+                {
+                    return Peer.mRequests.Exists(sent);
+                }
+            }
+            return false;
         }
 
         private static string Escape(string value)

@@ -169,6 +169,7 @@ namespace Hunter.Tests
                 Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
 
                 game.Click(Arena + "Btn_StartBattle");
+                Assert.True(game.Shows("DialogLayer/AbattoirMatchDialog/CancelBtn"));
                 Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirEndDialog"), 30f));
                 Assert.Equal("Victory", game.Text("DialogLayer/AbattoirEndDialog/Title"));
                 Assert.Equal("1230", game.Text("DialogLayer/AbattoirEndDialog/PointText"));
