@@ -170,6 +170,13 @@ namespace Hunter.Tests
                 Assert.Equal("Warden", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)/NameText"));
                 game.Click(Manor + "MyTeamGO/StartBattleBtn");
                 Assert.Contains("GulidFight.startMatch", game.Servers.Game.Received);
+                // the match waits for an opponent, found a little later: the fight against it plays, then the team is asked again
+                Assert.Equal("Manor", game.Text("DialogLayer/AbattoirMatchDialog/TopName/name"));
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirBattleDlg"), 10f));
+                Assert.Equal("Kestrel", game.Text("DialogLayer/AbattoirBattleDlg/BottomGrid/AbattoirMemberDetail(Clone)/NameText"));
+                Assert.Equal("[Silver Owls]", game.Text("DialogLayer/AbattoirBattleDlg/BottomGrid/AbattoirMemberDetail(Clone)/SocietyText"));
+                Assert.True(game.Host.RunUntil(() => { lock (game.Servers.Game.Received) return game.Servers.Game.Received.Contains("GulidFight.getTeamInfo"); }, 30f));
+                game.Click("HUDLayer/HUDLayer/Btn_Society");
 
                 game.Click(Tabs + "Btn_Dup");
                 game.Click(Scene + "BattleBtn");
