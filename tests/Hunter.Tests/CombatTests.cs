@@ -14,13 +14,13 @@ namespace Hunter.Tests
         private const string Tabs = "SceneLayer/AdventureView/TabButton/Mask/Scroll/Grid/";
         private const string Endless = "SceneLayer/AdventureView/EndlessView/";
 
-        /// <summary>Logs in (secret: Hero, lv 5; veteran: Vera, lv 20) and closes the offline battles: the combat screen starts.</summary>
+        /// <summary>Logs in (secret: Hero, lv 5; veteran: Vera, lv 20; rookie: Ash, lv 32) and closes the offline battles: the combat screen starts.</summary>
         private static GameSession Start(string password)
         {
             var game = new GameSession();
             game.LogIn("player", password, 1);
             Assert.True(game.WaitForMainScreen());
-            if (password == "veteran")
+            if (password != "secret")
             {
                 // level 15 and over: the world boss (open all day) calls first, then the offline battles show
                 Assert.Equal("The world boss has appeared! Go fight it?", game.Text("DialogLayer/AffirmDialog/txt_content"));
@@ -174,6 +174,23 @@ namespace Hunter.Tests
                 Assert.Equal("Victory", game.Text("DialogLayer/AbattoirEndDialog/Title"));
                 Assert.Equal("1230", game.Text("DialogLayer/AbattoirEndDialog/PointText"));
                 Assert.Equal(1, Count(game, "Abattoir.getFight"));
+            }
+        }
+
+        [Fact]
+        public void ArenaInvitationJoinsTheInvitingTeam()
+        {
+            using (var game = Start("rookie"))
+            {
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "Abattoir");
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirInviteDialog"), 10f));
+                Assert.Equal("Vera invites you to her arena team.", game.Text("DialogLayer/AbattoirInviteDialog/ContentText"));
+
+                game.Click("DialogLayer/AbattoirInviteDialog/Btn_OK");
+                Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
+                Assert.Equal("Ash", game.Text(Arena + "MemberGrid/1/NameText"));
+                Assert.False(game.Shows(Arena + "Btn_StartBattle"));
             }
         }
     }
