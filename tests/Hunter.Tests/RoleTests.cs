@@ -109,6 +109,32 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void ArtifactAdvancesAndBuysItsStonesWithDiamonds()
+        {
+            using (var game = Start("secret", "Btn_Attribut"))
+            {
+                const string View = "SceneLayer/ArtifactView/";
+                game.Click(Role + "Btn_Advance");
+                Assert.Equal("Bronze Blade", game.Text(View + "Txt_Name"));
+                game.Click(View + "Btn_Advance");
+
+                Assert.True(game.Shows("DialogLayer/AdvanceDialog"));
+                Assert.Equal("Silver Blade", game.Text(View + "Txt_Name"));
+                Assert.Equal("Enhance Stone <color=#57F10B>19/2</color>", game.Text(View + "Txt_Item"));
+
+                // two stones at 50 diamonds each
+                game.Click(View + "Btn_Buy");
+                game.Click("DialogLayer/AttriBuyItemView/AddBtn");
+                Assert.Equal("100", game.Text("DialogLayer/AttriBuyItemView/ItemBuyPriceText"));
+                game.Click("DialogLayer/AttriBuyItemView/BuyBtn");
+
+                Assert.Contains("Mall.directBuyItem", game.Servers.Game.Received);
+                Assert.Equal("Enhance Stone <color=#57F10B>21/2</color>", game.Text(View + "Txt_Item"));
+                Assert.Equal("100", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
         public void MartialSkillLevelsUpToItsLastLevel()
         {
             using (var game = Start("secret", "Btn_Martial"))
