@@ -1,3 +1,4 @@
+using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.View.Common;
 using UnityEngine.UI;
 using Xunit;
@@ -105,6 +106,8 @@ namespace Hunter.Tests
                 game.Click(View + "Btn_StarUp");
                 Assert.Contains("Godhead.starLevelUp", game.Servers.Game.Received);
                 Assert.Equal("50/200", game.Text(View + "Txt_Progress"));
+                game.Click(View + "Btn_Return");
+                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
             }
         }
 
@@ -131,6 +134,45 @@ namespace Hunter.Tests
                 Assert.Contains("Mall.directBuyItem", game.Servers.Game.Received);
                 Assert.Equal("Enhance Stone <color=#57F10B>21/2</color>", game.Text(View + "Txt_Item"));
                 Assert.Equal("100", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void GodHeadSetIsCompletedAndRaisedAndAnAwakenedGodHeadFights()
+        {
+            try
+            {
+                using (var game = Start("master", "Btn_GodHead"))
+                {
+                    const string Use = Role + "Center/GodHead/UseGO/";
+                    game.Click(Use + "attrBtn");
+                    Assert.Contains("【god head】Whirlwind</color><color=#808080>(Star up)", game.Text("DialogLayer/TipsDialog/TipsText"));
+
+                    // the bag holds the missing piece of the Sun God's set: one touch wears it, the next raises the quality
+                    Assert.Equal("zi_yjcd", Sprite(game, Use + "Evolution/Image"));
+                    game.Click(Use + "Evolution");
+                    Assert.Contains("Godhead.fitEquip", game.Servers.Game.Received);
+                    Assert.Equal("zi_shengping", Sprite(game, Use + "Evolution/Image"));
+                    game.Click(Use + "Evolution");
+                    Assert.Equal("<color=#0054ff>Sun God +2</color>", game.Text(Role + "Center/GodHead/AdvanceLevel/name"));
+                    Assert.Equal("700", game.Text(Role + "Txt_Life"));
+                    Assert.True(game.Shows(Use + "skillicon2bg/Image"));
+
+                    // a Moon Shard awakens the Moon God, who then goes to fight
+                    game.Click(Role + "Godhead_RightBtn");
+                    Assert.Equal("Materials(1/1)", game.Text(Role + "Center/GodHead/UnlockGO/UnlockInfo/materialText"));
+                    game.Click(Role + "UnlockButton");
+                    Assert.Equal("<color=#0054ff>Moon God +1</color>", game.Text(Role + "Center/GodHead/AdvanceLevel/name"));
+                    game.Click(Role + "GodheadEquipBtn");
+                    Assert.Equal("God head equipped.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                    Assert.False(game.Host.Find(Role + "GodheadEquipBtn").GetComponent<Button>().interactable);
+                }
+            }
+            finally
+            {
+                // the controller outlives the session in this process: the next start knows no god head, as a new app
+                GodHeadController.Instance.fightGodHead = 0;
+                GodHeadController.Instance.GodHead = null;
             }
         }
 
