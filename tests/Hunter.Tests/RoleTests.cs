@@ -199,6 +199,28 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void GodSacrificeFeedsOfferingsAndPurpleEquipmentToTheAltar()
+        {
+            using (var game = Start("master", "Btn_Martial"))
+            {
+                const string Dialog = "DialogLayer/GodSacrifactDialog/";
+                game.Click(Martial + "UnderstandBtn");
+                game.Click(Martial + "bottom/GodBody/GodSacrificeGo/GodStoneGO(Clone)/GodStoneImg");
+                Assert.Equal("40/3000", game.Text(Dialog + "ExpText"));
+
+                // two Offerings (1000 each) and the level 5 purple cloak (quality 3 x level 5)
+                game.Click(Dialog + "FullButton");
+                Assert.Equal("40<color=#00ff00>+2015</color>/3000", game.Text(Dialog + "ExpText"));
+                game.Click(Dialog + "SacrificeButton");
+
+                Assert.Contains("Equip.sacrifice", game.Servers.Game.Received);
+                Assert.Equal("2055/3000", game.Text(Dialog + "ExpText"));
+                game.Click(Dialog + "FullButton");
+                Assert.Equal("Requirements not met.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+            }
+        }
+
+        [Fact]
         public void MeridiansOpenAtLevelTwelveAndLightTheNextAcupoint()
         {
             using (var game = Start("secret", "Btn_Martial"))
