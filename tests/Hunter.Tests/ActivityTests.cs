@@ -123,6 +123,29 @@ namespace Hunter.Tests
             }
         }
 
+        [Fact]
+        public void LeaderboardBurstPaysItsDiamondsAndTheChosenRivalIsFought()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Task");
+                game.Click(Tasks + "TaskList(Clone)@2/TaskBtn");
+                Assert.Equal("X1", game.Text(Board + "Txt_Outbreak"));
+
+                // a burst costs 20 diamonds and 20 more for each one already taken
+                game.Click(Board + "Btn_Outbreak");
+                Assert.Contains("40", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Contains("Arena.outbreak", game.Servers.Game.Received);
+                Assert.Equal("X2", game.Text(Board + "Txt_Outbreak"));
+                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
+
+                game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@2/Btn_Challenge");
+                Assert.True(game.Host.RunUntil(() => game.Shows("Map/Units/p_20003"), 10f));
+                Assert.False(game.Shows("Map/Units/p_20002"));
+            }
+        }
+
         private static GameSession Start()
         {
             var game = new GameSession();
