@@ -104,6 +104,40 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void PaidGrowthFundGivesItsDiamonds()
+        {
+            AllSdkPlatform.PayApproved = true;
+            try
+            {
+                using (var game = SignIn("ANDROID_DEFAULT", "Android_HWGooglePlay"))
+                {
+                    const string Growth = "SceneLayer/ShopView/ButtonPanel/GrowthPanel(Clone)/BuyBtn";
+                    game.Click(Hud + "BuyGoldBtn");
+                    game.Click("SceneLayer/ShopView/GrowthBtn");
+                    game.Click(Growth);
+                    Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/ConfirmDialog"), 10f));
+                    game.Settle();
+                    Assert.Equal("Recharge successful!", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                    game.Click("DialogLayer/ConfirmDialog/Button");
+
+                    // the panel asks again after a minute: bought, its diamonds to claim
+                    game.Host.RunSeconds(60f);
+                    game.Click("SceneLayer/ShopView/GrowthBtn");
+                    Assert.True(game.Shows(Growth + "/GetImg"));
+                    game.Click(Growth);
+                    Assert.Contains("User.getGrowthAward", game.Servers.Game.Received);
+                    Assert.Equal("Reward claimed.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                    Assert.Equal("300", game.Text(Hud + "Txt_Diamond"));
+                }
+            }
+            finally
+            {
+                AllSdkPlatform.PayApproved = false;
+                UsePlatform(mShipped[0], mShipped[1]);
+            }
+        }
+
+        [Fact]
         public void EachPlatformReadsItsOwnSignInMessage()
         {
             // class label, platform, name shown, fields sent to the account server ({id} {name} {token}: the SDK sign-in)
