@@ -103,6 +103,7 @@ namespace Hunter.Tests
 
                 game.Click("DialogLayer/ConfirmDialog/Button");
                 Assert.Equal("5/30", game.Text(Bag + "text"));
+                Assert.Equal("5030", game.Text("HUDLayer/HUDLayer/Txt_Coin"));
             }
         }
 
@@ -123,7 +124,7 @@ namespace Hunter.Tests
 
                 game.Click(weapon + "btns/Package/equip_Btn");
                 Assert.Contains("Equip.fitup", game.Servers.Game.Received);
-                Assert.True(game.Shows("SceneLayer/AttributeView"));
+                Assert.Equal("+2", game.Text("SceneLayer/AttributeView/helmet/EquipInfo/PlusText"));
             }
         }
     }
