@@ -73,6 +73,7 @@ namespace Hunter.Tests
 
                 Assert.Equal("+4", game.Text(Forge + "Grid/WeaponItem(Clone)/WeaponBack/Streng"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>16/4</color>", game.Text(show + "UseInfo/material/materialText"));
+                Assert.Equal("4700", game.Text(Hud + "Txt_Coin"));
             }
         }
 
@@ -90,6 +91,7 @@ namespace Hunter.Tests
                 AfterTheEffect(game);
 
                 Assert.Equal("1星", game.Text(up + "BeforeStar"));
+                Assert.Equal("4850", game.Text(Hud + "Txt_Coin"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>18/1</color>", game.Text(up + "UseInfo/material/materialText"));
             }
         }
@@ -128,6 +130,7 @@ namespace Hunter.Tests
                 game.Click(soph + "SaveBth");
 
                 Assert.Equal("Attack（+26）Green", game.Text(soph + "kk/attack/Title"));
+                Assert.Equal("199900", game.Text(Hud + "Txt_Coin"));
             }
         }
 
@@ -145,6 +148,7 @@ namespace Hunter.Tests
                 AfterTheEffect(game);
 
                 Assert.Equal("Ruby<color=#E41401>（0/3）</color>", game.Text(compose + "MaterialText"));
+                Assert.Equal("4000", game.Text(Hud + "Txt_Coin"));
             }
         }
 
