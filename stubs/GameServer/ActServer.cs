@@ -5,7 +5,7 @@
 //                               the account (puid) that logged in, and the name it created (User.main), come back
 //                               as cookies with every later request
 //   <acts>/X/field@Y.json       the answer when an earlier request of act Y carried the same value of that field
-//                               (on this server or its Peer)
+//                               (on this server or its Peer); X/field=value@Y.json when one carried that value
 //   <acts>/X/field=value/...    a variant's own variants, tried when the request meets it (field=value.json beside
 //                               it answers when none of them is met)
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
@@ -249,14 +249,18 @@ namespace GameServer
             return file;
         }
 
-        /// <summary>Whether the request meets a variant's condition: field=value, or field@Act.</summary>
+        /// <summary>Whether the request meets a variant's condition: field=value, field@Act, or field=value@Act.</summary>
         private bool Meets(string condition, Dictionary<string, string> fields)
         {
-            string[] pair = condition.Split(new[] { '=' }, 2);
             string[] earlier = condition.Split(new[] { '@' }, 2);
+            string[] pair = earlier[0].Split(new[] { '=' }, 2);
             string value;
-            return pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1]
-                || earlier.Length == 2 && fields.TryGetValue(earlier[0], out value) && SentSince(0, earlier[1], earlier[0], value);
+            if (earlier.Length == 2)
+            {
+                return pair.Length == 2 ? SentSince(0, earlier[1], pair[0], pair[1])
+                    : fields.TryGetValue(earlier[0], out value) && SentSince(0, earlier[1], earlier[0], value);
+            }
+            return pair.Length == 2 && fields.TryGetValue(pair[0], out value) && value == pair[1];
         }
 
         /// <summary>How many requests have been answered: a mark for SentSince.</summary>
