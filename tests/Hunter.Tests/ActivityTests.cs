@@ -146,6 +146,57 @@ namespace Hunter.Tests
             }
         }
 
+        [Fact]
+        public void BigDiscountSellsTheForgeChestForDiamonds()
+        {
+            using (var game = Start())
+            {
+                const string Offer = Activity + "BottomPanel/BigDiscountPanel(Clone)/Grid/BigDiscountDetail(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "BigDiscountBtn");
+                Assert.Equal("Server-wide stock left: 38/50", game.Text(Offer + "Nums"));
+
+                game.Click(Offer + "BuyBtn");
+                Assert.Contains("ServerPanicBuyCtrl.buy", game.Servers.Game.Received);
+                Assert.Equal("Server-wide stock left: 37/50", game.Text(Offer + "Nums"));
+                Assert.Equal("80", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void DestinyChestDrawSpendsTwoCoins()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("master", "master", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "TreasureBtn");
+                game.Click(Activity + "BottomPanel/DestinyChestView(Clone)/UseOneBtn");
+
+                Assert.Equal("Divine Essence", game.Text("DialogLayer/ShopChestAwardDialog/ItemGrid/AwardItem(Clone)/Name"));
+                Assert.Equal("Destiny coins: 2", game.Text(Activity + "BottomPanel/DestinyChestView(Clone)/ItemNumText"));
+            }
+        }
+
+        [Fact]
+        public void SpecialOfferCountsDownOnTheHudToItsEnd()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("scout", "gifts", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("DialogLayer/offLineFightDialog/CloseBtn");
+                Assert.True(game.Host.RunUntil(() => game.Shows(Hud + "SpecialBtn/Text") && game.Text(Hud + "SpecialBtn/Text").Contains(":"), 10f));
+
+                // the offer lasts until 25 hours after the servers' start (overdue)
+                string[] left = game.Text(Hud + "SpecialBtn/Text").Split(':');
+                long shown = int.Parse(left[0]) * 3600 + int.Parse(left[1]) * 60 + int.Parse(left[2]);
+                long end = game.Servers.Game.StartTime + 90000 - game.Servers.Game.Now;
+                Assert.InRange(shown, end - 2, end + 1);
+            }
+        }
+
         private static GameSession Start()
         {
             var game = new GameSession();
