@@ -178,6 +178,23 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void QuickFightIsRefusedWhenNoneAreLeft()
+        {
+            using (var game = new GameSession())
+            {
+                // Scout (level 9, VIP 0) has used up today's quick fights
+                game.LogIn("scout", "gifts", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("SceneLayer/CombatUIView/AccelerateBtn");
+                Assert.Equal("Quick fight costs 20 diamonds\nVIP 0: 0 quick fights left today", game.Text("DialogLayer/QuickFightDialog/TopText"));
+                game.Click("DialogLayer/QuickFightDialog/OKButton");
+
+                Assert.Equal("No quick fights left today.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.DoesNotContain("Fight.quickFight", game.Servers.Game.Received);
+            }
+        }
+
+        [Fact]
         public void ArenaInvitationJoinsTheInvitingTeam()
         {
             using (var game = Start("rookie"))
