@@ -135,6 +135,30 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void ArenaShopTellsWhatAnItemIsAndSellsItForCredit()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("vera", "veteran", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("SceneLayer/CombatUIView/ExitBtn");
+                game.Click(Hud + "Btn_Task");
+                game.Click("SceneLayer/TaskView/taskGrid/TaskList(Clone)@2/TaskBtn");
+                game.Click("SceneLayer/LeaderboardView/ExchangeBtn");
+                const string Arena = Shop + "ShopPanel(Clone)/";
+                Assert.Equal("300", game.Text(Arena + "TopInfo/NumText"));
+
+                game.Click(Arena + Goods);
+                Assert.Equal("Material", game.Text(Dialog + "PropsView/ItemTips/TopName/name"));
+                game.Click(Dialog + "PropsView/ItemTips/btns/Buy/buy_Btn");
+
+                Assert.Equal("Destiny Key", game.Text(Dialog + "GetItemDialog/ItemListPanel/GetItemIcon(Clone)/name"));
+                Assert.Equal("100", game.Text(Arena + "TopInfo/NumText"));
+                Assert.Equal("Left: 1", game.Text(Arena + Goods + "/Icon/LevelText"));
+            }
+        }
+
+        [Fact]
         public void TooFewDiamondsOrRefreshesStopThePurchase()
         {
             using (var game = OpenShop("ShopIconBtn"))
