@@ -244,6 +244,12 @@ namespace Hunter.Tests
                 Assert.Equal("Cloud Gate", game.Text(Detail + "RegulatingPont/Star_2/2001/name"));
                 Assert.Equal("Attribute bonus\nAttack+5%", game.Text(Detail + "TopInfo/detail"));
                 Assert.False(game.Shows(Detail + "RegulatingPont/Star_1"));
+
+                // Cloud Gate lit, the last point waits for level 60
+                game.Click(Detail + "LevelUpBtn");
+                Assert.True(game.Host.RunUntil(() => game.Text(Detail + "RegulatingPont/Star_2/2001/PointName") == "Attack+10", 10f));
+                Assert.Equal("60级可激活", game.Text(Detail + "RegulatingPont/Star_2/2002/PointName"));
+                Assert.Equal("Level", game.Text(Detail + "All"));
             }
         }
     }
