@@ -147,6 +147,8 @@ namespace Hunter.Tests
                     const string Use = Role + "Center/GodHead/UseGO/";
                     game.Click(Use + "attrBtn");
                     Assert.Contains("【god head】Whirlwind</color><color=#808080>(Star up)", game.Text("DialogLayer/TipsDialog/TipsText"));
+                    game.Click(Role + "Godhead_ring/Effect");
+                    Assert.Equal("Attack +15\nHit +5\nCritical +5", game.Text("DialogLayer/PropsView/GodHeadWeaponTips/MiddleInfo/WeaponInfo"));
 
                     // the bag holds the missing piece of the Sun God's set: one touch wears it, the next raises the quality
                     Assert.Equal("zi_yjcd", Sprite(game, Use + "Evolution/Image"));
