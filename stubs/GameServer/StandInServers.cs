@@ -4,6 +4,7 @@
 using System;
 using System.IO;
 using System.Text.Json;
+using System.Threading;
 
 namespace GameServer
 {
@@ -15,6 +16,8 @@ namespace GameServer
 
         // the push files, chosen and filled as the game's answers are (variants, request fields); never started
         private readonly ActServer mPush;
+        private readonly string mPushFolder;
+        private volatile bool mStopped;
 
         /// <summary>Port 0: any free port.</summary>
         public StandInServers(int gamePort = 0, int sppPort = 0, int chatPort = 0)
@@ -24,11 +27,12 @@ namespace GameServer
             Spp = new ActServer(Path.Combine(data, "spp"), null, sppPort);
             Spp.SessionCookie = "sid";
             Spp.StartTime = Game.StartTime;
+            Game.Peer = Spp;
             Chat = new ChatServer(chatPort);
             Chat.Start();
-            string push = Path.Combine(data, "push");
-            mPush = new ActServer(push);
-            Game.Answered += (act, fields) => Notify(Path.Combine(push, act + ".json"), act, fields);
+            mPushFolder = Path.Combine(data, "push");
+            mPush = new ActServer(mPushFolder);
+            Game.Answered += Notify;
             Game.Start();
             Spp.Start();
             foreach (ActServer server in new[] { Game, Spp })
@@ -41,37 +45,56 @@ namespace GameServer
 
         /// <summary>
         /// The notices the game server sends through the chat server after an act (matches found, fights ready, a horn):
-        /// push/X.json, a list of {"type": chat message type, "content": text or JSON object}, each sent to the account
-        /// that asked, or with "channel" to everyone in that channel. Variants and request fields as in the answers.
+        /// push/X.json (or its variant for the request, filled from it, as the acts' answers are), a list of
+        /// {"type": chat message type, "content": text or JSON object}, each sent to the account that asked, or with
+        /// "channel" to everyone in that channel. A notice with "after": N waits until the game clock is N seconds past
+        /// the act, and with "unless": "Act" is dropped when the account sent that act in the meantime (a match cancelled).
         /// </summary>
-        private void Notify(string file, string act, System.Collections.Generic.Dictionary<string, string> fields)
+        private void Notify(string act, System.Collections.Generic.Dictionary<string, string> fields)
         {
             string puid;
-            if (!File.Exists(file) || !fields.TryGetValue("puid", out puid))
+            if (!File.Exists(Game.Choose(mPushFolder, act, fields)) || !fields.TryGetValue("puid", out puid))
             {
                 return;
             }
-            using (JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields)))
+            int mark = Game.Mark;
+            long asked = Game.Now;
+            JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields));
+            var sending = new Thread(() =>
             {
-                foreach (JsonElement notice in notices.RootElement.EnumerateArray())
+                using (notices)
                 {
-                    JsonElement content = notice.GetProperty("content");
-                    string text = content.ValueKind == JsonValueKind.String ? content.GetString() : content.GetRawText();
-                    JsonElement channel;
-                    if (notice.TryGetProperty("channel", out channel))
+                    foreach (JsonElement notice in notices.RootElement.EnumerateArray())
                     {
-                        Chat.Broadcast(channel.GetString(), notice.GetProperty("type").GetInt32(), text);
-                    }
-                    else
-                    {
-                        Chat.Notify(puid, notice.GetProperty("type").GetInt32(), text);
+                        JsonElement after, unless, channel;
+                        long due = asked + (notice.TryGetProperty("after", out after) ? after.GetInt64() : 0);
+                        while (Game.Now < due && !mStopped)
+                        {
+                            Thread.Sleep(5);
+                        }
+                        if (mStopped || notice.TryGetProperty("unless", out unless) && Game.SentSince(mark, unless.GetString(), "puid", puid))
+                        {
+                            return;
+                        }
+                        JsonElement content = notice.GetProperty("content");
+                        string text = content.ValueKind == JsonValueKind.String ? content.GetString() : content.GetRawText();
+                        if (notice.TryGetProperty("channel", out channel))
+                        {
+                            Chat.Broadcast(channel.GetString(), notice.GetProperty("type").GetInt32(), text);
+                        }
+                        else
+                        {
+                            Chat.Notify(puid, notice.GetProperty("type").GetInt32(), text);
+                        }
                     }
                 }
-            }
+            }) { IsBackground = true, Name = "push " + act };
+            sending.Start();
         }
 
         public void Dispose()
         {
+            mStopped = true;
             Game.Stop();
             Spp.Stop();
             Chat.Stop();

@@ -123,6 +123,80 @@ namespace Hunter.Tests
             }
         }
 
+        [Fact]
+        public void LeaderboardBurstPaysItsDiamondsAndTheChosenRivalIsFought()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Task");
+                game.Click(Tasks + "TaskList(Clone)@2/TaskBtn");
+                Assert.Equal("X1", game.Text(Board + "Txt_Outbreak"));
+
+                // a burst costs 20 diamonds and 20 more for each one already taken
+                game.Click(Board + "Btn_Outbreak");
+                Assert.Contains("40", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Contains("Arena.outbreak", game.Servers.Game.Received);
+                Assert.Equal("X2", game.Text(Board + "Txt_Outbreak"));
+                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
+
+                game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@2/Btn_Challenge");
+                Assert.True(game.Host.RunUntil(() => game.Shows("Map/Units/p_20003"), 10f));
+                Assert.False(game.Shows("Map/Units/p_20002"));
+            }
+        }
+
+        [Fact]
+        public void BigDiscountSellsTheForgeChestForDiamonds()
+        {
+            using (var game = Start())
+            {
+                const string Offer = Activity + "BottomPanel/BigDiscountPanel(Clone)/Grid/BigDiscountDetail(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "BigDiscountBtn");
+                Assert.Equal("Server-wide stock left: 38/50", game.Text(Offer + "Nums"));
+
+                game.Click(Offer + "BuyBtn");
+                Assert.Contains("ServerPanicBuyCtrl.buy", game.Servers.Game.Received);
+                Assert.Equal("Server-wide stock left: 37/50", game.Text(Offer + "Nums"));
+                Assert.Equal("80", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void DestinyChestDrawSpendsTwoCoins()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("master", "master", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "TreasureBtn");
+                game.Click(Activity + "BottomPanel/DestinyChestView(Clone)/UseOneBtn");
+
+                Assert.Equal("Divine Essence", game.Text("DialogLayer/ShopChestAwardDialog/ItemGrid/AwardItem(Clone)/Name"));
+                Assert.Equal("Destiny coins: 2", game.Text(Activity + "BottomPanel/DestinyChestView(Clone)/ItemNumText"));
+            }
+        }
+
+        [Fact]
+        public void SpecialOfferCountsDownOnTheHudToItsEnd()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("scout", "gifts", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click("DialogLayer/offLineFightDialog/CloseBtn");
+                Assert.True(game.Host.RunUntil(() => game.Shows(Hud + "SpecialBtn/Text") && game.Text(Hud + "SpecialBtn/Text").Contains(":"), 10f));
+
+                // the offer lasts until 25 hours after the servers' start (overdue)
+                string[] left = game.Text(Hud + "SpecialBtn/Text").Split(':');
+                long shown = int.Parse(left[0]) * 3600 + int.Parse(left[1]) * 60 + int.Parse(left[2]);
+                long end = game.Servers.Game.StartTime + 90000 - game.Servers.Game.Now;
+                Assert.InRange(shown, end - 2, end + 1);
+            }
+        }
+
         private static GameSession Start()
         {
             var game = new GameSession();

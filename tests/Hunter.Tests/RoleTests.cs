@@ -1,3 +1,4 @@
+using Galletor.Hunter.Controller.Attribute;
 using Galletor.Hunter.View.Common;
 using UnityEngine.UI;
 using Xunit;
@@ -105,6 +106,75 @@ namespace Hunter.Tests
                 game.Click(View + "Btn_StarUp");
                 Assert.Contains("Godhead.starLevelUp", game.Servers.Game.Received);
                 Assert.Equal("50/200", game.Text(View + "Txt_Progress"));
+                game.Click(View + "Btn_Return");
+                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void ArtifactAdvancesAndBuysItsStonesWithDiamonds()
+        {
+            using (var game = Start("secret", "Btn_Attribut"))
+            {
+                const string View = "SceneLayer/ArtifactView/";
+                game.Click(Role + "Btn_Advance");
+                Assert.Equal("Bronze Blade", game.Text(View + "Txt_Name"));
+                game.Click(View + "Btn_Advance");
+
+                Assert.True(game.Shows("DialogLayer/AdvanceDialog"));
+                Assert.Equal("Silver Blade", game.Text(View + "Txt_Name"));
+                Assert.Equal("Enhance Stone <color=#57F10B>19/2</color>", game.Text(View + "Txt_Item"));
+
+                // two stones at 50 diamonds each
+                game.Click(View + "Btn_Buy");
+                game.Click("DialogLayer/AttriBuyItemView/AddBtn");
+                Assert.Equal("100", game.Text("DialogLayer/AttriBuyItemView/ItemBuyPriceText"));
+                game.Click("DialogLayer/AttriBuyItemView/BuyBtn");
+
+                Assert.Contains("Mall.directBuyItem", game.Servers.Game.Received);
+                Assert.Equal("Enhance Stone <color=#57F10B>21/2</color>", game.Text(View + "Txt_Item"));
+                Assert.Equal("100", game.Text(Hud + "Txt_Diamond"));
+            }
+        }
+
+        [Fact]
+        public void GodHeadSetIsCompletedAndRaisedAndAnAwakenedGodHeadFights()
+        {
+            try
+            {
+                using (var game = Start("master", "Btn_GodHead"))
+                {
+                    const string Use = Role + "Center/GodHead/UseGO/";
+                    game.Click(Use + "attrBtn");
+                    Assert.Contains("【god head】Whirlwind</color><color=#808080>(Star up)", game.Text("DialogLayer/TipsDialog/TipsText"));
+                    game.Click(Use + "ring/Effect");
+                    Assert.Equal("Attack +15\nHit +5\nCritical +5", game.Text("DialogLayer/PropsView/GodHeadWeaponTips/MiddleInfo/WeaponInfo"));
+
+                    // the bag holds the missing piece of the Sun God's set: one touch wears it, the next raises the quality
+                    Assert.Equal("zi_yjcd", Sprite(game, Use + "Evolution/Image"));
+                    game.Click(Use + "Evolution");
+                    Assert.Contains("Godhead.fitEquip", game.Servers.Game.Received);
+                    Assert.Equal("zi_shengping", Sprite(game, Use + "Evolution/Image"));
+                    game.Click(Use + "Evolution");
+                    Assert.Equal("<color=#0054ff>Sun God +2</color>", game.Text(Role + "Center/GodHead/AdvanceLevel/name"));
+                    Assert.Equal("700", game.Text(Role + "Txt_Life"));
+                    Assert.True(game.Shows(Use + "skillicon2bg/Image"));
+
+                    // a Moon Shard awakens the Moon God, who then goes to fight
+                    game.Click(Role + "Godhead_RightBtn");
+                    Assert.Equal("Materials(1/1)", game.Text(Role + "Center/GodHead/UnlockGO/UnlockInfo/materialText"));
+                    game.Click(Role + "UnlockButton");
+                    Assert.Equal("<color=#0054ff>Moon God +1</color>", game.Text(Role + "Center/GodHead/AdvanceLevel/name"));
+                    game.Click(Role + "GodheadEquipBtn");
+                    Assert.Equal("God head equipped.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                    Assert.False(game.Host.Find(Role + "GodheadEquipBtn").GetComponent<Button>().interactable);
+                }
+            }
+            finally
+            {
+                // the controller outlives the session in this process: the next start knows no god head, as a new app
+                GodHeadController.Instance.fightGodHead = 0;
+                GodHeadController.Instance.GodHead = null;
             }
         }
 
@@ -127,6 +197,28 @@ namespace Hunter.Tests
                 Assert.Equal("Description: A quicker, deeper cut.\nNext level: none\nMax level reached", game.Text(Detail + "martialState/detailText"));
                 Assert.False(game.Host.Find(Detail + "martialState/martialUpBtn").GetComponent<Button>().interactable);
                 Assert.Equal("4900", game.Text(Hud + "Txt_Coin"));
+            }
+        }
+
+        [Fact]
+        public void GodSacrificeFeedsOfferingsAndPurpleEquipmentToTheAltar()
+        {
+            using (var game = Start("master", "Btn_Martial"))
+            {
+                const string Dialog = "DialogLayer/GodSacrifactDialog/";
+                game.Click(Martial + "UnderstandBtn");
+                game.Click(Martial + "bottom/GodBody/GodSacrificeGo/GodStoneGO(Clone)/GodStoneImg");
+                Assert.Equal("40/3000", game.Text(Dialog + "ExpText"));
+
+                // two Offerings (1000 each) and the level 5 purple cloak (quality 3 x level 5)
+                game.Click(Dialog + "FullButton");
+                Assert.Equal("40<color=#00ff00>+2015</color>/3000", game.Text(Dialog + "ExpText"));
+                game.Click(Dialog + "SacrificeButton");
+
+                Assert.Contains("Equip.sacrifice", game.Servers.Game.Received);
+                Assert.Equal("2055/3000", game.Text(Dialog + "ExpText"));
+                game.Click(Dialog + "FullButton");
+                Assert.Equal("Requirements not met.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
             }
         }
 
@@ -154,6 +246,12 @@ namespace Hunter.Tests
                 Assert.Equal("Cloud Gate", game.Text(Detail + "RegulatingPont/Star_2/2001/name"));
                 Assert.Equal("Attribute bonus\nAttack+5%", game.Text(Detail + "TopInfo/detail"));
                 Assert.False(game.Shows(Detail + "RegulatingPont/Star_1"));
+
+                // Cloud Gate lit, the last point waits for level 60
+                game.Click(Detail + "LevelUpBtn");
+                Assert.True(game.Host.RunUntil(() => game.Text(Detail + "RegulatingPont/Star_2/2001/PointName") == "Attack+10", 10f));
+                Assert.Equal("60级可激活", game.Text(Detail + "RegulatingPont/Star_2/2002/PointName"));
+                Assert.Equal("Level", game.Text(Detail + "All"));
             }
         }
     }
