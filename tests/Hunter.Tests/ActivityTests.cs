@@ -58,6 +58,200 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void MonthLoginTakesTodayAndMakesUpAMissedDayForDiamonds()
+        {
+            using (var game = Start())
+            {
+                const string Days = Activity + "BottomPanel/DateLogin(Clone)/WeekIconGrid/";
+                game.Click(Hud + "Btn_Activity");
+
+                // the month's calendar opens first: day 4 is today's, day 3 was missed with one make-up left
+                game.Click(Days + "4");
+                Assert.Equal("×2", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+                Assert.False(Interactable(game, Days + "4"));
+
+                // a make-up costs 20 diamonds times the make-ups already taken plus one
+                game.Click(Days + "3");
+                Assert.Equal("20", game.Text("DialogLayer/LoginAddDialog/PriceText"));
+                game.Click("DialogLayer/LoginAddDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
+                Assert.False(Interactable(game, Days + "3"));
+            }
+        }
+
+        [Fact]
+        public void SevenDayLoginShowsTheLatestDayAndTakesItsReward()
+        {
+            using (var game = Start())
+            {
+                const string Seven = Activity + "BottomPanel/SevenLoginAward(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "SevenLogin");
+
+                // day 1 taken, day 2 waiting: day 2 shows, its gold and diamonds beside its item
+                Assert.Equal("Day 2", game.Text(Seven + "DateTitle"));
+                Assert.Equal("×2000", game.Text(Seven + "GetItemList/2/NumText"));
+                Assert.Equal("×10", game.Text(Seven + "GetItemList/3/NumText"));
+                game.Click(Seven + "GetItemBtn");
+                Assert.Equal("Login reward: Day 2", game.Text("DialogLayer/GetItemDialog/HitText"));
+                Assert.Equal("7000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("210", game.Text(Hud + "Txt_Diamond"));
+                Assert.False(Interactable(game, Seven + "GetItemBtn"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                // a day still to come only says when to come back
+                game.Click(Seven + "BtnList/3");
+                Assert.Equal("Day 3", game.Text(Seven + "DateTitle"));
+                game.Click(Seven + "GetItemBtn");
+                Assert.Equal("Come back tomorrow for the next reward.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+            }
+        }
+
+        [Fact]
+        public void AdvanceDayRewardIsTakenAndTheListComesBackTaken()
+        {
+            using (var game = Start())
+            {
+                const string Reward = Activity + "BottomPanel/AdvanceDayPanel(Clone)/Grid/AdvanDayDetail(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "AttriRewardBtn");
+
+                // a mount (type 1) event; reward 2 of the table: the Bronze Blade's, two Enhance Stones
+                Assert.Equal("Mount advance reward", game.Text(Activity + "BottomPanel/AdvanceDayPanel(Clone)/TitleText"));
+                Assert.Equal("Bronze Blade reward gift", game.Text(Reward + "NameText"));
+                game.Click(Reward + "AwardBtn");
+                Assert.Contains("ArtifactReward.getAward", game.Servers.Game.Received);
+                Assert.Equal("×2", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                Assert.False(Interactable(game, Reward + "AwardBtn"));
+            }
+        }
+
+        [Fact]
+        public void SingleRebateIsTakenAndTheListComesBackTaken()
+        {
+            using (var game = Start())
+            {
+                const string Grid = Activity + "BottomPanel/SingleRebatePanel(Clone)/Grid/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "SingleRebateBtn");
+
+                // 60 diamonds reached, 300 not
+                Assert.Equal("Recharge 60 diamonds at once to claim the reward (up to 1 times)", game.Text(Grid + "SingleRebateDetail(Clone)/IntroText"));
+                Assert.False(Interactable(game, Grid + "SingleRebateDetail(Clone)@1/RewardBtn"));
+                game.Click(Grid + "SingleRebateDetail(Clone)/RewardBtn");
+                Assert.Equal("×5", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                Assert.Equal("Claimed: 1/1", game.Text(Grid + "SingleRebateDetail(Clone)/Back/Single/Text"));
+                Assert.False(Interactable(game, Grid + "SingleRebateDetail(Clone)/RewardBtn"));
+            }
+        }
+
+        [Fact]
+        public void SpendingRebateIsTakenAgainUpToItsLimit()
+        {
+            using (var game = Start())
+            {
+                const string Spend = Activity + "BottomPanel/ConsumeRebatePanel(Clone)/Grid/RebateDetail(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "ConsumeRebateBtn");
+
+                Assert.Equal("Spend 500 diamonds in total to claim the reward (up to 2 times)", game.Text(Spend + "IntroText"));
+                Assert.Equal("Claimed: 1/2", game.Text(Spend + "Single/Text"));
+                game.Click(Spend + "Single/Button");
+                Assert.Equal("×2", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                Assert.Equal("Claimed: 2/2", game.Text(Spend + "Single/Text"));
+                Assert.False(Interactable(game, Spend + "Single/Button"));
+            }
+        }
+
+        [Fact]
+        public void RedBagIsGrabbedAndTheListComesBackWithoutIt()
+        {
+            using (var game = Start())
+            {
+                const string Bags = "DialogLayer/RedPackctDlg/";
+                game.Click(Hud + "RedBagButton");
+                Assert.Equal("Aria's red bag", game.Text(Bags + "PackctGrid/PacketDetail(Clone)/RedPackctText"));
+                Assert.Equal("Bram grabbed Aria's red bag", game.Text(Bags + "PackctLogGrid/PacketLogDetail(Clone)/InfoText"));
+
+                game.Click(Bags + "PackctGrid/PacketDetail(Clone)/RobRedPackctButton");
+                Assert.Equal("You grabbed 12 diamonds!", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
+                Assert.Equal("212", game.Text(Hud + "Txt_Diamond"));
+
+                // the dialog asks for the list again every 3 seconds
+                Assert.True(game.Host.RunUntil(() => !game.Shows(Bags + "PackctGrid/PacketDetail(Clone)"), 5f));
+                Assert.Equal("Hero grabbed Aria's red bag", game.Text(Bags + "PackctLogGrid/PacketLogDetail(Clone)@1/InfoText"));
+                Assert.Equal("12", game.Text(Bags + "PackctLogGrid/PacketLogDetail(Clone)@1/DiamondText"));
+            }
+        }
+
+        [Fact]
+        public void RankActivityShowsItsRewardsAndLeadsToTheRanking()
+        {
+            using (var game = Start())
+            {
+                const string Rank = "DialogLayer/RankActiviDlg/";
+                game.Click("SceneLayer/CombatUIView/RankActiviBtn");
+
+                // a level ranking (type 1) ending two days after the start; its rewards by rank from the table
+                Assert.Equal("Level Ranking", game.Text(Rank + "TitleText"));
+                Assert.Equal("Top level: Aria", game.Text(Rank + "RankText"));
+                Assert.Equal("Ends in 1 days 23 hours 59 minutes", game.Text(Rank + "LastTimeText"));
+                Assert.Equal("×10", game.Text(Rank + "FirstGrid/ItemIcon(Clone)/NumText"));
+                Assert.Equal("Ranks 2 to 3", game.Text(Rank + "SecondRankText"));
+                Assert.Equal("Ranks 4 to 10", game.Text(Rank + "ThirdRankText"));
+
+                game.Click(Rank + "ViewRankBtn");
+                Assert.False(game.Shows("DialogLayer/RankActiviDlg"));
+                Assert.True(game.Shows("SceneLayer/SocialView/BottomGO/WorshipView(Clone)/LevelBtn/Select"));
+            }
+        }
+
+        [Fact]
+        public void ArtifactReturnRewardIsTakenOnce()
+        {
+            using (var game = Start())
+            {
+                const string Panel = Activity + "BottomPanel/ArtifactReturnPanel(Clone)/";
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "ArtifactReturnBtn");
+
+                // ends two days after the start; the server's description follows the rule
+                Assert.StartsWith("Ends in 1 days 23 hours 59 minutes\n", game.Text(Panel + "RuleText"));
+                Assert.EndsWith("Raise your mount to level 2 during the event.", game.Text(Panel + "RuleText"));
+                Assert.False(Interactable(game, Panel + "Grid/ArtifactReturnDetail(Clone)@1/AwardBtn"));
+
+                game.Click(Panel + "Grid/ArtifactReturnDetail(Clone)/AwardBtn");
+                Assert.Equal("×5", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+                Assert.False(Interactable(game, Panel + "Grid/ArtifactReturnDetail(Clone)/AwardBtn"));
+            }
+        }
+
+        [Fact]
+        public void DestinyChestRecordsTellWhoGotWhatAndWhen()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "TreasureBtn");
+                game.Click(Activity + "BottomPanel/DestinyChestView(Clone)/RecordBtn");
+
+                // each record: its local time, the player, the item in its quality's colour (purple, blue)
+                System.Func<int, string> at = before => System.DateTimeOffset.FromUnixTimeSeconds(game.Servers.Game.StartTime - before).LocalDateTime.ToString("yyyy/MM/dd HH:mm");
+                Assert.Equal("Destiny Chest Records", game.Text("DialogLayer/LogScrollDialog/TopText"));
+                Assert.Equal(at(10000) + " Aria opened the destiny chest and got <color=#E30BFD>Divine Essence</color>\n\n"
+                    + at(5000) + " Bram opened the destiny chest and got <color=#3F90FF>Ruby</color>\n", game.Text("DialogLayer/LogScrollDialog/InfoText"));
+                game.Click("DialogLayer/LogScrollDialog/CloseBtn");
+                Assert.False(game.Shows("DialogLayer/LogScrollDialog"));
+            }
+        }
+
+        [Fact]
         public void TaskScreenTakesADailyAward()
         {
             using (var game = Start())
