@@ -191,5 +191,27 @@ namespace Hunter.Tests
                 Assert.Single(game.Servers.Game.Received.FindAll(act => act == "Mall.doRefresh"));
             }
         }
+
+        [Fact]
+        public void SmeltingShopRefusesGoodsDearerThanThePlayersPoints()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("hero", "secret", 1);
+                Assert.True(game.WaitForMainScreen());
+                game.Click(Hud + "Btn_Package");
+                game.Click("SceneLayer/PackageView/smeltingBtn");
+                game.Click("SceneLayer/SmeltView/ChangeViewButton");
+
+                // the hero has no smelting points; the Divine Essence costs 100 of them
+                const string Smelt = Shop + "ShopPanel(Clone)/";
+                Assert.Equal("0", game.Text(Smelt + "TopInfo/NumText"));
+                Assert.Equal("100", game.Text(Smelt + Goods + "/PriceText"));
+                game.Click(Smelt + Goods);
+                game.Click(Dialog + "PropsView/ItemTips/btns/Buy/buy_Btn");
+                Assert.Equal("Not enough smelting points.", game.Text(Dialog + "ConfirmDialog/txt_content"));
+                Assert.DoesNotContain("Mall.doBuyGoodsById", game.Servers.Game.Received);
+            }
+        }
     }
 }
