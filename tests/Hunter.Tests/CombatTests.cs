@@ -10,12 +10,12 @@ namespace Hunter.Tests
     [Collection("Engine")]
     public class CombatTests
     {
-        private const string Hud = "HUDLayer/HUDLayer/", Arena = "SceneLayer/AdventureView/Abattoir/";
-        private const string Tabs = "SceneLayer/AdventureView/TabButton/Mask/Scroll/Grid/";
+        internal const string Hud = "HUDLayer/HUDLayer/", Arena = "SceneLayer/AdventureView/Abattoir/";
+        internal const string Tabs = "SceneLayer/AdventureView/TabButton/Mask/Scroll/Grid/";
         private const string Endless = "SceneLayer/AdventureView/Endless/";
 
         /// <summary>Logs in (secret: Hero, lv 5; veteran: Vera, lv 20; rookie: Ash, lv 32) and closes the offline battles: the combat screen starts.</summary>
-        private static GameSession Start(string password)
+        internal static GameSession Start(string password)
         {
             var game = new GameSession();
             game.LogIn("player", password, 1);
@@ -30,7 +30,7 @@ namespace Hunter.Tests
             return game;
         }
 
-        private static int Count(GameSession game, string act)
+        internal static int Count(GameSession game, string act)
         {
             lock (game.Servers.Game.Received)
             {
@@ -208,6 +208,76 @@ namespace Hunter.Tests
                 Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
                 Assert.Equal("Ash", game.Text(Arena + "MemberGrid/1/NameText"));
                 Assert.False(game.Shows(Arena + "Btn_StartBattle"));
+            }
+        }
+
+        [Fact]
+        public void QuickFightGivesItsRewardsAndLeavesOneFewer()
+        {
+            const string Quick = "DialogLayer/QuickFightDialog/", Items = "DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)@";
+            using (var game = Start("secret"))
+            {
+                game.Click("SceneLayer/CombatUIView/AccelerateBtn");
+                Assert.Equal("Quick fight costs 20 diamonds\nVIP 1: 3 quick fights left today", game.Text(Quick + "TopText"));
+                Assert.Equal("Instantly get the rewards of 60 battles: 1200 EXP and 2400 gold", game.Text(Quick + "AwardText"));
+                game.Click(Quick + "OKButton");
+
+                Assert.Equal("Quick Fight", game.Text("DialogLayer/GetItemDialog/TopNameText"));
+                Assert.Equal("×2400", game.Text(Items + "0/Text"));
+                Assert.Equal("×1200", game.Text(Items + "1/Text"));
+                Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
+                Assert.Equal("×3", game.Text(Items + "2/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                game.Click("SceneLayer/CombatUIView/AccelerateBtn");
+                Assert.EndsWith("VIP 1: 2 quick fights left today", game.Text(Quick + "TopText"));
+            }
+        }
+
+        [Fact]
+        public void TeamLeaderKicksAMemberInvitesAndLeaves()
+        {
+            const string Team = "DialogLayer/FormTeamView/", Member = Team + "TMList/FormTeamDetail(Clone)@";
+            using (var game = Start("veteran"))
+            {
+                game.Click("SceneLayer/CombatUIView/InviteBtn");
+                Assert.Equal("Team EXP bonus: 10%", game.Text(Team + "TipsText"));
+                Assert.Equal("Vera (leader)", game.Text(Member + "0/Name"));
+                Assert.Equal("[Wolves]", game.Text(Member + "1/Society"));
+                Assert.False(game.Shows(Member + "0/Kick"));
+
+                game.Click(Member + "1/Kick");
+                Assert.Equal("Kick Mira from the team?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Equal("Ash", game.Text(Member + "1/Name"));
+                Assert.False(game.Shows(Member + "2"));
+
+                game.Click(Team + "InviteBtn");
+                Assert.Equal("Invitation sent.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                game.Click("DialogLayer/ConfirmDialog/Button");
+
+                game.Click("SceneLayer/CombatUIView/InviteBtn");
+                game.Click(Team + "ExitBtn");
+                Assert.Equal("Leave the team?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.False(game.Shows("DialogLayer/FormTeamView"));
+                Assert.Equal(new[] { 1, 1, 1 }, new[] { Count(game, "Team.kick"), Count(game, "Team.teamCall"), Count(game, "Team.quit") });
+            }
+        }
+
+        [Fact]
+        public void TeamMemberWhoIsNotTheLeaderCannotKick()
+        {
+            const string Member = "DialogLayer/FormTeamView/TMList/FormTeamDetail(Clone)@";
+            using (var game = Start("rookie"))
+            {
+                game.Click("SceneLayer/CombatUIView/InviteBtn");
+                Assert.Equal("Vera (leader)", game.Text(Member + "0/Name"));
+                Assert.Equal("Ash", game.Text(Member + "2/Name"));
+
+                game.Click(Member + "1/Kick");
+                Assert.False(game.Shows("DialogLayer/AffirmDialog"));
+                Assert.Equal(0, Count(game, "Team.kick"));
             }
         }
     }
