@@ -1,0 +1,174 @@
+using Xunit;
+using static Hunter.Tests.CombatTests;
+
+namespace Hunter.Tests
+{
+    /// <summary>Adventure (job 8) beyond CombatTests: world boss, VIP scenes, dungeons, the boss list, the EXP dialog, the arena's ranking and kick.</summary>
+    [Collection("Engine")]
+    public class AdventureTests
+    {
+        private const string Ok = "DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn";
+        private const string Log = "Canvas - CombatHud/CombatLogPanel/Text - Log";
+        private const string Items = "DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)@";
+
+        [Fact]
+        public void WorldBossInspireRaisesTheBonusAndTheFightPaysItsReward()
+        {
+            const string Boss = "SceneLayer/AdventureView/WorldBoss/";
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "WorldBoss");
+                Assert.Equal("Inspire bonus: 0%", game.Text(Boss + "Txt_Power"));
+                Assert.Equal("6800 / 100000", game.Text(Boss + "Txt_Progress"));
+
+                game.Click(Boss + "Btn_Inspire");
+                Assert.Equal("Spend 20Diamonds to inspire? (raises your damage)", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click(Ok);
+                Assert.Equal("Inspire bonus: 10%", game.Text(Boss + "Txt_Power"));
+
+                game.Click(Boss + "Btn_Fight");
+                Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +500\nEXP +200\n", 30f));
+                Assert.Equal(1, Count(game, "WorldBoss.fight"));
+            }
+        }
+
+        [Fact]
+        public void VipScenesShowDropsFightMopUpAndRefuseWhatIsClearedToday()
+        {
+            const string Vip = "SceneLayer/AdventureView/VipSence/", Vault = Vip + "SenceGrid/VipSenceItem(Clone)@0";
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "VipSence");
+                Assert.Equal("Golden Vault <color=#57F10B>(2/2)</color>", game.Text(Vault + "/SenceName"));
+                Assert.Equal("Mop-ups left: <color=#57F10B>2</color>/2", game.Text(Vip + "MopTime")); // VIP 2
+
+                game.Click(Vault + "/ViewDropBtn");
+                Assert.Equal("Enhance Stone", game.Text("DialogLayer/VipSenceDropDlg/ItemGrid/Itemdo(Clone)@0/name"));
+                Assert.Equal("Big Horn", game.Text("DialogLayer/VipSenceDropDlg/ItemGrid/Itemdo(Clone)@1/name"));
+                game.Click("DialogLayer/VipSenceDropDlg/Mask");
+
+                game.Click(Vault);
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/GetItemDialog"), 30f));
+                Assert.Equal("×300", game.Text(Items + "0/Text"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "VipSence");
+                game.Click(Vip + "MopUpBtn");
+                Assert.Equal("Mop up 2 times?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click(Ok);
+                Assert.Equal("×800", game.Text(Items + "0/Text"));
+                Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/2", game.Text(Vip + "MopTime"));
+                Assert.Equal("Golden Vault <color=#E41401>(0/2)</color>", game.Text(Vault + "/SenceName"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                game.Click(Vault);
+                Assert.Equal("You have already cleared this today.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.Equal(1, Count(game, "Fight.fightVipSence"));
+            }
+        }
+
+        [Fact]
+        public void DungeonTeamIsJoinedLeftCreatedAndItsFightEndsWithTheReward()
+        {
+            const string Copy = "SceneLayer/AdventureView/SenceCopy/Content/";
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "SenceCopy");
+                Assert.Equal("3/3", game.Text(Copy + "Sence/TF_List/SenceItem(Clone)@0/Txt_Times"));
+
+                game.Click(Copy + "Sence/TF_List/SenceItem(Clone)@0");
+                Assert.Equal("Goblin Cave Teams", game.Text(Copy + "Team/Txt_TeamTitle"));
+                game.Click(Copy + "Team/TF_TeamList/SenceCopyTeamItem(Clone)");
+                Assert.Equal("Ash", game.Text(Copy + "Member/Tf_MemberList/SenceCopyMemberItem(Clone)@0/NameText"));
+                Assert.Equal("Vera", game.Text(Copy + "Member/Tf_MemberList/SenceCopyMemberItem(Clone)@2/NameText"));
+
+                game.Click(Copy + "Member/Btn_Quit");
+                game.Click(Copy + "Team/Btn_CreateTeam");
+                Assert.Equal("Goblin Cave", game.Text("DialogLayer/SenceCopyTeamCreateDialog/Txt_Title"));
+                game.Click("DialogLayer/SenceCopyTeamCreateDialog/Btn_Create");
+                Assert.Equal("Vera", game.Text(Copy + "Member/Tf_MemberList/SenceCopyMemberItem(Clone)@0/NameText"));
+
+                game.Click(Copy + "Member/Btn_Fight");
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/SenceCopyEndDlg"), 30f));
+                Assert.Equal("Goblin Cave", game.Text("DialogLayer/SenceCopyEndDlg/Txt_Name"));
+                Assert.Equal("EXP +100", game.Text("DialogLayer/SenceCopyEndDlg/Txt_Exp"));
+                Assert.Equal("Gold +500", game.Text("DialogLayer/SenceCopyEndDlg/Txt_Gold"));
+            }
+        }
+
+        [Fact]
+        public void BossListResetsABossMopsUpAndFightsTheChosenBoss()
+        {
+            const string List = "DialogLayer/BossListDialog/";
+            using (var game = Start("secret"))
+            {
+                game.Click("SceneLayer/CombatUIView/FightBossBtn");
+                Assert.Equal("Attempts left: 2", game.Text(List + "grid/1/Time"));
+                Assert.Equal("No attempts left", game.Text(List + "grid/2/Time"));
+                Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/1", game.Text(List + "MopTimeText")); // VIP 1
+
+                game.Click(List + "grid/2/ResetBtn");
+                Assert.Equal("Spend 20 diamonds to reset? (resets left: 3)", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click(Ok);
+                Assert.Equal("Attempts left: 3", game.Text(List + "grid/2/Time"));
+                Assert.False(game.Shows(List + "grid/2/ResetBtn"));
+
+                game.Click(List + "MopUp_Button");
+                Assert.False(game.Shows("DialogLayer/BossListDialog"));
+                Assert.Equal("×600", game.Text(Items + "0/Text"));
+                Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
+                game.Click("DialogLayer/GetItemDialog/OKBtn");
+
+                game.Click("SceneLayer/CombatUIView/FightBossBtn");
+                game.Click(List + "grid/1");
+                Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +120\nEXP +60\n", 30f));
+                Assert.Equal(1, Count(game, "Fight.fightBoss"));
+            }
+        }
+
+        [Fact]
+        public void CombatExpDialogListsTheBonusesAndCountsDownTheBuff()
+        {
+            const string Exp = "DialogLayer/CombatExpDialog/";
+            using (var game = Start("secret"))
+            {
+                game.Click("SceneLayer/CombatUIView/ExpBtn");
+                Assert.Equal("Total EXP gained: 35%", game.Text(Exp + "TopNameText"));
+                // VIP, team, the month buffs (type 0, then 2), then the skill buffs by id
+                Assert.Equal("10%\n10%\n5%\n0%\n0%\n10%", game.Text(Exp + "NumText"));
+                Assert.StartsWith("\n\n\n\n00:00:00\n00:29:5", game.Text(Exp + "TimeText"));
+                Assert.True(game.Host.RunUntil(() => game.Text(Exp + "TimeText").Contains("\n00:28:"), 120f));
+            }
+        }
+
+        [Fact]
+        public void ArenaRankingMarksTheTopRanksAndTheLeaderKicksAMember()
+        {
+            const string Rank = "DialogLayer/AbattoirRankDlg/";
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "Abattoir");
+                game.Click(Arena + "Btn_CreateTeam");
+                game.Click(Arena + "AbattoirCreateBtn");
+                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+
+                game.Click(Arena + "Btn_ScoreRank");
+                Assert.Equal("<color=#FF7800>Rank 1</color>", game.Text(Rank + "Grid/AbattoirRankDetail(Clone)@0/RankText"));
+                Assert.Equal("<color=#FFFFFF>Rank 8</color>", game.Text(Rank + "Grid/AbattoirRankDetail(Clone)@2/RankText"));
+                Assert.Equal("<color=#57F10B>Vera</color>", game.Text(Rank + "UserRank/NameText"));
+                game.Click(Rank + "Mask");
+
+                Assert.Equal("Mira", game.Text(Arena + "MemberGrid/1/NameText"));
+                game.Click(Arena + "MemberGrid/1/Btn_Kick");
+                Assert.False(game.Shows(Arena + "MemberGrid/1/HasMemberGO"));
+                Assert.True(game.Shows(Arena + "MemberGrid/1/AddMemberGO"));
+                Assert.Equal(1, Count(game, "Abattoir.kick"));
+            }
+        }
+    }
+}
