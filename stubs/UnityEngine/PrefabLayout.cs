@@ -63,6 +63,8 @@ namespace UnityEngine
             { "PropsView:WeaponTips/btns/Package", new[] { "equip_Btn", "melt_btn" } },
             { "PropsView:WeaponTips/btns/Buy", new[] { "buy_Btn" } },
             { "PropsView:WeaponTips/btns/AttrUser", new[] { "forge_Btn", "disboard_Btn", "change_Btn" } },
+            { "PropsView:GodHeadWeaponTips/btns/Package", new[] { "equip_Btn", "melt_btn" } },
+            { "PropsView:GodHeadWeaponTips/btns/AttrUser", new[] { "forge_Btn", "disboard_Btn", "change_Btn" } },
             { "PropsView:ItemTips/btns/material", new[] { "sell_btn", "close_btn" } },
             { "PropsView:ItemTips/btns/useItem", new[] { "sell_btn", "use_btn" } },
             { "PropsView:ItemTips/btns/alluseItem", new[] { "uses_btn", "alluse_btn" } },

@@ -150,6 +150,28 @@ namespace Hunter.Tests
                     game.Click(Use + "ring/Effect");
                     Assert.Equal("Attack +15\nHit +5\nCritical +5", game.Text("DialogLayer/PropsView/GodHeadWeaponTips/MiddleInfo/WeaponInfo"));
 
+                    // the ring's tips take it off; the empty slot offers it from the bag again
+                    const string Tips = "DialogLayer/PropsView/GodHeadWeaponTips/btns/AttrUser/";
+                    game.Click(Tips + "disboard_Btn");
+                    Assert.True(game.Shows(Use + "ring/_NewIcon"));
+                    game.Click(Use + "ring/Effect");
+                    const string Ring = "DialogLayer/WeaponListView/WeaponTips/forge_Choose/ChooseForge/ScrollRect/Grid/WeaponDetail(Clone)/0/";
+                    Assert.Equal("Sun God Ring +0", game.Text(Ring + "WeaponName"));
+                    game.Click(Ring + "chooseBtn");
+                    Assert.False(game.Shows(Use + "ring/_NewIcon"));
+
+                    // forging the worn ring pays 2000 gold and two Divine Essence, and offers the next forge
+                    game.Click(Use + "ring/Effect");
+                    game.Click(Tips + "forge_Btn");
+                    const string Forge = "SceneLayer/ForgeView/ButtomPanel/ShowEquip(Clone)/";
+                    Assert.Equal("Radiant Sun God Ring", game.Text(Forge + "TopView/AdvanceItem/TopItemAfter/Name"));
+                    game.Click(Forge + "UseBtn");
+                    Assert.True(game.Host.RunUntil(() => game.Text(Forge + "TopView/AdvanceItem/TopItemAfter/Name") == "Blazing Sun God Ring", 10f));
+                    Assert.Equal("Divine Essence\t<color=#57F10B>8/4</color>", game.Text(Forge + "UseInfo/material/materialText"));
+                    Assert.Equal("98000", game.Text(Hud + "Txt_Coin"));
+                    game.Click("SceneLayer/ForgeView/back_Btn");
+                    game.Click(Hud + "Btn_GodHead");
+
                     // the bag holds the missing piece of the Sun God's set: one touch wears it, the next raises the quality
                     Assert.Equal("zi_yjcd", Sprite(game, Use + "Evolution/Image"));
                     game.Click(Use + "Evolution");
