@@ -136,6 +136,7 @@ namespace UnityEngine
             { "VipDropDlg:Mask", "close" },
             { "CombatExpDialog:Mask", "close" },
             { "SenceCopyEndDlg:Mask", "close" },
+            { "SpecialDialog:Mask", "close" },
         };
 
         /// <summary>"Component type.field" -> the children the field's object holds, in their order: the tab bars whose

@@ -194,6 +194,23 @@ namespace Hunter.Tests
                 long shown = int.Parse(left[0]) * 3600 + int.Parse(left[1]) * 60 + int.Parse(left[2]);
                 long end = game.Servers.Game.StartTime + 90000 - game.Servers.Game.Now;
                 Assert.InRange(shown, end - 2, end + 1);
+
+                // once the first fight's level-up (a system, a skill) is closed, the button opens the offer: its bundle
+                // bought for 30 of 100 diamonds
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/LvUpDialog/BackClick"), 30f));
+                game.Click("DialogLayer/LvUpDialog/BackClick");
+                game.Click("DialogLayer/LvUpDialog/BackClick");
+                const string Offer = "DialogLayer/SpecialPackageDialog/";
+                game.Click(Hud + "SpecialBtn");
+                game.Click(Offer + "Panel/Scroll/GiftBag/ItemIconSpecial(Clone)");
+                Assert.Equal("×20", game.Text(Offer + "GiftBagContent/ItemIcon(Clone)/NumText"));
+                game.Click(Offer + "mBuy");
+                Assert.Contains("SpecialOfferCtrl.buy", game.Servers.Game.Received);
+                Assert.Equal("70", game.Text(Hud + "Txt_Diamond"));
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                Assert.False(Interactable(game, Offer + "mBuy"));
+                game.Click(Offer + "Mask");
+                Assert.False(game.Shows(Offer + "mBuy"));
             }
         }
 
