@@ -5,7 +5,8 @@
 // EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). SenceCopyView's fields sit
 // in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
-// hold the buttons that its callers tell apart by name. Beyond where objects sit, a prefab holds what the editor set:
+// hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
+// their tabs' panels. Beyond where objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
 using System.Collections.Generic;
@@ -50,6 +51,12 @@ namespace UnityEngine
             { "SenceCopyView.Btn_Fight", "Content/Member" },
             { "SenceCopyView.Btn_Quit", "Content/Member" },
             { "InputDialog.InputText", "Info/InputField" },
+            { "LeaderboardView.Tf_TotalList", "Center/Content/TotalList" },
+            { "LeaderboardView.Btn_Prev", "Center/Content/TotalList" },
+            { "LeaderboardView.Btn_Next", "Center/Content/TotalList" },
+            { "LeaderboardView.PageText", "Center/Content/TotalList" },
+            { "LeaderboardView.Tf_RewardList", "Center/Content/Reward" },
+            { "LeaderboardView.RewardText", "Center/Content/Reward" },
         };
 
         /// <summary>

@@ -115,6 +115,20 @@ namespace Hunter.Tests
                 Assert.Equal("Challenges left: 4/5", game.Text(Board + "Txt_Time"));
                 Assert.Equal("Bram", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Name"));
                 Assert.Equal("<color=#ffffff>Rank 8</color>", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
+
+                // the total list, ten a page from the server (Hero 12th on the second); the rewards by rank range
+                const string Total = Board + "Center/Content/TotalList/";
+                game.Click(Board + "Center/SelectBar/TotalListBtn");
+                Assert.Equal("Orin", game.Text(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@0/Txt_Name"));
+                game.Click(Total + "Btn_Next");
+                Assert.Contains("Arena.rankList", game.Servers.Game.Received);
+                Assert.Equal("2", game.Text(Total + "PageText"));
+                Assert.Equal("<color=#ffffff>Rank 12</color>", game.Text(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
+                Assert.False(game.Shows(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@2"));
+                game.Click(Board + "Center/SelectBar/RewardBtn");
+                Assert.False(game.Shows(Total + "PageText"));
+                Assert.Equal("<color=#ff7700>第4~10名</color>", game.Text(Board + "Center/Content/Reward/Tf_RewardList/Prefab_RewardItem(Clone)@3/ranking"));
+                game.Click(Board + "Center/SelectBar/ChallengeBtn");
                 game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Btn_Challenge");
 
                 Assert.Contains("Arena.battle", game.Servers.Game.Received);
