@@ -201,6 +201,23 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void MountWeaponSkinAndWingsTabsShowTheirArtifactsSkill()
+        {
+            using (var game = Start("master", "Btn_Attribut"))
+            {
+                game.Click(Role + "Top/Scroll/Grid/MountBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Whirlwind</color>  <color=#57F10B> 1级</color>\nSkill: Hits all enemies.", game.Text("DialogLayer/TipsDialog/TipsText"));
+                game.Click(Role + "Top/Scroll/Grid/ArtifactBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Slash</color>  <color=#57F10B> 1级</color>\nSkill: A quick cut.\nNext level: A quicker, deeper cut.", game.Text("DialogLayer/TipsDialog/TipsText"));
+                game.Click(Role + "Top/Scroll/Grid/EternalBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Fireball</color>  <color=#57F10B> 1级</color>\nSkill: Burns one enemy.", game.Text("DialogLayer/TipsDialog/TipsText"));
+            }
+        }
+
+        [Fact]
         public void MartialSkillLevelsUpToItsLastLevel()
         {
             using (var game = Start("secret", "Btn_Martial"))
