@@ -128,6 +128,12 @@ namespace Hunter.Tests
                     Assert.Contains("User.getGrowthAward", game.Servers.Game.Received);
                     Assert.Equal("Reward claimed.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
                     Assert.Equal("300", game.Text(Hud + "Txt_Diamond"));
+
+                    // once the claim is confirmed the button stays greyed out
+                    game.Click("DialogLayer/ConfirmDialog/Button");
+                    Button claimed = game.Host.Find(Growth).GetComponent<Button>();
+                    Assert.False(claimed.interactable);
+                    Assert.Equal("Grey Material", claimed.GetComponent<Image>().material.name);
                 }
             }
             finally
