@@ -309,6 +309,20 @@ namespace Hunter.Tests
                 Assert.Equal("Challenges left: 4/5", game.Text(Board + "Txt_Time"));
                 Assert.Equal("Bram", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Name"));
                 Assert.Equal("<color=#ffffff>Rank 8</color>", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
+
+                // the total list, ten a page from the server (Hero 12th on the second); the rewards by rank range
+                const string Total = Board + "Center/Content/TotalList/";
+                game.Click(Board + "Center/SelectBar/TotalListBtn");
+                Assert.Equal("Orin", game.Text(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@0/Txt_Name"));
+                game.Click(Total + "Btn_Next");
+                Assert.Contains("Arena.rankList", game.Servers.Game.Received);
+                Assert.Equal("2", game.Text(Total + "PageText"));
+                Assert.Equal("<color=#ffffff>Rank 12</color>", game.Text(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
+                Assert.False(game.Shows(Total + "Tf_TotalList/Prefab_ChallengeItem(Clone)@2"));
+                game.Click(Board + "Center/SelectBar/RewardBtn");
+                Assert.False(game.Shows(Total + "PageText"));
+                Assert.Equal("<color=#ff7700>第4~10名</color>", game.Text(Board + "Center/Content/Reward/Tf_RewardList/Prefab_RewardItem(Clone)@3/ranking"));
+                game.Click(Board + "Center/SelectBar/ChallengeBtn");
                 game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Btn_Challenge");
 
                 Assert.Contains("Arena.battle", game.Servers.Game.Received);
@@ -388,6 +402,23 @@ namespace Hunter.Tests
                 long shown = int.Parse(left[0]) * 3600 + int.Parse(left[1]) * 60 + int.Parse(left[2]);
                 long end = game.Servers.Game.StartTime + 90000 - game.Servers.Game.Now;
                 Assert.InRange(shown, end - 2, end + 1);
+
+                // once the first fight's level-up (a system, a skill) is closed, the button opens the offer: its bundle
+                // bought for 30 of 100 diamonds
+                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/LvUpDialog/BackClick"), 30f));
+                game.Click("DialogLayer/LvUpDialog/BackClick");
+                game.Click("DialogLayer/LvUpDialog/BackClick");
+                const string Offer = "DialogLayer/SpecialPackageDialog/";
+                game.Click(Hud + "SpecialBtn");
+                game.Click(Offer + "Panel/Scroll/GiftBag/ItemIconSpecial(Clone)");
+                Assert.Equal("×20", game.Text(Offer + "GiftBagContent/ItemIcon(Clone)/NumText"));
+                game.Click(Offer + "mBuy");
+                Assert.Contains("SpecialOfferCtrl.buy", game.Servers.Game.Received);
+                Assert.Equal("70", game.Text(Hud + "Txt_Diamond"));
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                Assert.False(Interactable(game, Offer + "mBuy"));
+                game.Click(Offer + "Mask");
+                Assert.False(game.Shows(Offer + "mBuy"));
             }
         }
 

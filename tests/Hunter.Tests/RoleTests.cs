@@ -150,6 +150,28 @@ namespace Hunter.Tests
                     game.Click(Use + "ring/Effect");
                     Assert.Equal("Attack +15\nHit +5\nCritical +5", game.Text("DialogLayer/PropsView/GodHeadWeaponTips/MiddleInfo/WeaponInfo"));
 
+                    // the ring's tips take it off; the empty slot offers it from the bag again
+                    const string Tips = "DialogLayer/PropsView/GodHeadWeaponTips/btns/AttrUser/";
+                    game.Click(Tips + "disboard_Btn");
+                    Assert.True(game.Shows(Use + "ring/_NewIcon"));
+                    game.Click(Use + "ring/Effect");
+                    const string Ring = "DialogLayer/WeaponListView/WeaponTips/forge_Choose/ChooseForge/ScrollRect/Grid/WeaponDetail(Clone)/0/";
+                    Assert.Equal("Sun God Ring +0", game.Text(Ring + "WeaponName"));
+                    game.Click(Ring + "chooseBtn");
+                    Assert.False(game.Shows(Use + "ring/_NewIcon"));
+
+                    // forging the worn ring pays 2000 gold and two Divine Essence, and offers the next forge
+                    game.Click(Use + "ring/Effect");
+                    game.Click(Tips + "forge_Btn");
+                    const string Forge = "SceneLayer/ForgeView/ButtomPanel/ShowEquip(Clone)/";
+                    Assert.Equal("Radiant Sun God Ring", game.Text(Forge + "TopView/AdvanceItem/TopItemAfter/Name"));
+                    game.Click(Forge + "UseBtn");
+                    Assert.True(game.Host.RunUntil(() => game.Text(Forge + "TopView/AdvanceItem/TopItemAfter/Name") == "Blazing Sun God Ring", 10f));
+                    Assert.Equal("Divine Essence\t<color=#57F10B>8/4</color>", game.Text(Forge + "UseInfo/material/materialText"));
+                    Assert.Equal("98000", game.Text(Hud + "Txt_Coin"));
+                    game.Click("SceneLayer/ForgeView/back_Btn");
+                    game.Click(Hud + "Btn_GodHead");
+
                     // the bag holds the missing piece of the Sun God's set: one touch wears it, the next raises the quality
                     Assert.Equal("zi_yjcd", Sprite(game, Use + "Evolution/Image"));
                     game.Click(Use + "Evolution");
@@ -175,6 +197,23 @@ namespace Hunter.Tests
                 // the controller outlives the session in this process: the next start knows no god head, as a new app
                 GodHeadController.Instance.fightGodHead = 0;
                 GodHeadController.Instance.GodHead = null;
+            }
+        }
+
+        [Fact]
+        public void MountWeaponSkinAndWingsTabsShowTheirArtifactsSkill()
+        {
+            using (var game = Start("master", "Btn_Attribut"))
+            {
+                game.Click(Role + "Top/Scroll/Grid/MountBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Whirlwind</color>  <color=#57F10B> 1级</color>\nSkill: Hits all enemies.", game.Text("DialogLayer/TipsDialog/TipsText"));
+                game.Click(Role + "Top/Scroll/Grid/ArtifactBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Slash</color>  <color=#57F10B> 1级</color>\nSkill: A quick cut.\nNext level: A quicker, deeper cut.", game.Text("DialogLayer/TipsDialog/TipsText"));
+                game.Click(Role + "Top/Scroll/Grid/EternalBtn");
+                game.Click(Role + "SkillBtn");
+                Assert.Equal("<color=#E30BFD>Fireball</color>  <color=#57F10B> 1级</color>\nSkill: Burns one enemy.", game.Text("DialogLayer/TipsDialog/TipsText"));
             }
         }
 
