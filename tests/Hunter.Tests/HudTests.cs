@@ -198,5 +198,33 @@ namespace Hunter.Tests
                 Assert.Equal(downloads, game.Servers.Game.Received.FindAll(act => act == "StaticData.getConf").Count);
             }
         }
+
+        [Fact]
+        public void MonthSignInTakesTodayAndMakesUpAMissedDayForDiamonds()
+        {
+            const string Days = "SceneLayer/ActivityView/BottomPanel/DateLogin(Clone)/WeekIconGrid/";
+            const string MakeUp = "DialogLayer/LoginAddDialog/";
+            using (var game = Enter("hero", "secret"))
+            {
+                game.Click(Hud + "Btn_Activity");
+                Assert.True(game.Shows(Days + "4/Choose"));
+                game.Click(Days + "4");
+                Assert.Equal("Sign-in reward", game.Text(Got + "TopNameText"));
+                Assert.Equal("×2", game.Text(Got + "ItemListPanel/GetItemIcon(Clone)/Text"));
+                Assert.True(game.Shows(Days + "4/HasGet"));
+                game.Click(Got + "OKBtn");
+
+                // the missed day costs its diamonds times (make-ups so far + 1): 20 x 1
+                Assert.Equal("Last day", game.Text(Days + "3/Text"));
+                game.Click(Days + "3");
+                Assert.Equal("20", game.Text(MakeUp + "PriceText"));
+                Assert.Equal("X2", game.Text(MakeUp + "ItemListPanel/GetItemIcon(Clone)/Text"));
+                game.Click(MakeUp + "ItemTips/btns/useItem/ok_btn");
+
+                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
+                Assert.True(game.Shows(Days + "3/HasGet"));
+                Assert.Equal(2, game.Servers.Game.Received.FindAll(act => act == "User.getGiftAward").Count);
+            }
+        }
     }
 }
