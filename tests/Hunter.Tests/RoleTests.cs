@@ -254,5 +254,68 @@ namespace Hunter.Tests
                 Assert.Equal("Level", game.Text(Detail + "All"));
             }
         }
+
+        [Fact]
+        public void AdditionsCountTheQualityAndForgeOfTheWornEquipment()
+        {
+            // Ash wears a purple cloak +25, a white helmet +12 and a white sword +3
+            using (var game = Start("rookie", "Btn_Attribut"))
+            {
+                const string Rows = "DialogLayer/AttriAdditionDialog/Panel/Scroll View/Grid/AttriAdditionDialogLv(Clone)@";
+                System.Func<int, string> count = row => game.Text(Rows + row + "/Num");
+                game.Click(Role + "AdditionQualityBtn");
+                Assert.Equal("Quality bonus", game.Text("DialogLayer/AttriAdditionDialog/TopNameText"));
+                Assert.Equal(new[] { "(1/10)", "(0/10)", "(0/10)" }, new[] { count(0), count(1), count(2) });
+                Assert.False(game.Shows(Rows + "3"));
+
+                game.Click("DialogLayer/AttriAdditionDialog/Mask");
+                game.Click(Role + "AdditionForgeBtn");
+                Assert.Equal("Forge bonus", game.Text("DialogLayer/AttriAdditionDialog/TopNameText"));
+                Assert.Equal(new[] { "(2/10)", "(1/10)", "(0/10)" }, new[] { count(0), count(1), count(2) });
+                Assert.Equal("(0/10)", count(9));
+            }
+        }
+
+        [Fact]
+        public void TotemIsActivatedAndShowsItsLevelWhileTheNextWaits()
+        {
+            using (var game = Start("master", "Btn_Martial"))
+            {
+                const string Totems = Martial + "bottom/TotemDetail/";
+                game.Click(Martial + "TotemBtn");
+                Assert.Equal("Bear Totem", game.Text(Totems + "go/TotemsState/TopInfo/martialName"));
+                Assert.False(game.Shows(Totems + "BringSkillList/0/Level"));
+
+                // activating costs the totem's 1000 gold and five stones; a totem has one level
+                game.Click(Totems + "TotemsState/martialUpBtn");
+                Assert.Contains("Skill.mountSkill", game.Servers.Game.Received);
+                Assert.Equal("1级", game.Text(Totems + "BringSkillList/0/Level"));
+                Assert.False(game.Host.Find(Totems + "TotemsState/martialUpBtn").GetComponent<Button>().interactable);
+                Assert.Equal("99000", game.Text(Hud + "Txt_Coin"));
+
+                game.Click(Totems + "BringSkillList/1");
+                Assert.Equal("Wolf Totem", game.Text(Totems + "go/TotemsState/TopInfo/martialName"));
+                Assert.False(game.Shows(Totems + "BringSkillList/1/Level"));
+                Assert.True(game.Host.Find(Totems + "TotemsState/martialUpBtn").GetComponent<Button>().interactable);
+            }
+        }
+
+        [Fact]
+        public void SkillIsMountedInAnEmptySlot()
+        {
+            using (var game = Start("secret", "Btn_Martial"))
+            {
+                const string Detail = Martial + "bottom/MartialDetail/";
+                game.Click(Detail + "BringSkillList/2");
+                Assert.Equal("Fireball", game.Text(Detail + "NoEquipSkillGrid/MartialItem(Clone)/Name"));
+                Assert.Equal("10级", game.Text(Detail + "NoEquipSkillGrid/MartialItem(Clone)/Level"));
+                game.Click(Detail + "NoEquipSkillGrid/MartialItem(Clone)");
+
+                Assert.Contains("Skill.mountSkill", game.Servers.Game.Received);
+                Assert.Equal("fireball", game.Host.Find(Detail + "BringSkillList/2/Image").GetComponent<Image>().overrideSprite.name);
+                Assert.Equal("Fireball (locked)", game.Text(Detail + "martialState/TopInfo/martialName"));
+                Assert.EndsWith("Unlocks at level 10", game.Text(Detail + "martialState/detailText"));
+            }
+        }
     }
 }
