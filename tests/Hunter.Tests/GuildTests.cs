@@ -204,5 +204,49 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => { lock (game.Servers.Game.Received) return game.Servers.Game.Received.Contains("Sociaty.fight"); }, 10f));
             }
         }
+
+        [Fact]
+        public void SearchFindsAGuildByNameToApplyTo()
+        {
+            const string Search = Guild + "SearchSocietyPanel/";
+            const string Found = Search + "SearchGridList/SocietyDetail(Clone)/";
+            using (var game = OpenGuild("rookie"))
+            {
+                game.Click(Guild + "SocietyBtns/CreateSocietyBtns/Btn_SearchSociety");
+                game.Type(Search + "SearchInput", "Golden");
+                game.Click(Search + "Btn_Search");
+                Assert.Equal("No guild found.", game.Text(Confirm));
+                Assert.False(game.Shows(Found + "SocietyName"));
+
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                game.Type(Search + "SearchInput", "Silver Owls");
+                game.Click(Search + "Btn_Search");
+                Assert.Equal("[Silver Owls]", game.Text(Found + "SocietyName"));
+                Assert.Equal("Approval needed", game.Text(Found + "needApplyText"));
+                game.Click(Found + "ApplyBtn");
+                Assert.Equal("Apply to join Silver Owls?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+
+                Assert.Equal("Application sent.", game.Text(Confirm));
+                Assert.True(game.Shows(Found + "hasApplyBtn") && !game.Shows(Found + "ApplyBtn"));
+                Assert.Contains("Sociaty.apply", game.Servers.Game.Received);
+            }
+        }
+
+        [Fact]
+        public void LeaderRemovesAMemberAndIsToldWhoLeft()
+        {
+            using (var game = OpenGuild("guild"))
+            {
+                game.Click(Members + "5");
+                game.Click(Menu + "KickBtn");
+                Assert.Equal("Remove Brom from the guild?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                Assert.DoesNotContain("Sociaty.kick", game.Servers.Game.Received);
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+
+                Assert.Contains("Sociaty.kick", game.Servers.Game.Received);
+                Assert.Equal("Brom was removed from the guild.", game.Text(Confirm));
+            }
+        }
     }
 }
