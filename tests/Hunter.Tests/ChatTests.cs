@@ -231,6 +231,34 @@ namespace Hunter.Tests
             }
         }
 
+        [Fact]
+        public void GuildChannelShowsTheMembersLinesWithTheGuildsName()
+        {
+            using (var game = new GameSession())
+            {
+                game.LogIn("warden", "guild", 1);
+                Assert.True(game.WaitForMainScreen());
+                TestChatClient mira = Connect(game, "91011", "Mira");
+                mira.Join("Legion_7");
+                Assert.True(RunUntil(game, () => mira.Received<JoinChannelSucceedResponse>().Any()));
+                game.Click("SceneLayer/CombatUIView/ChatBtn");
+                game.Click(View + "Btn_League");
+                Send(game, "to arms");
+
+                Assert.True(RunUntil(game, () => mira.Received<ChannelMessageResponse>().Any()));
+                mira.Say("Legion_7", Line("91011", "Mira", "on my way").Replace("\"SocietyID\":0,\"SocietyName\":\"\"", "\"SocietyID\":7,\"SocietyName\":\"Iron Wolves\""));
+                Assert.True(RunUntil(game, () => game.Shows(View + "MsgList/ChatMsgItem(Clone)@1")));
+                Assert.Equal("Warden<color=fuchsia>[Iron Wolves]</color>", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Name"));
+                Assert.Equal("to arms", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
+                Assert.Equal("Mira<color=fuchsia>[Iron Wolves]</color>", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
+                Assert.Equal("on my way", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
+
+                // the world channel holds none of them
+                game.Click(View + "Btn_World");
+                Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)"));
+            }
+        }
+
         // A chat line as the game writes it (NormalChatData): who says it, then what.
         private static string Line(string uid, string name, string text, int type = 1)
         {
