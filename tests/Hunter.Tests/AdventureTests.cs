@@ -127,6 +127,8 @@ namespace Hunter.Tests
                 game.Click(List + "grid/1");
                 Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +120\nEXP +60\n", 30f));
                 Assert.Equal(1, Count(game, "Fight.fightBoss"));
+                // then the normal fights resume, the boss button back
+                Assert.True(game.Host.RunUntil(() => game.Shows("SceneLayer/CombatUIView/FightBossBtn"), 30f));
             }
         }
 
