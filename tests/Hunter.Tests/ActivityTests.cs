@@ -195,6 +195,7 @@ namespace Hunter.Tests
             using (var game = Start())
             {
                 const string Rank = "DialogLayer/RankActiviDlg/";
+                game.Click("DialogLayer/offLineFightDialog/CloseBtn");
                 game.Click("SceneLayer/CombatUIView/RankActiviBtn");
 
                 // a level ranking (type 1) ending two days after the start; its rewards by rank from the table
