@@ -117,17 +117,20 @@ namespace Hunter.Tests
                 Assert.Equal("Spend 20 diamonds to reset? (resets left: 3)", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("Attempts left: 3", game.Text(List + "grid/2/Time"));
+                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
                 Assert.False(game.Shows(List + "grid/2/ResetBtn"));
 
                 game.Click(List + "MopUp_Button");
                 Assert.False(game.Shows("DialogLayer/BossListDialog"));
                 Assert.Equal("×600", game.Text(Items + "0/Text"));
                 Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
+                Assert.Equal("5600", game.Text(Hud + "Txt_Coin"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
                 game.Click("SceneLayer/CombatUIView/FightBossBtn");
-                game.Click(List + "grid/1");
-                Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +120\nEXP +60\n", 30f));
+                game.Click(List + "grid/2");
+                Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text") == "Orc Camp", 30f));
+                Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +600\nEXP +300\n", 30f));
                 Assert.Equal(1, Count(game, "Fight.fightBoss"));
                 // then the normal fights resume, the boss button back
                 Assert.True(game.Host.RunUntil(() => game.Shows("SceneLayer/CombatUIView/FightBossBtn"), 30f));
