@@ -93,6 +93,7 @@ namespace Hunter.Tests
                 Assert.Equal("Goblin Cave", game.Text("DialogLayer/SenceCopyTeamCreateDialog/Txt_Title"));
                 game.Click("DialogLayer/SenceCopyTeamCreateDialog/Btn_Create");
                 Assert.Equal("Vera", game.Text(Copy + "Member/Tf_MemberList/SenceCopyMemberItem(Clone)@0/NameText"));
+                Assert.False(game.Shows(Copy + "Member/Tf_MemberList/SenceCopyMemberItem(Clone)@1"));
 
                 game.Click(Copy + "Member/Btn_Fight");
                 Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/SenceCopyEndDlg"), 30f));

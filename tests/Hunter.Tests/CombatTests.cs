@@ -265,8 +265,38 @@ namespace Hunter.Tests
                 Assert.Equal("Leave the team?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
                 Assert.False(game.Shows("DialogLayer/FormTeamView"));
+                Assert.Equal("0", TeamSprite(game));
                 Assert.Equal(new[] { 1, 1, 1 }, new[] { Count(game, "Team.kick"), Count(game, "Team.teamCall"), Count(game, "Team.quit") });
             }
+        }
+
+        [Fact]
+        public void PlayerWithoutATeamCreatesOneOfHisOwnAndLeavesIt()
+        {
+            const string Team = "DialogLayer/FormTeamView/", Member = Team + "TMList/FormTeamDetail(Clone)@";
+            using (var game = Start("secret"))
+            {
+                Assert.Equal("0", TeamSprite(game));
+                game.Click("SceneLayer/CombatUIView/InviteBtn");
+                Assert.Equal("Team created.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.Equal("1", TeamSprite(game));
+                game.Click("DialogLayer/ConfirmDialog/Button");
+                Assert.Equal("Hero (leader)", game.Text(Member + "0/Name"));
+                Assert.False(game.Shows(Member + "1"));
+                Assert.Equal("Team EXP bonus: 0%", game.Text(Team + "TipsText"));
+
+                game.Click(Team + "ExitBtn");
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Equal("0", TeamSprite(game));
+                game.Click("SceneLayer/CombatUIView/InviteBtn");
+                Assert.Equal(2, Count(game, "Team.createTeam"));
+            }
+        }
+
+        // the team button's picture: 0 without a team, 1 in one
+        private static string TeamSprite(GameSession game)
+        {
+            return game.Host.Find("SceneLayer/CombatUIView/InviteBtn/Image").GetComponent<UnityEngine.UI.Image>().sprite.name;
         }
 
         [Fact]
