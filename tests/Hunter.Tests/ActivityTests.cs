@@ -190,6 +190,19 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void RedBagActivityPaysOutTheSavedDiamondsOnceEnded()
+        {
+            using (var game = Start())
+            {
+                game.Click(Hud + "Btn_Activity");
+                game.Click(Activity + "RedBagBtn");
+                game.Click(Activity + "BottomPanel/RedBagPanel(Clone)/GetDiamondBtn");
+                Assert.Equal("Reward claimed.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
+                Assert.Equal("230", game.Text(Hud + "Txt_Diamond")); // 10 + 20 saved
+            }
+        }
+
+        [Fact]
         public void RankActivityShowsItsRewardsAndLeadsToTheRanking()
         {
             using (var game = Start())
