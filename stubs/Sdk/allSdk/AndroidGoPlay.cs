@@ -5,7 +5,13 @@ namespace allSdk
     public class AndroidGoPlay : AndroidPlatform
     {
         public AndroidGoPlay()
-            : base(PlatformNameEnum.AndroidGoPlay, "token=token", "nickname=name", "username=name", "id=id")
+            : this(PlatformNameEnum.AndroidGoPlay)
+        {
+        }
+
+        /// <summary>A platform that signs in, shows its tool bar and pays as GoPlay does (Huawei Google Play).</summary>
+        protected AndroidGoPlay(PlatformNameEnum name)
+            : base(name, "token=token", "nickname=name", "username=name", "id=id")
         {
         }
 
