@@ -6,7 +6,8 @@
 // in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
-// their tabs' panels. Beyond where objects sit, a prefab holds what the editor set:
+// their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them.
+// Beyond where objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
 using System.Collections.Generic;
@@ -57,6 +58,14 @@ namespace UnityEngine
             { "LeaderboardView.PageText", "Center/Content/TotalList" },
             { "LeaderboardView.Tf_RewardList", "Center/Content/Reward" },
             { "LeaderboardView.RewardText", "Center/Content/Reward" },
+            { "HUDView.Txt_PlayerName", "PlayerBar" },
+            { "HUDView.Txt_SocietyName", "PlayerBar" },
+            { "HUDView.Txt_Level", "PlayerBar" },
+            { "HUDView.Txt_Coin", "PlayerBar" },
+            { "HUDView.Txt_Diamond", "PlayerBar" },
+            { "HUDView.Slider_Exp", "PlayerBar" },
+            { "HUDView.Txt_ExpProgress", "PlayerBar" },
+            { "HUDView.ISV_Vip", "PlayerBar" },
         };
 
         /// <summary>
@@ -233,9 +242,10 @@ namespace UnityEngine
         /// AdventureView's tab bar (SBar) is the grid whose tabs AdventureController shows and hides by path;
         /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the
         /// leaderboard's tab bar and the HUD's bars are where their screens' code finds them by path (the bars HUDController
-        /// shows and hides are those HUDView's Awake fills); the god head's equipment slots are named as SetGodHeadEquip
-        /// tells them apart. AdventureView's views are its panels (GO_Children), named as the ModuleEnum that
-        /// AdventureView.Show compares them with.</summary>
+        /// shows and hides are those HUDView's Awake fills, the bottom bar's buttons those it names there); the god head's
+        /// equipment slots are named as SetGodHeadEquip tells them apart.
+        /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
+        /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
         {
             { "AdventureView.SBar", "TabButton/Mask/Scroll/Grid" },
@@ -260,6 +270,10 @@ namespace UnityEngine
             { "HUDView.GO_TopBtns", "HUDTopBtns" },
             { "HUDView.GO_PlayerBar", "PlayerBar" },
             { "HUDView.GO_Bottom", "Bottom" },
+            { "HUDView.Btn_Index", "Bottom/IndexBtn" },
+            { "HUDView.Btn_Attribut", "Bottom/AttributBtn" },
+            { "HUDView.Btn_Martial", "Bottom/MartialBtn" },
+            { "HUDView.Btn_Package", "Bottom/PakageBtn" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };

@@ -75,7 +75,7 @@ namespace Hunter.Tests
                 game.Click(Days + "3");
                 Assert.Equal("20", game.Text("DialogLayer/LoginAddDialog/PriceText"));
                 game.Click("DialogLayer/LoginAddDialog/ItemTips/btns/useItem/ok_btn");
-                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("180", game.Text(Hud + "PlayerBar/Txt_Diamond"));
                 Assert.False(Interactable(game, Days + "3"));
             }
         }
@@ -95,8 +95,8 @@ namespace Hunter.Tests
                 Assert.Equal("×10", game.Text(Seven + "GetItemList/3/NumText"));
                 game.Click(Seven + "GetItemBtn");
                 Assert.Equal("Login reward: Day 2", game.Text("DialogLayer/GetItemDialog/HitText"));
-                Assert.Equal("7000", game.Text(Hud + "Txt_Coin"));
-                Assert.Equal("210", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("7000", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("210", game.Text(Hud + "PlayerBar/Txt_Diamond"));
                 Assert.False(Interactable(game, Seven + "GetItemBtn"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
@@ -180,7 +180,7 @@ namespace Hunter.Tests
 
                 game.Click(Bags + "PackctGrid/PacketDetail(Clone)/RobRedPackctButton");
                 Assert.Equal("You grabbed 12 diamonds!", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
-                Assert.Equal("212", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("212", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                 // the dialog asks for the list again every 3 seconds
                 Assert.True(game.Host.RunUntil(() => !game.Shows(Bags + "PackctGrid/PacketDetail(Clone)"), 5f));
@@ -198,7 +198,7 @@ namespace Hunter.Tests
                 game.Click(Activity + "RedBagBtn");
                 game.Click(Activity + "BottomPanel/RedBagPanel(Clone)/GetDiamondBtn");
                 Assert.Equal("Reward claimed.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
-                Assert.Equal("230", game.Text(Hud + "Txt_Diamond")); // 10 + 20 saved
+                Assert.Equal("230", game.Text(Hud + "PlayerBar/Txt_Diamond")); // 10 + 20 saved
             }
         }
 
@@ -360,7 +360,7 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
                 Assert.Contains("Arena.outbreak", game.Servers.Game.Received);
                 Assert.Equal("X2", game.Text(Board + "Txt_Outbreak"));
-                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("160", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                 game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@2/Btn_Challenge");
                 Assert.True(game.Host.RunUntil(() => game.Shows("Map/Units/p_20003"), 10f));
@@ -381,7 +381,7 @@ namespace Hunter.Tests
                 game.Click(Offer + "BuyBtn");
                 Assert.Contains("ServerPanicBuyCtrl.buy", game.Servers.Game.Received);
                 Assert.Equal("Server-wide stock left: 37/50", game.Text(Offer + "Nums"));
-                Assert.Equal("80", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("80", game.Text(Hud + "PlayerBar/Txt_Diamond"));
             }
         }
 
@@ -428,7 +428,7 @@ namespace Hunter.Tests
                 Assert.Equal("×20", game.Text(Offer + "GiftBagContent/ItemIcon(Clone)/NumText"));
                 game.Click(Offer + "mBuy");
                 Assert.Contains("SpecialOfferCtrl.buy", game.Servers.Game.Received);
-                Assert.Equal("70", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("70", game.Text(Hud + "PlayerBar/Txt_Diamond"));
                 game.Click("DialogLayer/ConfirmDialog/Button");
                 Assert.False(Interactable(game, Offer + "mBuy"));
                 game.Click(Offer + "Mask");

@@ -26,7 +26,7 @@ namespace Hunter.Tests
                 Assert.Equal("Spend 20Diamonds to inspire? (raises your damage)", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("Inspire bonus: 10%", game.Text(Boss + "Txt_Power"));
-                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("180", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                 game.Click(Boss + "Btn_Fight");
                 Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +500\nEXP +200\n", 30f));
@@ -61,7 +61,7 @@ namespace Hunter.Tests
                 Assert.Equal("Mop up 2 times?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("×800", game.Text(Items + "0/Text"));
-                Assert.Equal("5800", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("5800", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/2", game.Text(Vip + "MopTime"));
                 Assert.Equal("Golden Vault <color=#E41401>(0/2)</color>", game.Text(Vault + "/SenceName"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
@@ -118,14 +118,14 @@ namespace Hunter.Tests
                 Assert.Equal("Spend 20 diamonds to reset? (resets left: 3)", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("Attempts left: 3", game.Text(List + "grid/2/Time"));
-                Assert.Equal("180", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("180", game.Text(Hud + "PlayerBar/Txt_Diamond"));
                 Assert.False(game.Shows(List + "grid/2/ResetBtn"));
 
                 game.Click(List + "MopUp_Button");
                 Assert.False(game.Shows("DialogLayer/BossListDialog"));
                 Assert.Equal("×600", game.Text(Items + "0/Text"));
                 Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
-                Assert.Equal("5600", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("5600", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
                 game.Click("SceneLayer/CombatUIView/FightBossBtn");

@@ -16,7 +16,7 @@ namespace Hunter.Tests
             var game = new GameSession();
             game.LogIn("hero", "secret", 1);
             Assert.True(game.WaitForMainScreen());
-            game.Click("HUDLayer/HUDLayer/Btn_Package");
+            game.Click("HUDLayer/HUDLayer/Bottom/PakageBtn");
             return game;
         }
 
@@ -107,7 +107,7 @@ namespace Hunter.Tests
 
                 game.Click("DialogLayer/ConfirmDialog/Button");
                 Assert.Equal("5/30", game.Text(Bag + "text"));
-                Assert.Equal("5030", game.Text("HUDLayer/HUDLayer/Txt_Coin"));
+                Assert.Equal("5030", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
             }
         }
 

@@ -153,7 +153,7 @@ namespace Hunter.Tests
                 Assert.Equal("me too", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
                 Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
 
-                game.Click("HUDLayer/HUDLayer/Btn_Index");
+                game.Click("HUDLayer/HUDLayer/Bottom/IndexBtn");
                 bob.Say("chat_world", Line("2", "Bob", "anyone?"));
                 Assert.True(RunUntil(game, () => ChatManager.Instance.WorldChatCache.Messages.Count == 3));
                 Assert.True(game.Shows("SceneLayer/IndexView"));

@@ -229,11 +229,11 @@ namespace Hunter.Tests
                 Assert.Equal("×3", game.Text(Items + "2/Text"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
                 // 20 diamonds spent, the gold and a level up (1200 EXP) on the HUD, the stones in the bag
-                Assert.Equal(new[] { "180", "7400", "Lv6" }, new[] { game.Text(Hud + "Txt_Diamond"), game.Text(Hud + "Txt_Coin"), game.Text(Hud + "Txt_Level") });
+                Assert.Equal(new[] { "180", "7400", "Lv6" }, new[] { game.Text(Hud + "PlayerBar/Txt_Diamond"), game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_Level") });
 
                 game.Click("SceneLayer/CombatUIView/AccelerateBtn");
                 Assert.EndsWith("VIP 1: 2 quick fights left today", game.Text(Quick + "TopText"));
-                game.Click(Hud + "Btn_Package");
+                game.Click(Hud + "Bottom/PakageBtn");
                 Assert.Equal("×23", game.Text("SceneLayer/PackageView/Grid/PackageItem(Clone)@2/Slot/Num"));
             }
         }

@@ -25,7 +25,7 @@ namespace Hunter.Tests
         private static GameSession OpenForge(string password = "secret", string button = "buildBtn")
         {
             var game = Start(password);
-            game.Click(Hud + "Btn_Package");
+            game.Click(Hud + "Bottom/PakageBtn");
             game.Click("SceneLayer/PackageView/" + button);
             return game;
         }
@@ -42,7 +42,7 @@ namespace Hunter.Tests
         {
             using (var game = Start())
             {
-                game.Click(Hud + "Btn_Attribut");
+                game.Click(Hud + "Bottom/AttributBtn");
                 game.Click(Role + "helmet");
                 const string list = "DialogLayer/EquipmentDialog/";
                 Assert.Equal("Choose Helmet", game.Text(list + "Txt_TopName"));
@@ -73,7 +73,7 @@ namespace Hunter.Tests
 
                 Assert.Equal("+4", game.Text(Forge + "Grid/WeaponItem(Clone)/WeaponBack/Streng"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>16/4</color>", game.Text(show + "UseInfo/material/materialText"));
-                Assert.Equal("4700", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("4700", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 
@@ -91,7 +91,7 @@ namespace Hunter.Tests
                 AfterTheEffect(game);
 
                 Assert.Equal("1星", game.Text(up + "BeforeStar"));
-                Assert.Equal("4850", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("4850", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>18/1</color>", game.Text(up + "UseInfo/material/materialText"));
             }
         }
@@ -130,7 +130,7 @@ namespace Hunter.Tests
                 game.Click(soph + "SaveBth");
 
                 Assert.Equal("Attack（+26）Green", game.Text(soph + "kk/attack/Title"));
-                Assert.Equal("199900", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("199900", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 
@@ -148,7 +148,7 @@ namespace Hunter.Tests
                 AfterTheEffect(game);
 
                 Assert.Equal("Ruby<color=#E41401>（0/3）</color>", game.Text(compose + "MaterialText"));
-                Assert.Equal("4000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("4000", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 

@@ -104,7 +104,7 @@ namespace Hunter.Tests
                 Assert.Equal("1/20", game.Text(MailCount));
                 Assert.Equal("Arena Report", game.Text(Mails + "0/MailName"));
                 Assert.Contains("Mail.getAward", game.Servers.Game.Received);
-                Assert.Equal("6000", game.Text("HUDLayer/HUDLayer/Txt_Coin"));
+                Assert.Equal("6000", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
             }
         }
 

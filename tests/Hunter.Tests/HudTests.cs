@@ -29,9 +29,9 @@ namespace Hunter.Tests
             const string Back = Hud + "HUDTopBtns/TopGrid/backBtn";
             using (var game = Enter("hero", "secret"))
             {
-                Assert.Equal("15.00%", game.Text(Hud + "Txt_ExpProgress"));
+                Assert.Equal("15.00%", game.Text(Hud + "PlayerBar/Txt_ExpProgress"));
                 Assert.Equal("10001", game.Text(Hud + "PlayerBar/ID/ID"));
-                Assert.True(game.Shows(Hud + "ISV_Vip/Num/0/1"));
+                Assert.True(game.Shows(Hud + "PlayerBar/ISV_Vip/Num/0/1"));
                 Assert.False(game.Shows(Back));
 
                 game.Click(Hud + "Btn_Task");
@@ -54,7 +54,7 @@ namespace Hunter.Tests
 
                 game.Click(Gift + "AwardButton");
                 Assert.Equal("Big Horn", game.Text(Got + "ItemListPanel/GetItemIcon(Clone)/name"));
-                Assert.Equal("5000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("5000", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.False(game.Shows(Hud + "GO_Gift"));
 
                 game.Click(Got + "OKBtn");
@@ -71,7 +71,7 @@ namespace Hunter.Tests
             using (var game = Enter("scout", "gifts"))
             {
                 game.Click("DialogLayer/offLineFightDialog/CloseBtn");
-                Assert.Equal("Lv10", game.Text(Hud + "Txt_Level"));
+                Assert.Equal("Lv10", game.Text(Hud + "PlayerBar/Txt_Level"));
                 Assert.True(game.Host.RunUntil(() => game.Shows(LvUp + "LevelText"), 10f));
                 Assert.Equal("Level 10!", game.Text(LvUp + "LevelText"));
                 Assert.Equal("Unlocked: Endless", game.Text(LvUp + "FunctionText"));
@@ -101,7 +101,7 @@ namespace Hunter.Tests
 
                 game.Click(Got + "OKBtn");
                 Assert.Equal("VIP 1", game.Text("DialogLayer/VIPLvUpDialog/VipLvText"));
-                Assert.True(game.Shows(Hud + "ISV_Vip/Num/0/1"));
+                Assert.True(game.Shows(Hud + "PlayerBar/ISV_Vip/Num/0/1"));
                 game.Click("DialogLayer/VIPLvUpDialog/CheckBtn");
                 Assert.Equal("VIP 1", game.Text("DialogLayer/VIPView/VipLvText"));
             }
@@ -151,7 +151,7 @@ namespace Hunter.Tests
                 Assert.True(game.WaitForMainScreen());
                 Assert.Contains("User.finishNewHand", game.Servers.Game.Received);
                 Assert.False(game.Shows("NewHandLayer/NewHandLayer") || game.Shows("DialogLayer/offLineFightDialog"));
-                Assert.Equal("Rook", game.Text(Hud + "Txt_PlayerName"));
+                Assert.Equal("Rook", game.Text(Hud + "PlayerBar/Txt_PlayerName"));
 
                 game.Click(Hud + "Btn_Adventure");
                 Assert.Equal("Adventure unlocks at level 5.", game.Text("DialogLayer/ConfirmDialog/txt_content"));

@@ -21,9 +21,9 @@ namespace Hunter.Tests
                 game.LogIn("hero", "secret", 1);
 
                 Assert.True(game.WaitForMainScreen());
-                Assert.Equal("Hero", game.Text(Hud + "Txt_PlayerName"));
-                Assert.Equal("Lv5", game.Text(Hud + "Txt_Level"));
-                Assert.Equal("5000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("Hero", game.Text(Hud + "PlayerBar/Txt_PlayerName"));
+                Assert.Equal("Lv5", game.Text(Hud + "PlayerBar/Txt_Level"));
+                Assert.Equal("5000", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Contains("Green Meadow", game.Text("DialogLayer/offLineFightDialog/ShowText"));
                 Assert.Contains("Index.main", game.Servers.Game.Received);
                 Assert.Equal(47, game.Servers.Game.Received.FindAll(act => act == "StaticData.getConf").Count);
@@ -33,7 +33,7 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/VIPView/LogoutBtn");
 
                 Assert.True(game.Shows(GameSession.Login + "loginBtn"));
-                Assert.False(game.Shows(Hud + "Txt_PlayerName"));
+                Assert.False(game.Shows(Hud + "PlayerBar/Txt_PlayerName"));
                 Assert.Equal("Server 2 Dusk", game.Text(GameSession.Login + "serverText"));
             }
         }
@@ -65,8 +65,8 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/OpeningDialog/Mask");
 
                 Assert.True(game.WaitForMainScreen());
-                Assert.Equal("Rook", game.Text(Hud + "Txt_PlayerName"));
-                Assert.Equal("Lv1", game.Text(Hud + "Txt_Level"));
+                Assert.Equal("Rook", game.Text(Hud + "PlayerBar/Txt_PlayerName"));
+                Assert.Equal("Lv1", game.Text(Hud + "PlayerBar/Txt_Level"));
             }
         }
     }

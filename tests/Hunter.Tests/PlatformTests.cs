@@ -127,7 +127,7 @@ namespace Hunter.Tests
                     game.Click(Growth);
                     Assert.Contains("User.getGrowthAward", game.Servers.Game.Received);
                     Assert.Equal("Reward claimed.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
-                    Assert.Equal("300", game.Text(Hud + "Txt_Diamond"));
+                    Assert.Equal("300", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                     // once the claim is confirmed the button stays greyed out
                     game.Click("DialogLayer/ConfirmDialog/Button");

@@ -36,7 +36,7 @@ namespace Hunter.Tests
         [Fact]
         public void RoleScreenShowsAttributesAndPowerAndChangesTitle()
         {
-            using (var game = Start("secret", "Btn_Attribut"))
+            using (var game = Start("secret", "Bottom/AttributBtn"))
             {
                 Assert.Equal("60", game.Text(Role + "Txt_Fighting"));
                 Assert.Equal("40", game.Text(Role + "Txt_Defense"));
@@ -63,7 +63,7 @@ namespace Hunter.Tests
         [Fact]
         public void TitleListMarksTitlesNotOwnedAndTakesTheTitleOff()
         {
-            using (var game = Start("secret", "Btn_Attribut"))
+            using (var game = Start("secret", "Bottom/AttributBtn"))
             {
                 game.Click(Role + "TitleButton");
                 game.Click(Titles + "TitleGrid/TitleDetail(Clone)@3");
@@ -91,6 +91,9 @@ namespace Hunter.Tests
 
                 game.Click(Role + "StarLevelUpButton");
                 const string View = "SceneLayer/GodHeadView/";
+                // the god head view keeps the HUD's bottom bar alone: the player bar and what it holds are hidden
+                Assert.False(game.Shows(Hud + "PlayerBar/Txt_PlayerName"));
+                Assert.True(game.Shows(Hud + "Bottom/IndexBtn"));
                 Assert.Equal("40/200", game.Text(View + "Txt_Progress"));
                 Assert.Equal("Cost: Divine Essence 0/<color=#ff0000>2</color>", game.Text(View + "Txt_Consume"));
 
@@ -107,14 +110,14 @@ namespace Hunter.Tests
                 Assert.Contains("Godhead.starLevelUp", game.Servers.Game.Received);
                 Assert.Equal("50/200", game.Text(View + "Txt_Progress"));
                 game.Click(View + "Btn_Return");
-                Assert.Equal("160", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("160", game.Text(Hud + "PlayerBar/Txt_Diamond"));
             }
         }
 
         [Fact]
         public void ArtifactAdvancesAndBuysItsStonesWithDiamonds()
         {
-            using (var game = Start("secret", "Btn_Attribut"))
+            using (var game = Start("secret", "Bottom/AttributBtn"))
             {
                 const string View = "SceneLayer/ArtifactView/";
                 game.Click(Role + "Btn_Advance");
@@ -133,7 +136,7 @@ namespace Hunter.Tests
 
                 Assert.Contains("Mall.directBuyItem", game.Servers.Game.Received);
                 Assert.Equal("Enhance Stone <color=#57F10B>21/2</color>", game.Text(View + "Txt_Item"));
-                Assert.Equal("100", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("100", game.Text(Hud + "PlayerBar/Txt_Diamond"));
             }
         }
 
@@ -168,7 +171,7 @@ namespace Hunter.Tests
                     game.Click(Forge + "UseBtn");
                     Assert.True(game.Host.RunUntil(() => game.Text(Forge + "TopView/AdvanceItem/TopItemAfter/Name") == "Blazing Sun God Ring", 10f));
                     Assert.Equal("Divine Essence\t<color=#57F10B>8/4</color>", game.Text(Forge + "UseInfo/material/materialText"));
-                    Assert.Equal("98000", game.Text(Hud + "Txt_Coin"));
+                    Assert.Equal("98000", game.Text(Hud + "PlayerBar/Txt_Coin"));
                     game.Click("SceneLayer/ForgeView/back_Btn");
                     game.Click(Hud + "Btn_GodHead");
 
@@ -203,7 +206,7 @@ namespace Hunter.Tests
         [Fact]
         public void MountWeaponSkinAndWingsTabsShowTheirArtifactsSkill()
         {
-            using (var game = Start("master", "Btn_Attribut"))
+            using (var game = Start("master", "Bottom/AttributBtn"))
             {
                 game.Click(Role + "Top/Scroll/Grid/MountBtn");
                 game.Click(Role + "SkillBtn");
@@ -220,7 +223,7 @@ namespace Hunter.Tests
         [Fact]
         public void MartialSkillLevelsUpToItsLastLevel()
         {
-            using (var game = Start("secret", "Btn_Martial"))
+            using (var game = Start("secret", "Bottom/MartialBtn"))
             {
                 const string Detail = Martial + "bottom/MartialDetail/";
                 Assert.Equal("1级", game.Text(Detail + "BringSkillList/0/Level"));
@@ -235,14 +238,14 @@ namespace Hunter.Tests
                 Assert.Equal("2级", game.Text(Detail + "BringSkillList/0/Level"));
                 Assert.Equal("Description: A quicker, deeper cut.\nNext level: none\nMax level reached", game.Text(Detail + "martialState/detailText"));
                 Assert.False(game.Host.Find(Detail + "martialState/martialUpBtn").GetComponent<Button>().interactable);
-                Assert.Equal("4900", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("4900", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 
         [Fact]
         public void GodSacrificeFeedsOfferingsAndPurpleEquipmentToTheAltar()
         {
-            using (var game = Start("master", "Btn_Martial"))
+            using (var game = Start("master", "Bottom/MartialBtn"))
             {
                 const string Dialog = "DialogLayer/GodSacrifactDialog/";
                 game.Click(Martial + "UnderstandBtn");
@@ -264,13 +267,13 @@ namespace Hunter.Tests
         [Fact]
         public void MeridiansOpenAtLevelTwelveAndLightTheNextAcupoint()
         {
-            using (var game = Start("secret", "Btn_Martial"))
+            using (var game = Start("secret", "Bottom/MartialBtn"))
             {
                 game.Click(Martial + "RegulatingBtn");
                 Assert.Equal("Meridians unlock at level 12.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
                 Assert.False(game.Shows(Martial + "bottom/RegulatingDetail/LevelUpBtn"));
             }
-            using (var game = Start("master", "Btn_Martial"))
+            using (var game = Start("master", "Bottom/MartialBtn"))
             {
                 const string Detail = Martial + "bottom/RegulatingDetail/";
                 game.Click(Martial + "RegulatingBtn");
@@ -298,7 +301,7 @@ namespace Hunter.Tests
         public void AdditionsCountTheQualityAndForgeOfTheWornEquipment()
         {
             // Ash wears a purple cloak +25, a white helmet +12 and a white sword +3
-            using (var game = Start("rookie", "Btn_Attribut"))
+            using (var game = Start("rookie", "Bottom/AttributBtn"))
             {
                 const string Rows = "DialogLayer/AttriAdditionDialog/Panel/Scroll View/Grid/AttriAdditionDialogLv(Clone)@";
                 System.Func<int, string> count = row => game.Text(Rows + row + "/Num");
@@ -318,7 +321,7 @@ namespace Hunter.Tests
         [Fact]
         public void TotemIsActivatedAndShowsItsLevelWhileTheNextWaits()
         {
-            using (var game = Start("master", "Btn_Martial"))
+            using (var game = Start("master", "Bottom/MartialBtn"))
             {
                 const string Totems = Martial + "bottom/TotemDetail/";
                 game.Click(Martial + "TotemBtn");
@@ -330,7 +333,7 @@ namespace Hunter.Tests
                 Assert.Contains("Skill.mountSkill", game.Servers.Game.Received);
                 Assert.Equal("1级", game.Text(Totems + "BringSkillList/0/Level"));
                 Assert.False(game.Host.Find(Totems + "TotemsState/martialUpBtn").GetComponent<Button>().interactable);
-                Assert.Equal("99000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("99000", game.Text(Hud + "PlayerBar/Txt_Coin"));
 
                 game.Click(Totems + "BringSkillList/1");
                 Assert.Equal("Wolf Totem", game.Text(Totems + "go/TotemsState/TopInfo/martialName"));
@@ -342,7 +345,7 @@ namespace Hunter.Tests
         [Fact]
         public void SkillIsMountedInAnEmptySlot()
         {
-            using (var game = Start("secret", "Btn_Martial"))
+            using (var game = Start("secret", "Bottom/MartialBtn"))
             {
                 const string Detail = Martial + "bottom/MartialDetail/";
                 game.Click(Detail + "BringSkillList/2");

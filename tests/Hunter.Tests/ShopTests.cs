@@ -38,7 +38,7 @@ namespace Hunter.Tests
                 game.Click(goods);
                 game.Click(Dialog + "ShopBuyItemView/BuyBtn");
                 Assert.Equal("Purchase successful", game.Text(Dialog + "GetItemDialog/TopNameText"));
-                Assert.Equal("150", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("150", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                 game.Click(Dialog + "GetItemDialog/OKBtn");
                 game.Click(Panel + "ShopPanel(Clone)/RefreshBtn");
@@ -54,7 +54,7 @@ namespace Hunter.Tests
             {
                 game.Click(Panel + "BuyGoldPanel(Clone)/BuyGoldBtn");
                 Assert.Equal("×2000", game.Text(Dialog + "GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
-                Assert.Equal("7000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("7000", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 game.Click(Dialog + "GetItemDialog/OKBtn");
 
                 game.Click(Shop + "TreasureIconBtn");
@@ -78,7 +78,7 @@ namespace Hunter.Tests
             {
                 game.Click(Panel + "MonthCardPanel(Clone)/Buy88Btn");
                 Assert.Equal("Reward claimed.", game.Text(Dialog + "ConfirmDialog/txt_content"));
-                Assert.Equal("260", game.Text(Hud + "Txt_Diamond"));
+                Assert.Equal("260", game.Text(Hud + "PlayerBar/Txt_Diamond"));
                 game.Click(Dialog + "ConfirmDialog/Button");
                 Assert.False(game.Host.Find(Panel + "MonthCardPanel(Clone)/Buy88Btn").GetComponent<UnityEngine.UI.Button>().interactable);
 
@@ -181,7 +181,7 @@ namespace Hunter.Tests
                 Assert.True(game.Shows(Dialog + "NoDiamondDialog/RechargrBtn"));
 
                 // the smelting shop (a special shop) allows one refresh a day
-                game.Click(Hud + "Btn_Package");
+                game.Click(Hud + "Bottom/PakageBtn");
                 game.Click("SceneLayer/PackageView/smeltingBtn");
                 game.Click("SceneLayer/SmeltView/ChangeViewButton");
                 game.Click(Shop + "ShopPanel(Clone)/Buttom/RefreshBtn");
@@ -199,7 +199,7 @@ namespace Hunter.Tests
             {
                 game.LogIn("hero", "secret", 1);
                 Assert.True(game.WaitForMainScreen());
-                game.Click(Hud + "Btn_Package");
+                game.Click(Hud + "Bottom/PakageBtn");
                 game.Click("SceneLayer/PackageView/smeltingBtn");
                 game.Click("SceneLayer/SmeltView/ChangeViewButton");
 
