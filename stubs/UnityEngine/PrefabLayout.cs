@@ -243,7 +243,8 @@ namespace UnityEngine
         /// LoginAddDialog's buttons are those its Awake names. The role screen's tab bar and god head parts, the
         /// leaderboard's tab bar and the HUD's bars are where their screens' code finds them by path (the bars HUDController
         /// shows and hides are those HUDView's Awake fills, the bottom bar's buttons those it names there); the god head's
-        /// equipment slots are named as SetGodHeadEquip tells them apart.
+        /// equipment slots are named as SetGodHeadEquip tells them apart. CreateNickView's sex buttons are the children of
+        /// Bottom/Sex that SetSex reaches by index (male, female, barbarian) and OnSexBtnClick tells apart by name.
         /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
         /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
@@ -274,6 +275,9 @@ namespace UnityEngine
             { "HUDView.Btn_Attribut", "Bottom/AttributBtn" },
             { "HUDView.Btn_Martial", "Bottom/MartialBtn" },
             { "HUDView.Btn_Package", "Bottom/PakageBtn" },
+            { "CreateNickView.sex_male", "Bottom/Sex/male" },
+            { "CreateNickView.sex_female", "Bottom/Sex/female" },
+            { "CreateNickView.sex_barbarian", "Bottom/Sex/barbarian" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };

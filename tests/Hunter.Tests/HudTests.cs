@@ -152,6 +152,7 @@ namespace Hunter.Tests
                 Assert.Contains("User.finishNewHand", game.Servers.Game.Received);
                 Assert.False(game.Shows("NewHandLayer/NewHandLayer") || game.Shows("DialogLayer/offLineFightDialog"));
                 Assert.Equal("Rook", game.Text(Hud + "PlayerBar/Txt_PlayerName"));
+                Assert.Equal("Lv1", game.Text(Hud + "PlayerBar/Txt_Level"));
 
                 game.Click(Hud + "Btn_Adventure");
                 Assert.Equal("Adventure unlocks at level 5.", game.Text("DialogLayer/ConfirmDialog/txt_content"));

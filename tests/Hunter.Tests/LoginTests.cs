@@ -52,21 +52,19 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void NewAccountCreatesItsNicknameFirst()
+        public void NewAccountChoosesItsClassByTheSexPicked()
         {
+            const string Nick = "SceneLayer/CreateNickView/";
             using (var game = new GameSession())
             {
                 game.LogIn("newbie", "fresh");
 
-                Assert.True(game.Shows("SceneLayer/CreateNickView/btn_create"));
-                game.Type("SceneLayer/CreateNickView/input_name", "Rook");
-                game.Click("SceneLayer/CreateNickView/btn_create");
-                game.Click("DialogLayer/OpeningDialog/Mask");
-                game.Click("DialogLayer/OpeningDialog/Mask");
-
-                Assert.True(game.WaitForMainScreen());
-                Assert.Equal("Rook", game.Text(Hud + "PlayerBar/Txt_PlayerName"));
-                Assert.Equal("Lv1", game.Text(Hud + "PlayerBar/Txt_Level"));
+                game.Click(Nick + "Bottom/Sex/female");
+                Assert.Equal("Mage: powerful spells that hit many enemies.", game.Text(Nick + "SkillInfoText"));
+                game.Click(Nick + "Bottom/Sex/barbarian");
+                Assert.Equal("Archer: fast attacks from afar.", game.Text(Nick + "SkillInfoText"));
+                game.Click(Nick + "Bottom/Sex/male");
+                Assert.Equal("Warrior: strong in close combat, with high HP and armor.", game.Text(Nick + "SkillInfoText"));
             }
         }
     }
