@@ -153,6 +153,8 @@ namespace UnityEngine
             { "CombatExpDialog:Mask", "close" },
             { "SenceCopyEndDlg:Mask", "close" },
             { "SpecialDialog:Mask", "close" },
+            { "RechargeDialog:Mask", "close" },
+            { "AttriAdditionDialog:Mask", "close" },
         };
 
         /// <summary>"Component type.field" -> the children the field's object holds, in their order: the tab bars whose

@@ -81,6 +81,12 @@ namespace Hunter.Tests
                 game.Click(LvUp + "BackClick");
                 Assert.False(game.Shows(LvUp + "LevelText"));
                 Assert.Equal("Day 2 gift", game.Text(Gift + "TitleText"));
+
+                // the first-recharge gift follows the gifts, and touching outside closes it
+                game.Click("DialogLayer/GiftInfoDialog/Mask");
+                Assert.Equal("+5 Iron Sword", game.Text("DialogLayer/RechargePackageDialog/WeaponItemName"));
+                game.Click("DialogLayer/RechargePackageDialog/Mask");
+                Assert.False(game.Shows("DialogLayer/RechargePackageDialog"));
             }
         }
 

@@ -311,6 +311,7 @@ namespace Hunter.Tests
                 Assert.False(game.Shows(Rows + "3"));
 
                 game.Click("DialogLayer/AttriAdditionDialog/Mask");
+                Assert.False(game.Shows("DialogLayer/AttriAdditionDialog"));
                 game.Click(Role + "AdditionForgeBtn");
                 Assert.Equal("Forge bonus", game.Text("DialogLayer/AttriAdditionDialog/TopNameText"));
                 Assert.Equal(new[] { "(2/10)", "(1/10)", "(0/10)" }, new[] { count(0), count(1), count(2) });
