@@ -159,18 +159,21 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" -> the children the field's object holds, in their order: the tab bars whose
         /// index the code reads as its own order (ArtifactType, LeaderboardType), the seven-day login's day buttons (the
-        /// day read from the name).</summary>
+        /// day read from the name), the god sacrifice's item cells (filled by index, twelve as its full choice takes).</summary>
         private static readonly Dictionary<string, string[]> s_Children = new Dictionary<string, string[]>
         {
             { "AttributeView.SB_TopBar", new[] { "AttributeBtn", "MountBtn", "ArtifactBtn", "EternalBtn", "GodHeadBtn" } },
             { "LeaderboardView.SBar", new[] { "ChallengeBtn", "TotalListBtn", "ExchangeBtn", "RewardBtn" } },
             { "SevenLoginView.BtnList", new[] { "1", "2", "3", "4", "5", "6", "7" } },
+            { "GodSacrificeDialog.ItemGrid", new[] { "0", "1", "2", "3", "4", "5", "6", "7", "8", "9", "10", "11" } },
         };
 
-        /// <summary>"Component type.field" -> the component each of those children carries: the leaderboard's tabs.</summary>
+        /// <summary>"Component type.field" -> the component each of those children carries: the leaderboard's tabs, the
+        /// god sacrifice's item icons.</summary>
         private static readonly Dictionary<string, string> s_ChildItems = new Dictionary<string, string>
         {
             { "LeaderboardView.SBar", "LeaderTabItem" },
+            { "GodSacrificeDialog.ItemGrid", "ItemIconView" },
         };
 
         /// <summary>"Component type.field" -> the tip item (ShowTipsIconItem) the button carries: the name that

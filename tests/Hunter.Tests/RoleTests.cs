@@ -255,6 +255,7 @@ namespace Hunter.Tests
                 // two Offerings (1000 each) and the level 5 purple cloak (quality 3 x level 5)
                 game.Click(Dialog + "FullButton");
                 Assert.Equal("40<color=#00ff00>+2015</color>/3000", game.Text(Dialog + "ExpText"));
+                Assert.Equal("+5", game.Text(Dialog + "ItemGrid/2/LvText"));
                 game.Click(Dialog + "SacrificeButton");
 
                 Assert.Contains("Equip.sacrifice", game.Servers.Game.Received);
