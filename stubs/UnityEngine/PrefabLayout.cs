@@ -6,8 +6,9 @@
 // in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
-// their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them.
-// Beyond where objects sit, a prefab holds what the editor set:
+// their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them;
+// AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember). Beyond where
+// objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
 using System.Collections.Generic;
@@ -66,6 +67,17 @@ namespace UnityEngine
             { "HUDView.Slider_Exp", "PlayerBar" },
             { "HUDView.Txt_ExpProgress", "PlayerBar" },
             { "HUDView.ISV_Vip", "PlayerBar" },
+            { "AbattoirView.AwardItemList", "Content/Main" },
+            { "AbattoirView.TeamListGrid", "Content/Team" },
+            { "AbattoirView.FastAddTeamBtn", "Content/Team" },
+            { "AbattoirView.PageText", "Content/Team" },
+            { "AbattoirView.PageLeftBtn", "Content/Team" },
+            { "AbattoirView.PageRightBtn", "Content/Team" },
+            { "AbattoirView.ScoreText", "Content/Team" },
+            { "AbattoirView.MemberGrid", "Content/AddMember" },
+            { "AbattoirView.Btn_ScoreRank", "Content/AddMember" },
+            { "AbattoirView.Btn_StartBattle", "Content/AddMember/BtnList" },
+            { "AbattoirView.Btn_ExitTeam", "Content/AddMember/BtnList" },
         };
 
         /// <summary>
@@ -250,6 +262,8 @@ namespace UnityEngine
         /// shows and hides are those HUDView's Awake fills, the bottom bar's buttons those it names there); the god head's
         /// equipment slots are named as SetGodHeadEquip tells them apart. CreateNickView's sex buttons are the children of
         /// Bottom/Sex that SetSex reaches by index (male, female, barbarian) and OnSexBtnClick tells apart by name.
+        /// AbattoirView's states are the panels its Awake names, its sign-up button the one on Content/Main, its create
+        /// button the one on Content/Team.
         /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
         /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
@@ -283,6 +297,12 @@ namespace UnityEngine
             { "CreateNickView.sex_male", "Bottom/Sex/male" },
             { "CreateNickView.sex_female", "Bottom/Sex/female" },
             { "CreateNickView.sex_barbarian", "Bottom/Sex/barbarian" },
+            { "AbattoirView.MainGO", "Content/Main" },
+            { "AbattoirView.Btn_CreateTeam", "Content/Main/Btn_SignUp" },
+            { "AbattoirView.NotOpenText", "Content/Main/NotOpen" },
+            { "AbattoirView.AbattoirTeamGO", "Content/Team" },
+            { "AbattoirView.AbattoirCreateBtn", "Content/Team/Btn_CreateTeam" },
+            { "AbattoirView.AddMemberGO", "Content/AddMember" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };

@@ -161,20 +161,20 @@ namespace Hunter.Tests
             {
                 game.Click(Hud + "Btn_Adventure");
                 game.Click(Tabs + "Abattoir");
-                game.Click(Arena + "Btn_CreateTeam");
-                game.Click(Arena + "AbattoirCreateBtn");
+                game.Click(Arena + "Content/Main/Btn_SignUp");
+                game.Click(Arena + "Content/Team/Btn_CreateTeam");
                 game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
 
-                game.Click(Arena + "Btn_ScoreRank");
+                game.Click(Arena + "Content/AddMember/Btn_ScoreRank");
                 Assert.Equal("<color=#FF7800>Rank 1</color>", game.Text(Rank + "Grid/AbattoirRankDetail(Clone)@0/RankText"));
                 Assert.Equal("<color=#FFFFFF>Rank 8</color>", game.Text(Rank + "Grid/AbattoirRankDetail(Clone)@2/RankText"));
                 Assert.Equal("<color=#57F10B>Vera</color>", game.Text(Rank + "UserRank/NameText"));
                 game.Click(Rank + "Mask");
 
-                Assert.Equal("Mira", game.Text(Arena + "MemberGrid/1/NameText"));
-                game.Click(Arena + "MemberGrid/1/Btn_Kick");
-                Assert.False(game.Shows(Arena + "MemberGrid/1/HasMemberGO"));
-                Assert.True(game.Shows(Arena + "MemberGrid/1/AddMemberGO"));
+                Assert.Equal("Mira", game.Text(Arena + "Content/AddMember/MemberGrid/1/NameText"));
+                game.Click(Arena + "Content/AddMember/MemberGrid/1/Btn_Kick");
+                Assert.False(game.Shows(Arena + "Content/AddMember/MemberGrid/1/HasMemberGO"));
+                Assert.True(game.Shows(Arena + "Content/AddMember/MemberGrid/1/AddMemberGO"));
                 Assert.Equal(1, Count(game, "Abattoir.kick"));
             }
         }

@@ -163,12 +163,13 @@ namespace Hunter.Tests
             {
                 game.Click(Hud + "Btn_Adventure");
                 game.Click(Tabs + "Abattoir");
-                game.Click(Arena + "Btn_CreateTeam");
-                game.Click(Arena + "AbattoirCreateBtn");
+                Assert.False(game.Shows(Arena + "Content/Main/NotOpen"));
+                game.Click(Arena + "Content/Main/Btn_SignUp");
+                game.Click(Arena + "Content/Team/Btn_CreateTeam");
                 game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
-                Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
+                Assert.Equal("Vera", game.Text(Arena + "Content/AddMember/MemberGrid/0/NameText"));
 
-                game.Click(Arena + "Btn_StartBattle");
+                game.Click(Arena + "Content/AddMember/BtnList/Btn_StartBattle");
                 Assert.True(game.Shows("DialogLayer/AbattoirMatchDialog/CancelBtn"));
                 Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirEndDialog"), 30f));
                 Assert.Equal("Victory", game.Text("DialogLayer/AbattoirEndDialog/Title"));
@@ -205,9 +206,9 @@ namespace Hunter.Tests
                 Assert.Equal("Vera invites you to her arena team.", game.Text("DialogLayer/AbattoirInviteDialog/ContentText"));
 
                 game.Click("DialogLayer/AbattoirInviteDialog/Btn_OK");
-                Assert.Equal("Vera", game.Text(Arena + "MemberGrid/0/NameText"));
-                Assert.Equal("Ash", game.Text(Arena + "MemberGrid/1/NameText"));
-                Assert.False(game.Shows(Arena + "Btn_StartBattle"));
+                Assert.Equal("Vera", game.Text(Arena + "Content/AddMember/MemberGrid/0/NameText"));
+                Assert.Equal("Ash", game.Text(Arena + "Content/AddMember/MemberGrid/1/NameText"));
+                Assert.False(game.Shows(Arena + "Content/AddMember/BtnList/Btn_StartBattle"));
             }
         }
 
