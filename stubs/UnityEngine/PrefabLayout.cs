@@ -263,7 +263,7 @@ namespace UnityEngine
         /// equipment slots are named as SetGodHeadEquip tells them apart. CreateNickView's sex buttons are the children of
         /// Bottom/Sex that SetSex reaches by index (male, female, barbarian) and OnSexBtnClick tells apart by name.
         /// AbattoirView's states are the panels its Awake names, its sign-up button the one on Content/Main, its create
-        /// button the one on Content/Team.
+        /// button the one on Content/Team. ManorTeamMember's kick button is the KickBtn its Awake sets the sprite of.
         /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
         /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
@@ -303,6 +303,7 @@ namespace UnityEngine
             { "AbattoirView.AbattoirTeamGO", "Content/Team" },
             { "AbattoirView.AbattoirCreateBtn", "Content/Team/Btn_CreateTeam" },
             { "AbattoirView.AddMemberGO", "Content/AddMember" },
+            { "ManorTeamMember.Btn_Kick", "KickBtn" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
@@ -328,11 +329,13 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and
         /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
-        /// SocietyInfoView's choice lists open when touched.</summary>
+        /// SocietyInfoView's choice lists open when touched; ManorTeamMember's leader icon and kick button show only on the
+        /// leader and, for the leader, on the others.</summary>
         private static readonly HashSet<string> s_Inactive = new HashSet<string>
         {
             "SocietyListDetail.AddBtn", "SocietyListDetail.hasApplyBtn",
             "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
+            "ManorTeamMember.LeaderIconGO", "ManorTeamMember.Btn_Kick",
         };
 
         /// <summary>A field's object just filled in a placeholder starts as the prefab holds it: active unless listed, with

@@ -197,6 +197,10 @@ namespace Hunter.Tests
                 game.Click(Manor + "MyTeamGO/ExitTeamBtn");
                 game.Click(Manor + "TeamListGO/TeamGrid/ManorTeamItem(Clone)");
                 Assert.Equal("Mira", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)@0/NameText"));
+                // Mira leads it; Warden, not its leader, sees no leader mark nor kick button on the others
+                Assert.Equal("Leader", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)@0/LeaderIconGO/Text"));
+                Assert.False(game.Shows(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)@1/LeaderIconGO")
+                    || game.Shows(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)@1/KickBtn"));
 
                 game.Click(Tabs + "Btn_Dup");
                 game.Click(Scene + "BattleBtn");
