@@ -258,8 +258,8 @@ namespace Hunter.Tests
                 // each record: its local time, the player, the item in its quality's colour (purple, blue)
                 System.Func<int, string> at = before => System.DateTimeOffset.FromUnixTimeSeconds(game.Servers.Game.StartTime - before).LocalDateTime.ToString("yyyy/MM/dd HH:mm");
                 Assert.Equal("Destiny Chest Records", game.Text("DialogLayer/LogScrollDialog/TopText"));
-                Assert.Equal(at(10000) + " Aria opened the destiny chest and got <color=#E30BFD>Divine Essence</color>\n\n"
-                    + at(5000) + " Bram opened the destiny chest and got <color=#3F90FF>Ruby</color>\n", game.Text("DialogLayer/LogScrollDialog/InfoText"));
+                Assert.Equal(at(10000) + " Aria opened the destiny chest and got <color=#E30BFD>Divine Essence</color>\n"
+                    + at(5000) + " Bram opened the destiny chest and got <color=#3F90FF>Ruby</color>", game.Text("DialogLayer/LogScrollDialog/InfoText"));
                 game.Click("DialogLayer/LogScrollDialog/CloseBtn");
                 Assert.False(game.Shows("DialogLayer/LogScrollDialog"));
             }

@@ -169,7 +169,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenForge("smith"))
             {
-                Assert.Equal("Enhance cap reached. Advance it to enhance further (up to +11).", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
+                Assert.Equal("Enhance cap reached. Advance it to enhance further; advancing needs level 11.", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
                 game.Click(Panel + "EquipMax(Clone)/UseBtn");
                 Assert.Equal("1星", game.Text(Panel + "Upstar(Clone)/BeforeStar"));
                 Assert.DoesNotContain("Equip.levelUp", game.Servers.Game.Received);

@@ -291,6 +291,8 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => game.Text(Detail + "RegulatingPont/Star_2/2001/PointName") == "Attack+10", 10f));
                 Assert.Equal("60级可激活", game.Text(Detail + "RegulatingPont/Star_2/2002/PointName"));
                 Assert.Equal("Level", game.Text(Detail + "All"));
+                game.Click(Detail + "LevelUpBtn");
+                Assert.Equal("Your level is too low to open this point.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
             }
         }
 
@@ -331,6 +333,7 @@ namespace Hunter.Tests
                 Assert.Equal("1级", game.Text(Totems + "BringSkillList/0/Level"));
                 Assert.False(game.Host.Find(Totems + "TotemsState/martialUpBtn").GetComponent<Button>().interactable);
                 Assert.Equal("99000", game.Text(Hud + "Txt_Coin"));
+                Assert.Equal("Description: A totem that blesses your team.\nNext level: none\nMax level reached", game.Text(Totems + "go/TotemsState/detailText"));
 
                 game.Click(Totems + "BringSkillList/1");
                 Assert.Equal("Wolf Totem", game.Text(Totems + "go/TotemsState/TopInfo/martialName"));
