@@ -22,5 +22,13 @@ namespace Galletor.Hunter.Manager
             }
             return isAssetBundle ? path.ToLower() : path;
         }
+
+        /// <summary>
+        /// 同上：TreasureAwardDialog 按这组参数名调用，ManorDetailDialog、ManorTeamCreateDialog 按上一组；一个签名容不下两组名字，故以 in 区分
+        /// </summary>
+        public static string GetPath(bool isCommon, bool isUiVersion, in string name)
+        {
+            return GetPath(isCommon, isUiVersion, (string)name);
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace Galletor.Hunter.View.Shop
 
         protected override void Awake()
         {
-            var titlePath = ResourceManager.GetPath(isAssetBundle: false, extensionName: true, resourceName: "Common/WenZi/zi-lingqu");
+            var titlePath = ResourceManager.GetPath(isCommon: false, isUiVersion: true, name: "Common/WenZi/zi-lingqu");
             var picture = CachedTransform.Find("AwardPanel/Button/Image").GetComponent<Image>();
             picture.sprite = Resources.Load<Sprite>(titlePath);
         }
