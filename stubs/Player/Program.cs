@@ -1,7 +1,7 @@
 // Stand-in for the Unity player on a phone: starts the stand-in servers on the addresses of the game's settings,
 // creates the GameObject holding M6Main (the game's start) and runs frames. Standard input is the touch screen:
 //   tree | click PATH | hold PATH SECONDS | type PATH TEXT | wait SECONDS | quit   (a PATH with spaces goes in double quotes)
-// Options: --data DIR (the phone's storage: PlayerPrefs and files; default a new temp folder);
+// Options: --data DIR (the phone's storage: PlayerPrefs and files; default a new temp folder, removed on quit);
 //          --free-ports (the servers on free ports, the game's settings pointed at them).
 using System;
 using Galletor.Hunter;
@@ -48,6 +48,12 @@ namespace Player
                     {
                         Console.WriteLine("error: " + e.Message);
                     }
+                }
+                if (!Application.isQuitting)
+                {
+                    // the input ended: the player closes as on quit
+                    Application.Quit();
+                    host.RunFrames(1);
                 }
             }
             return 0;

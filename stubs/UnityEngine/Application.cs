@@ -8,9 +8,12 @@ namespace UnityEngine
     {
         private static string _dataFolder;
 
+        // the folder was made for this run (none was given): it goes when the player quits
+        private static bool _madeFolder;
+
         /// <summary>
-        /// The folder the player is given; by default a new folder under the system temp dir,
-        /// so that runs and tests do not share state.
+        /// The folder the player is given; by default (null) a new folder under the system temp dir,
+        /// so that runs and tests do not share state, removed when the player quits.
         /// </summary>
         public static string dataFolder
         {
@@ -18,15 +21,16 @@ namespace UnityEngine
             {
                 if (_dataFolder == null)
                 {
-                    dataFolder = Path.Combine(Path.GetTempPath(), "hunter-" + Guid.NewGuid().ToString("N"));
+                    dataFolder = null;
                 }
                 return _dataFolder;
             }
             set
             {
-                _dataFolder = value;
-                Directory.CreateDirectory(Path.Combine(value, "persistent"));
-                Directory.CreateDirectory(Path.Combine(value, "cache"));
+                _madeFolder = value == null;
+                _dataFolder = value ?? Path.Combine(Path.GetTempPath(), "hunter-" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(Path.Combine(_dataFolder, "persistent"));
+                Directory.CreateDirectory(Path.Combine(_dataFolder, "cache"));
                 PlayerPrefs.Reload();
             }
         }
@@ -52,6 +56,15 @@ namespace UnityEngine
         public static void Quit()
         {
             isQuitting = true;
+        }
+
+        /// <summary>The player has stopped: a folder made for the run goes with it; one given stays.</summary>
+        internal static void RemoveMadeFolder()
+        {
+            if (_madeFolder && Directory.Exists(_dataFolder))
+            {
+                Directory.Delete(_dataFolder, true);
+            }
         }
     }
 }

@@ -1,7 +1,6 @@
 // The host's part of the Unity player (stands in for what the engine does around the game's scripts): a clean
 // scene, frames on demand, and the touch screen (find, click, type, tree). Shared by stubs/Player and the tests.
 using System;
-using System.IO;
 using System.Text;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -10,12 +9,15 @@ namespace UnityEngine
 {
     public class EngineHost
     {
-        /// <summary>A clean scene at time 0; PlayerPrefs and persistentDataPath live in dataFolder (null: a new temp folder).</summary>
+        /// <summary>
+        /// A clean scene at time 0; PlayerPrefs and persistentDataPath live in dataFolder (null: a new temp folder, removed
+        /// when the player quits).
+        /// </summary>
         public EngineHost(string dataFolder = null)
         {
             PlayerLoop.Reset();
             Application.isQuitting = false;
-            Application.dataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "hunter-" + Guid.NewGuid().ToString("N"));
+            Application.dataFolder = dataFolder;
         }
 
         /// <summary>A new root GameObject named after T, with T added (Awake and OnEnable run now, Start on the first frame).</summary>

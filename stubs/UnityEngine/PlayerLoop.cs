@@ -163,6 +163,7 @@ namespace UnityEngine
                 {
                     DestroyNow(root);
                 }
+                Application.RemoveMadeFolder();
             }
         }
 
