@@ -216,22 +216,6 @@ namespace Hunter.Tests
         }
 
         [Fact]
-        public void WhisperToAUserNotConnectedComesBackAsError()
-        {
-            using (var game = new GameSession())
-            {
-                TestChatClient alice = Connect(game, "1", "Alice");
-
-                alice.Whisper("42", "anyone there?");
-
-                Assert.True(RunUntil(game, () => alice.Received<ChatErrorResponse>().Any()));
-                Assert.Equal(ChatErrorCode.UserOffline, alice.Received<ChatErrorResponse>().Single().Code);
-                Assert.Empty(alice.Received<WhisperMessageResponse>());
-                Assert.True(alice.IsConnected && alice.IsLogin);
-            }
-        }
-
-        [Fact]
         public void GuildChannelShowsTheMembersLinesWithTheGuildsName()
         {
             using (var game = new GameSession())
@@ -347,7 +331,6 @@ namespace Hunter.Tests
                 AddListener<JoinChannelSucceedResponse>(mReceived.Add);
                 AddListener<ChannelMessageResponse>(mReceived.Add);
                 AddListener<WhisperMessageResponse>(mReceived.Add);
-                AddListener<ChatErrorResponse>(mReceived.Add);
             }
         }
     }

@@ -205,20 +205,5 @@ namespace Hunter.Tests
                 Assert.Equal("0", game.Text(Smelt + "SmeltNumText"));
             }
         }
-
-        [Fact]
-        public void SavesTheAutoSmeltSetting()
-        {
-            using (var game = Start())
-            {
-                game.Click(Hud + "Btn_Head");
-                game.Click("DialogLayer/VIPView/OptionBtn");
-                game.Click("DialogLayer/SettingDialog/S_GreenBtn");
-                game.Click("DialogLayer/SettingDialog/OK_Btn");
-
-                Assert.Contains("User.isOpenAutoSmelting", game.Servers.Game.Received);
-                Assert.Equal("Settings saved.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
-            }
-        }
     }
 }

@@ -120,6 +120,7 @@ namespace Hunter.Tests
                 game.Click(Settings + "MusicOpenBtn");
                 game.Click(Settings + "S_BlueBtn");
                 game.Click(Settings + "OK_Btn");
+                Assert.Contains("User.isOpenAutoSmelting", game.Servers.Game.Received);
                 Assert.Equal("Settings saved.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
 
                 game.Click(Hud + "Btn_Head");
