@@ -35,6 +35,24 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void QuizTabShowsTodaysQuestionItsFourAnswersAndTheReward()
+        {
+            const string Quiz = "SceneLayer/AdventureView/Questions/";
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "WorldBoss");
+                game.Click(Tabs + "Questions");
+
+                Assert.Contains("Questions.main", game.Servers.Game.Received);
+                Assert.Equal("Which beast is the world boss?", game.Text(Quiz + "Txt_Topic"));
+                System.Func<string, string> answer = letter => game.Text(Quiz + "Answers/" + letter + "/Text");
+                Assert.Equal(new[] { "Red Dragon", "Goblin", "Orc Chief", "Grey Wolf" }, new[] { answer("A"), answer("B"), answer("C"), answer("D") });
+                Assert.Equal("EXP +20  Gold +100  Diamonds +0", game.Text(Quiz + "Txt_Reward"));
+            }
+        }
+
+        [Fact]
         public void VipScenesShowDropsFightMopUpAndRefuseWhatIsClearedToday()
         {
             const string Vip = "SceneLayer/AdventureView/VipSence/", Vault = Vip + "SenceGrid/VipSenceItem(Clone)@0";
