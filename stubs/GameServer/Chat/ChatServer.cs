@@ -1,8 +1,8 @@
 // Stand-in for the game's chat server (T2PChat): not the real server. It speaks the client's own protocol
 // (the packet framing of T2PChat.IO.PacketProcessor, the field encoding of MessageReader/MessageWriter, the
 // opcodes of T2PChat.Data.Messages), accepts login and channel joins, answers heartbeats and history queries
-// (the last messages of a channel the client has joined), and relays channel and whisper messages between
-// connected clients.
+// (the last messages of a channel the client has joined, each once: a line the connection already got, live or
+// by an earlier query, is not sent again), and relays channel and whisper messages between connected clients.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,8 @@ namespace GameServer
             public string UserId;
             public string Nickname;
             public readonly HashSet<string> Channels = new HashSet<string>();
+            // the channel lines this connection got (the stored packets), so history sends each once
+            public readonly HashSet<byte[]> Lines = new HashSet<byte[]>();
         }
 
         /// <summary>port 0: any free port (see Port after Start).</summary>
@@ -173,12 +175,12 @@ namespace GameServer
             }
             else if (opCode == OpQueryHistory)
             {
-                // 只回答已加入的频道的历史（登录后、加入前的查询没有回答）
+                // 只回答已加入的频道的历史（登录后、加入前的查询没有回答）；已收到的消息不再发（登录和加入各查一次，先后不定）
                 var channel = reader.ReadString();
                 List<byte[]> history;
                 if (session.Channels.Contains(channel) && mHistory.TryGetValue(channel, out history))
                 {
-                    history.ForEach(p => send(session, p));
+                    history.FindAll(p => session.Lines.Add(p)).ForEach(p => send(session, p));
                 }
             }
             else if (opCode == OpChannelMessage)
@@ -207,7 +209,11 @@ namespace GameServer
                     history.RemoveAt(0);
                 }
 
-                mSessions.FindAll(s => s.Channels.Contains(channel)).ForEach(s => send(s, message));
+                mSessions.FindAll(s => s.Channels.Contains(channel)).ForEach(s =>
+                {
+                    s.Lines.Add(message);
+                    send(s, message);
+                });
             }
             else if (opCode == OpWhisperMessage)
             {
