@@ -42,7 +42,6 @@ namespace Hunter.Tests
                 Assert.Equal("hello all", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
                 Assert.Equal("Bob", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
                 Assert.Equal("hi Hero", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
-                EndSendInterval(game);
             }
         }
 
@@ -158,7 +157,6 @@ namespace Hunter.Tests
                 Assert.True(RunUntil(game, () => ChatManager.Instance.WorldChatCache.Messages.Count == 3));
                 Assert.True(game.Shows("SceneLayer/IndexView"));
                 Assert.False(game.Shows(View + "MsgList"));
-                EndSendInterval(game);
             }
         }
 
@@ -187,7 +185,6 @@ namespace Hunter.Tests
                 Assert.Equal("Not enough horns.", game.Text(Confirm));
                 Assert.DoesNotContain("User.horn", game.Servers.Game.Received);
                 Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
-                EndSendInterval(game);
             }
         }
 
@@ -253,12 +250,6 @@ namespace Hunter.Tests
         {
             game.Type(View + "Input_Chat", text);
             game.Click(View + "Btn_Send");
-        }
-
-        // The chat controller (static) outlives the session: let its 5 s send interval end on this session's clock.
-        private static void EndSendInterval(GameSession game)
-        {
-            game.Host.RunSeconds(5f);
         }
 
         private static GameSession OpenChat()

@@ -1,6 +1,8 @@
 using System;
+using System.Reflection;
 using Galletor.Hunter;
 using Galletor.Hunter.Controller.Common;
+using Galletor.Hunter.Controller.MainInterface;
 using GameServer;
 using UnityEngine;
 using UnityEngine.UI;
@@ -35,6 +37,9 @@ namespace Hunter.Tests
             // the game's controllers last as long as the process; the loading view's keeps the layer its constructor
             // found, so each run makes it again, as a new process would
             typeof(LoadingViewController).GetConstructor(System.Type.EmptyTypes).Invoke(LoadingViewController.Instance, null);
+            // and the chat's 5 s send interval, which a world line of the last run started, ends on that run's clock
+            // (its alarm went with the run's TimeManager): a new process starts without it
+            typeof(MainInterfaceController).GetField("waitchatInterval", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(MainInterfaceController.Instance, false);
             Settle();
         }
 
