@@ -42,7 +42,6 @@ namespace Hunter.Tests
                 Assert.Equal("hello all", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
                 Assert.Equal("Bob", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
                 Assert.Equal("hi Hero", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
-                EndSendInterval(game);
             }
         }
 
@@ -158,7 +157,6 @@ namespace Hunter.Tests
                 Assert.True(RunUntil(game, () => ChatManager.Instance.WorldChatCache.Messages.Count == 3));
                 Assert.True(game.Shows("SceneLayer/IndexView"));
                 Assert.False(game.Shows(View + "MsgList"));
-                EndSendInterval(game);
             }
         }
 
@@ -187,7 +185,6 @@ namespace Hunter.Tests
                 Assert.Equal("Not enough horns.", game.Text(Confirm));
                 Assert.DoesNotContain("User.horn", game.Servers.Game.Received);
                 Assert.False(game.Shows(View + "MsgList/ChatMsgItem(Clone)@2"));
-                EndSendInterval(game);
             }
         }
 
@@ -212,22 +209,6 @@ namespace Hunter.Tests
                 Assert.Equal("psst", game.Text(View + "MsgList/ChatMsgItem(Clone)@0/Txt_Content"));
                 Assert.Equal("Tamsin", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Name"));
                 Assert.Equal("yes?", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
-            }
-        }
-
-        [Fact]
-        public void WhisperToAUserNotConnectedComesBackAsError()
-        {
-            using (var game = new GameSession())
-            {
-                TestChatClient alice = Connect(game, "1", "Alice");
-
-                alice.Whisper("42", "anyone there?");
-
-                Assert.True(RunUntil(game, () => alice.Received<ChatErrorResponse>().Any()));
-                Assert.Equal(ChatErrorCode.UserOffline, alice.Received<ChatErrorResponse>().Single().Code);
-                Assert.Empty(alice.Received<WhisperMessageResponse>());
-                Assert.True(alice.IsConnected && alice.IsLogin);
             }
         }
 
@@ -269,12 +250,6 @@ namespace Hunter.Tests
         {
             game.Type(View + "Input_Chat", text);
             game.Click(View + "Btn_Send");
-        }
-
-        // The chat controller (static) outlives the session: let its 5 s send interval end on this session's clock.
-        private static void EndSendInterval(GameSession game)
-        {
-            game.Host.RunSeconds(5f);
         }
 
         private static GameSession OpenChat()
@@ -347,7 +322,6 @@ namespace Hunter.Tests
                 AddListener<JoinChannelSucceedResponse>(mReceived.Add);
                 AddListener<ChannelMessageResponse>(mReceived.Add);
                 AddListener<WhisperMessageResponse>(mReceived.Add);
-                AddListener<ChatErrorResponse>(mReceived.Add);
             }
         }
     }

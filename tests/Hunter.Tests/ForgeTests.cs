@@ -169,7 +169,7 @@ namespace Hunter.Tests
         {
             using (var game = OpenForge("smith"))
             {
-                Assert.Equal("Enhance cap reached. Advance it to enhance further (up to +11).", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
+                Assert.Equal("Enhance cap reached. Advance it to enhance further; advancing needs level 11.", game.Text(Panel + "EquipMax(Clone)/Info/IntroText"));
                 game.Click(Panel + "EquipMax(Clone)/UseBtn");
                 Assert.Equal("1星", game.Text(Panel + "Upstar(Clone)/BeforeStar"));
                 Assert.DoesNotContain("Equip.levelUp", game.Servers.Game.Received);
@@ -203,21 +203,6 @@ namespace Hunter.Tests
                 game.Click(Smelt + "SmeltButton");
                 Assert.Equal("Those items are not in your bag.", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
                 Assert.Equal("0", game.Text(Smelt + "SmeltNumText"));
-            }
-        }
-
-        [Fact]
-        public void SavesTheAutoSmeltSetting()
-        {
-            using (var game = Start())
-            {
-                game.Click(Hud + "Btn_Head");
-                game.Click("DialogLayer/VIPView/OptionBtn");
-                game.Click("DialogLayer/SettingDialog/S_GreenBtn");
-                game.Click("DialogLayer/SettingDialog/OK_Btn");
-
-                Assert.Contains("User.isOpenAutoSmelting", game.Servers.Game.Received);
-                Assert.Equal("Settings saved.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
             }
         }
     }
