@@ -15,6 +15,9 @@
 // server's Values (the addresses of the other stand-in servers), or count from numeric fields: {200-50*num} (+ - *).
 // {ct} is the game clock's time (Unix seconds: the servers' start time plus the engine's virtual time),
 // {start+N} / {start-N} a time N seconds from the start.
+// The server keeps each account's user from its login (Index.main; User.main for a new account) as answers leave it: an
+// answer's currUser names what the act changed, set on the kept user, which the answer then carries. An answer names the
+// kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}.
 // A file sent in a multipart form is kept and served at uploads/<id> (a GET of that path); its field names that path.
 using System;
 using System.Collections.Generic;
@@ -23,6 +26,9 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Text.Encodings.Web;
+using System.Text.Json;
+using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading;
 
@@ -78,6 +84,11 @@ namespace GameServer
         // each request's act and fields, in order (for the field@Y variants)
         private readonly List<KeyValuePair<string, Dictionary<string, string>>> mRequests =
             new List<KeyValuePair<string, Dictionary<string, string>>>();
+
+        // each logged-in account's user as the answers left it, by puid
+        private readonly Dictionary<string, JsonObject> mUsers = new Dictionary<string, JsonObject>();
+
+        private static readonly JsonSerializerOptions sWrite = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
         public ActServer(string actsFolder, string confFolder = null, int port = 0)
         {
@@ -227,7 +238,25 @@ namespace GameServer
                 fields = new Dictionary<string, string>(fields);
                 fields["act"] = act;
             }
-            string text = File.ReadAllText(file);
+            string puid;
+            JsonObject user;
+            lock (mUsers)
+            {
+                if (fields.TryGetValue("puid", out puid) && mUsers.TryGetValue(puid, out user))
+                {
+                    foreach (KeyValuePair<string, JsonNode> value in user)
+                    {
+                        fields["user_" + value.Key] = value.Value.ToString();
+                    }
+                }
+            }
+            string text = Fill(File.ReadAllText(file), fields);
+            return puid == null ? text : Keep(act, text, puid);
+        }
+
+        /// <summary>The text with what it names filled in: {conf}, times, sums of numeric fields, request fields and Values.</summary>
+        private string Fill(string text, Dictionary<string, string> fields)
+        {
             string dtype;
             if (mConf != null && fields.TryGetValue("dtype", out dtype))
             {
@@ -249,6 +278,38 @@ namespace GameServer
                 return fields.TryGetValue(m.Groups[1].Value, out value) || Values.TryGetValue(m.Groups[1].Value, out value)
                     ? Escape(value) : m.Value;
             });
+        }
+
+        /// <summary>
+        /// The answer carrying the asking account's own user: a login's user (Index.main, or User.main for a new account) is
+        /// kept for the account, and the fields an answer's currUser names are set on the kept user, which it then carries.
+        /// </summary>
+        private string Keep(string act, string text, string puid)
+        {
+            bool login = act == "Index.main" || act == "User.main";
+            if (!login && !text.Contains("\"currUser\""))
+            {
+                return text;
+            }
+            JsonNode answer = JsonNode.Parse(text);
+            JsonObject changed = answer["data"]?[login ? "user" : "currUser"] as JsonObject, user;
+            lock (mUsers)
+            {
+                if (login && changed != null)
+                {
+                    mUsers[puid] = (JsonObject)changed.DeepClone();
+                }
+                if (login || changed == null || !mUsers.TryGetValue(puid, out user))
+                {
+                    return text;
+                }
+                foreach (KeyValuePair<string, JsonNode> value in changed)
+                {
+                    user[value.Key] = value.Value?.DeepClone();
+                }
+                answer["data"]["currUser"] = user.DeepClone();
+            }
+            return answer.ToJsonString(sWrite);
         }
 
         /// <summary>

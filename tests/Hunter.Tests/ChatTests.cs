@@ -125,9 +125,11 @@ namespace Hunter.Tests
                 Send(game, "again");
                 Assert.Equal("Not enough horns.", game.Text(Confirm));
 
-                // Scout, on another client, blows the horn from his login gift: it scrolls on the hero's notice next
+                // Scout, on another client, logs in and blows the horn from his login gift: it scrolls on the hero's notice next
+                var client = new HttpClient();
+                client.PostAsync(game.Servers.Game.Url + "?act=Index.main", new FormUrlEncodedContent(new Dictionary<string, string> { { "puid", "50005" } })).Wait();
                 var form = new FormUrlEncodedContent(new Dictionary<string, string> { { "puid", "50005" }, { "message", "follow me" } });
-                new HttpClient().PostAsync(game.Servers.Game.Url + "?act=User.horn", form).Wait();
+                client.PostAsync(game.Servers.Game.Url + "?act=User.horn", form).Wait();
                 Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Scout:follow me"));
                 Assert.Equal("follow me", game.Text(View + "MsgList/ChatMsgItem(Clone)@1/Txt_Content"));
             }
