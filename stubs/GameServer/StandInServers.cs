@@ -14,7 +14,8 @@ namespace GameServer
         public readonly ActServer Spp;
         public readonly ChatServer Chat;
 
-        // the push files, chosen and filled as the game's answers are (variants, request fields); never started
+        // the push files, chosen and filled as the game's answers are (variants, also on the game's earlier requests, request
+        // fields); never started
         private readonly ActServer mPush;
         private readonly string mPushFolder;
         private volatile bool mStopped;
@@ -32,6 +33,7 @@ namespace GameServer
             Chat.Start();
             mPushFolder = Path.Combine(data, "push");
             mPush = new ActServer(mPushFolder);
+            mPush.Peer = Game;
             Game.Answered += Notify;
             Game.Start();
             Spp.Start();
