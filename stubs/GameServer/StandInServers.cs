@@ -61,6 +61,7 @@ namespace GameServer
             }
             int mark = Game.Mark;
             long asked = Game.Now;
+            // fields holds the asking account's user_X as the game's answer filled them in, so a notice names them too
             JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields));
             var sending = new Thread(() =>
             {
