@@ -200,7 +200,6 @@ namespace Hunter.Tests
                 TestChatClient tamsin = Connect(game, "91014", "Tamsin");
                 game.Click("HUDLayer/HUDLayer/Btn_Friends");
                 game.Click("SceneLayer/SocialView/BottomGO/FriendsView(Clone)/FriendGrid/FriendDetail(Clone)@0/PrivateChatButton");
-                game.Click(View + "Btn_Whisper");
                 Send(game, "psst");
 
                 Assert.True(RunUntil(game, () => tamsin.Received<WhisperMessageResponse>().Any()));

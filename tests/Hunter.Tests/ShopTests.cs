@@ -143,7 +143,6 @@ namespace Hunter.Tests
             {
                 game.LogIn("vera", "veteran", 1);
                 Assert.True(game.WaitForMainScreen());
-                game.Click("SceneLayer/CombatUIView/ExitBtn");
                 game.Click(Hud + "Btn_Task");
                 game.Click("SceneLayer/TaskView/taskGrid/TaskList(Clone)@2/TaskBtn");
                 game.Click("SceneLayer/LeaderboardView/ExchangeBtn");

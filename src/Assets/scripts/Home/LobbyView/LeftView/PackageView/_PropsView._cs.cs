@@ -338,7 +338,7 @@ namespace Galletor.Hunter.View.Props
             for (int i = 0; i < _ItemInfo.ItemVO.quality; ++i)//这个是设置镶嵌石
             {
                 CachedTransform.Find("WeaponTips/InlayList").GetChild(i).gameObject.SetActive(true);
-                CachedTransform.Find("WeaponTips/InlayList").GetChild(i).Find("EffectText").GetComponent<Text>().text = LanguageSystem.Instance.getText("PropsView", "no_inset" + 1);
+                CachedTransform.Find("WeaponTips/InlayList").GetChild(i).Find("EffectText").GetComponent<Text>().text = LanguageSystem.Instance.getText("PropsView", "no_inset" + (i + 1));
                 if (_ItemInfo.gem != null && _ItemInfo.gem[i] != 0)
                 {
                     ItemVO item = StaticHttpData.Instance.GetItem(_ItemInfo.gem[i]);

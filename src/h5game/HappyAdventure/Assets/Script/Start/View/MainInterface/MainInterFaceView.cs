@@ -37,10 +37,23 @@ namespace Galletor.Hunter.View.MainInterFace
             get { return mCurChannel; }
         }
 
+        private string[] mCurChoosePri;
+
         /// <summary>
-        /// 当前私聊对象 {id, 名字, 标记}
+        /// 当前私聊对象 {id, 名字, 标记}：选中私聊对象即切到私聊频道
         /// </summary>
-        public string[] CurChoosePri { get; set; }
+        public string[] CurChoosePri
+        {
+            get { return mCurChoosePri; }
+            set
+            {
+                mCurChoosePri = value;
+                if (value != null)
+                {
+                    SwitchChannel(ChatChannel.Whisper);
+                }
+            }
+        }
 
         public bool IsHorn
         {
@@ -77,7 +90,7 @@ namespace Galletor.Hunter.View.MainInterFace
             List<string[]> users = MainInterfaceController.Instance.PrivateChatUserList;
             if (channel == ChatChannel.Whisper && CurChoosePri == null && users.Count > 0)
             {
-                CurChoosePri = users[users.Count - 1];
+                mCurChoosePri = users[users.Count - 1];
             }
             MainInterfaceController.Instance.Show();
         }
