@@ -7,7 +7,8 @@
 // Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
 // their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them;
-// AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember). Beyond where
+// AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember), and each
+// AbattoirMemberView's in the two its Init shows one at a time (HasMember, AddMember). Beyond where
 // objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
@@ -67,6 +68,15 @@ namespace UnityEngine
             { "HUDView.Slider_Exp", "PlayerBar" },
             { "HUDView.Txt_ExpProgress", "PlayerBar" },
             { "HUDView.ISV_Vip", "PlayerBar" },
+            { "AbattoirMemberView.VIPGO", "HasMember" },
+            { "AbattoirMemberView.LevelText", "HasMember" },
+            { "AbattoirMemberView.NameText", "HasMember" },
+            { "AbattoirMemberView.RankText", "HasMember" },
+            { "AbattoirMemberView.ScoreText", "HasMember" },
+            { "AbattoirMemberView.BattleISV", "HasMember" },
+            { "AbattoirMemberView.LeaderIconGO", "HasMember" },
+            { "AbattoirMemberView.Btn_InviteSociety", "AddMember" },
+            { "AbattoirMemberView.Btn_InviteFriend", "AddMember" },
             { "AbattoirView.AwardItemList", "Content/Main" },
             { "AbattoirView.TeamListGrid", "Content/Team" },
             { "AbattoirView.FastAddTeamBtn", "Content/Team" },
@@ -263,7 +273,9 @@ namespace UnityEngine
         /// equipment slots are named as SetGodHeadEquip tells them apart. CreateNickView's sex buttons are the children of
         /// Bottom/Sex that SetSex reaches by index (male, female, barbarian) and OnSexBtnClick tells apart by name.
         /// AbattoirView's states are the panels its Awake names, its sign-up button the one on Content/Main, its create
-        /// button the one on Content/Team. ManorTeamMember's kick button is the KickBtn its Awake sets the sprite of.
+        /// button the one on Content/Team. ManorTeamMember's kick button is the KickBtn its Awake sets the sprite of, as
+        /// are AbattoirMemberView's (inside HasMember, beside AddMember that holds the invite buttons), TeamMemberDetail's
+        /// and FriendDetail's delete and chat buttons.
         /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
         /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
@@ -304,6 +316,12 @@ namespace UnityEngine
             { "AbattoirView.AbattoirCreateBtn", "Content/Team/Btn_CreateTeam" },
             { "AbattoirView.AddMemberGO", "Content/AddMember" },
             { "ManorTeamMember.Btn_Kick", "KickBtn" },
+            { "AbattoirMemberView.HasMemberGO", "HasMember" },
+            { "AbattoirMemberView.AddMemberGO", "AddMember" },
+            { "AbattoirMemberView.Btn_Kick", "HasMember/KickBtn" },
+            { "TeamMemberDetail.Kick", "KickBtn" },
+            { "FriendDetail.DeleteButton", "Btn_Delete" },
+            { "FriendDetail.PrivateChatButton", "Btn_Chat" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };
@@ -329,13 +347,14 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and
         /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
-        /// SocietyInfoView's choice lists open when touched; ManorTeamMember's leader icon and kick button show only on the
-        /// leader and, for the leader, on the others.</summary>
+        /// SocietyInfoView's choice lists open when touched; ManorTeamMember's and AbattoirMemberView's leader icon and kick
+        /// button show only on the leader and, for the leader, on the others.</summary>
         private static readonly HashSet<string> s_Inactive = new HashSet<string>
         {
             "SocietyListDetail.AddBtn", "SocietyListDetail.hasApplyBtn",
             "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
             "ManorTeamMember.LeaderIconGO", "ManorTeamMember.Btn_Kick",
+            "AbattoirMemberView.LeaderIconGO", "AbattoirMemberView.Btn_Kick",
         };
 
         /// <summary>A field's object just filled in a placeholder starts as the prefab holds it: active unless listed, with

@@ -189,10 +189,14 @@ namespace Hunter.Tests
                 Assert.Equal("<color=#57F10B>Vera</color>", game.Text(Rank + "UserRank/NameText"));
                 game.Click(Rank + "Mask");
 
-                Assert.Equal("Mira", game.Text(Arena + "Content/AddMember/MemberGrid/1/NameText"));
-                game.Click(Arena + "Content/AddMember/MemberGrid/1/Btn_Kick");
-                Assert.False(game.Shows(Arena + "Content/AddMember/MemberGrid/1/HasMemberGO"));
-                Assert.True(game.Shows(Arena + "Content/AddMember/MemberGrid/1/AddMemberGO"));
+                // Vera leads: her slot shows the leader mark and no kick, Mira's the kick and no mark
+                const string Slot = Arena + "Content/AddMember/MemberGrid/";
+                Assert.Equal("Mira", game.Text(Slot + "1/HasMember/NameText"));
+                Assert.True(game.Shows(Slot + "0/HasMember/LeaderIconGO"));
+                Assert.False(game.Shows(Slot + "0/HasMember/KickBtn") || game.Shows(Slot + "1/HasMember/LeaderIconGO"));
+                game.Click(Slot + "1/HasMember/KickBtn");
+                Assert.False(game.Shows(Slot + "1/HasMember"));
+                Assert.True(game.Shows(Slot + "1/AddMember/Btn_InviteFriend"));
                 Assert.Equal(1, Count(game, "Abattoir.kick"));
             }
         }

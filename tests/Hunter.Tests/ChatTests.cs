@@ -199,7 +199,7 @@ namespace Hunter.Tests
                 Assert.True(game.WaitForMainScreen());
                 TestChatClient tamsin = Connect(game, "91014", "Tamsin");
                 game.Click("HUDLayer/HUDLayer/Btn_Friends");
-                game.Click("SceneLayer/SocialView/BottomGO/FriendsView(Clone)/FriendGrid/FriendDetail(Clone)@0/PrivateChatButton");
+                game.Click("SceneLayer/SocialView/BottomGO/FriendsView(Clone)/FriendGrid/FriendDetail(Clone)@0/Btn_Chat");
                 game.Click(View + "Btn_Whisper");
                 Send(game, "psst");
 

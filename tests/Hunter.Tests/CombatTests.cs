@@ -167,7 +167,7 @@ namespace Hunter.Tests
                 game.Click(Arena + "Content/Main/Btn_SignUp");
                 game.Click(Arena + "Content/Team/Btn_CreateTeam");
                 game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
-                Assert.Equal("Vera", game.Text(Arena + "Content/AddMember/MemberGrid/0/NameText"));
+                Assert.Equal("Vera", game.Text(Arena + "Content/AddMember/MemberGrid/0/HasMember/NameText"));
 
                 game.Click(Arena + "Content/AddMember/BtnList/Btn_StartBattle");
                 Assert.True(game.Shows("DialogLayer/AbattoirMatchDialog/CancelBtn"));
@@ -206,9 +206,16 @@ namespace Hunter.Tests
                 Assert.Equal("Vera invites you to her arena team.", game.Text("DialogLayer/AbattoirInviteDialog/ContentText"));
 
                 game.Click("DialogLayer/AbattoirInviteDialog/Btn_OK");
-                Assert.Equal("Vera", game.Text(Arena + "Content/AddMember/MemberGrid/0/NameText"));
-                Assert.Equal("Ash", game.Text(Arena + "Content/AddMember/MemberGrid/1/NameText"));
+                const string Slot = Arena + "Content/AddMember/MemberGrid/";
+                Assert.Equal("Vera", game.Text(Slot + "0/HasMember/NameText"));
+                Assert.Equal("Ash", game.Text(Slot + "1/HasMember/NameText"));
                 Assert.False(game.Shows(Arena + "Content/AddMember/BtnList/Btn_StartBattle"));
+                // only Vera's slot shows the leader mark, Ash sees no kick, the empty slot invites only for the leader
+                Assert.True(game.Shows(Slot + "0/HasMember/LeaderIconGO"));
+                Assert.False(game.Shows(Slot + "1/HasMember/LeaderIconGO") || game.Shows(Slot + "0/HasMember/KickBtn")
+                    || game.Shows(Slot + "1/HasMember/KickBtn") || game.Shows(Slot + "2/HasMember"));
+                Assert.Equal("No members yet", game.Text(Slot + "2/AddMember/Text"));
+                Assert.False(game.Host.Find(Slot + "2/AddMember/Btn_InviteFriend").GetComponent<UnityEngine.UI.Button>().interactable);
             }
         }
 
@@ -249,9 +256,9 @@ namespace Hunter.Tests
                 Assert.Equal("Team EXP bonus: 10%", game.Text(Team + "TipsText"));
                 Assert.Equal("Vera (leader)", game.Text(Member + "0/Name"));
                 Assert.Equal("[Wolves]", game.Text(Member + "1/Society"));
-                Assert.False(game.Shows(Member + "0/Kick"));
+                Assert.False(game.Shows(Member + "0/KickBtn"));
 
-                game.Click(Member + "1/Kick");
+                game.Click(Member + "1/KickBtn");
                 Assert.Equal("Kick Mira from the team?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
                 Assert.Equal("Ash", game.Text(Member + "1/Name"));
@@ -310,7 +317,7 @@ namespace Hunter.Tests
                 Assert.Equal("Vera (leader)", game.Text(Member + "0/Name"));
                 Assert.Equal("Ash", game.Text(Member + "2/Name"));
 
-                game.Click(Member + "1/Kick");
+                game.Click(Member + "1/KickBtn");
                 Assert.False(game.Shows("DialogLayer/AffirmDialog"));
                 Assert.Equal(0, Count(game, "Team.kick"));
             }

@@ -50,6 +50,10 @@ namespace Hunter.Tests
                 Assert.Equal("Power: 7210", game.Text(Friends + "FriendGrid/FriendDetail(Clone)@1/BattleText"));
                 System.DateTime lastOnline = System.DateTimeOffset.FromUnixTimeSeconds(game.Servers.Game.StartTime - 100000).LocalDateTime;
                 Assert.Equal("Last online " + lastOnline.ToString("yyyy/M/d"), game.Text(Friends + "FriendGrid/FriendDetail(Clone)@1/LastLoginText"));
+                game.Click(Friends + "FriendGrid/FriendDetail(Clone)@1/Btn_Delete");
+                Assert.Equal("Remove level 30 Kest from your friends?", game.Text("DialogLayer/AffirmDialog/txt_content"));
+                game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
+                Assert.Contains("Friend.del", game.Servers.Game.Received);
 
                 game.Click(Friends + "SearchFriendBtn");
                 game.Type(Search + "InputNameField", "Nobody");
