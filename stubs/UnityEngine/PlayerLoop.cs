@@ -516,7 +516,8 @@ namespace UnityEngine
         /// <summary>
         /// A game component added to a placeholder gets its null serialized fields filled: Component/GameObject
         /// fields with children named after the fields, arrays and lists empty (an array whose elements
-        /// PrefabLayout knows: those), strings "", serializable classes new.
+        /// PrefabLayout knows: those), strings "", serializable classes new; not a field that PrefabLayout leaves
+        /// for the component's own code to set.
         /// </summary>
         private static void FillPlaceholder(Component c)
         {
@@ -527,7 +528,8 @@ namespace UnityEngine
                 {
                     foreach (FieldInfo f in t.GetFields(AllInstance))
                     {
-                        if (f.IsInitOnly || f.IsLiteral || !IsSerialized(f) || !ReferenceEquals(f.GetValue(c), null))
+                        if (f.IsInitOnly || f.IsLiteral || !IsSerialized(f) || !ReferenceEquals(f.GetValue(c), null)
+                            || PrefabLayout.IsSetByCode(c, f.Name))
                         {
                             continue;
                         }

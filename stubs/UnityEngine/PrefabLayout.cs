@@ -411,5 +411,18 @@ namespace UnityEngine
             string[] paths;
             return s_Arrays.TryGetValue(c.GetType().Name + "." + field, out paths) ? paths : null;
         }
+
+        /// <summary>"Component type.field" of fields that the component's own code sets, so the prefab leaves them empty:
+        /// the detail that a martial or totem slot belongs to, given to it by SetMartialItem / SetTotemItem.</summary>
+        private static readonly HashSet<string> s_SetByCode = new HashSet<string>
+        {
+            "MartialItem.ParentMartial", "TotemItem.ParentMartial",
+        };
+
+        /// <summary>Whether the placeholder of component c leaves the field for the component's own code to set.</summary>
+        internal static bool IsSetByCode(Component c, string field)
+        {
+            return s_SetByCode.Contains(c.GetType().Name + "." + field);
+        }
     }
 }

@@ -227,6 +227,7 @@ namespace Hunter.Tests
             {
                 const string Detail = Martial + "bottom/MartialDetail/";
                 Assert.Equal("1级", game.Text(Detail + "BringSkillList/0/Level"));
+                Assert.False(game.Shows(Detail + "BringSkillList/0/ParentMartial"));
                 Assert.Equal("Description: A quick cut.\nNext level: A quicker, deeper cut.\nRequires level <color=lime>3</color>",
                     game.Text(Detail + "martialState/detailText"));
                 Assert.Equal("Enhance Stone\t<color=#57F10B>20/1</color>", game.Text(Detail + "UseInfo/material/materialText"));
@@ -330,7 +331,7 @@ namespace Hunter.Tests
                 const string Totems = Martial + "bottom/TotemDetail/";
                 game.Click(Martial + "TotemBtn");
                 Assert.Equal("Bear Totem", game.Text(Totems + "go/TotemsState/TopInfo/martialName"));
-                Assert.False(game.Shows(Totems + "BringSkillList/0/Level"));
+                Assert.False(game.Shows(Totems + "BringSkillList/0/Level") || game.Shows(Totems + "BringSkillList/0/ParentMartial"));
 
                 // activating costs the totem's 1000 gold and five stones; a totem has one level
                 game.Click(Totems + "TotemsState/martialUpBtn");
