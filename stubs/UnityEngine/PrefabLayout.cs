@@ -275,7 +275,8 @@ namespace UnityEngine
         /// AbattoirView's states are the panels its Awake names, its sign-up button the one on Content/Main, its create
         /// button the one on Content/Team. ManorTeamMember's kick button is the KickBtn its Awake sets the sprite of, as
         /// are AbattoirMemberView's (inside HasMember, beside AddMember that holds the invite buttons), TeamMemberDetail's
-        /// and FriendDetail's delete and chat buttons.
+        /// and FriendDetail's delete and chat buttons. The team dialog's buttons, the task tabs and the special offer's
+        /// parts are those their Awake finds.
         /// AdventureView's views are its panels (GO_Children), named as the ModuleEnum that AdventureView.Show compares
         /// them with.</summary>
         private static readonly Dictionary<string, string> s_Paths = new Dictionary<string, string>
@@ -322,6 +323,13 @@ namespace UnityEngine
             { "TeamMemberDetail.Kick", "KickBtn" },
             { "FriendDetail.DeleteButton", "Btn_Delete" },
             { "FriendDetail.PrivateChatButton", "Btn_Chat" },
+            { "FormTeamDialog.InviteBtn", "BtnList/InviteBtn" },
+            { "FormTeamDialog.ExitBtn", "BtnList/ExitBtn" },
+            { "TaskView.dailyTaskBtn", "TaskPanel/TopBtn/BtnMask/BtnRect/Grid/DailyTaskBtn" },
+            { "TaskView.achievementTaskBtn", "TaskPanel/TopBtn/BtnMask/BtnRect/Grid/AchievementTaskBtn" },
+            { "SpecialDialog.Gift", "Panel/Scroll/GiftBag" },
+            { "SpecialDialog.GiftGrid", "GiftBagContent" },
+            { "SpecialDialog.mTime", "TimeText" },
             { "LoginAddDialog.OKBtn", "ItemTips/btns/useItem/ok_btn" },
             { "LoginAddDialog.CancelBtn", "ItemTips/btns/useItem/cancel_btn" },
         };

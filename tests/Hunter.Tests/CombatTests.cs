@@ -264,12 +264,12 @@ namespace Hunter.Tests
                 Assert.Equal("Ash", game.Text(Member + "1/Name"));
                 Assert.False(game.Shows(Member + "2"));
 
-                game.Click(Team + "InviteBtn");
+                game.Click(Team + "BtnList/InviteBtn");
                 Assert.Equal("Invitation sent.", game.Text("DialogLayer/ConfirmDialog/txt_content"));
                 game.Click("DialogLayer/ConfirmDialog/Button");
 
                 game.Click("SceneLayer/CombatUIView/InviteBtn");
-                game.Click(Team + "ExitBtn");
+                game.Click(Team + "BtnList/ExitBtn");
                 Assert.Equal("Leave the team?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
                 Assert.False(game.Shows("DialogLayer/FormTeamView"));
@@ -293,7 +293,7 @@ namespace Hunter.Tests
                 Assert.False(game.Shows(Member + "1"));
                 Assert.Equal("Team EXP bonus: 0%", game.Text(Team + "TipsText"));
 
-                game.Click(Team + "ExitBtn");
+                game.Click(Team + "BtnList/ExitBtn");
                 game.Click("DialogLayer/AffirmDialog/ItemTips/btns/useItem/ok_btn");
                 Assert.Equal("0", TeamSprite(game));
                 game.Click("SceneLayer/CombatUIView/InviteBtn");
