@@ -279,6 +279,7 @@ namespace Hunter.Tests
                 Assert.Contains("Assignment.drawAward", game.Servers.Game.Received);
                 Assert.Equal("×500", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
+                Assert.Equal("5500", game.Text(Hud + "PlayerBar/Txt_Coin"));
 
                 // the list comes again from the server: the task taken, after those still to do
                 Assert.Equal("Win 3 fights", game.Text(Tasks + "TaskList(Clone)@2/TaskName"));

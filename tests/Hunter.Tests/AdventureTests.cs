@@ -79,7 +79,7 @@ namespace Hunter.Tests
                 Assert.Equal("Mop up 2 times?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("×800", game.Text(Items + "0/Text"));
-                Assert.Equal("5800", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("6280", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/2", game.Text(Vip + "MopTime"));
                 Assert.Equal("Golden Vault <color=#E41401>(0/2)</color>", game.Text(Vault + "/SenceName"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
@@ -143,7 +143,7 @@ namespace Hunter.Tests
                 Assert.False(game.Shows("DialogLayer/BossListDialog"));
                 Assert.Equal("×600", game.Text(Items + "0/Text"));
                 Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
-                Assert.Equal("5600", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("6080", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
                 game.Click("SceneLayer/CombatUIView/FightBossBtn");

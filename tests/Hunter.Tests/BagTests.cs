@@ -68,10 +68,10 @@ namespace Hunter.Tests
                 const string got = "DialogLayer/GetItemDialog/";
                 Assert.Equal("Gift Opened", game.Text(got + "TopNameText"));
                 Assert.Equal("Enhance Stone", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/name"));
-                Assert.Equal("×5", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/Text"));
+                Assert.Equal("×10", game.Text(got + "ItemListPanel/GetItemIcon(Clone)/Text"));
                 game.Click(got + "OKBtn");
                 Assert.Equal("5/30", game.Text(Bag + "text"));
-                Assert.Equal("×25", game.Text(Items + "1/Slot/Num"));
+                Assert.Equal("×30", game.Text(Items + "1/Slot/Num"));
             }
         }
 
@@ -88,6 +88,9 @@ namespace Hunter.Tests
                 Assert.False(game.Shows("DialogLayer/GetItemDialog"));
                 Assert.Equal("5/30", game.Text(Bag + "text"));
                 Assert.Equal("×2", game.Text(Items + "0/Slot/Num"));
+                // the pack's 1000 gold and 5 stones
+                Assert.Equal("6000", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
+                Assert.Equal("×25", game.Text(Items + "1/Slot/Num"));
             }
         }
 

@@ -52,6 +52,7 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log") != "", 30f));
 
                 Assert.Contains("Fight.offLineAward", game.Servers.Game.Received);
+                Assert.Equal(new[] { "5480", "45.00%" }, new[] { game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_ExpProgress") });
                 Assert.Equal("Green Meadow", game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text"));
                 Assert.Equal("Gold +40\nEXP +20\n", game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log"));
             }
@@ -230,7 +231,7 @@ namespace Hunter.Tests
                 Assert.Equal("×3", game.Text(Items + "2/Text"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
                 // 20 diamonds spent, the gold and a level up (1200 EXP) on the HUD, the stones in the bag
-                Assert.Equal(new[] { "180", "7400", "Lv6" }, new[] { game.Text(Hud + "PlayerBar/Txt_Diamond"), game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_Level") });
+                Assert.Equal(new[] { "180", "7880", "Lv6" }, new[] { game.Text(Hud + "PlayerBar/Txt_Diamond"), game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_Level") });
 
                 game.Click("SceneLayer/CombatUIView/AccelerateBtn");
                 Assert.EndsWith("VIP 1: 2 quick fights left today", game.Text(Quick + "TopText"));

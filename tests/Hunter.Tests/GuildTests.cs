@@ -143,6 +143,9 @@ namespace Hunter.Tests
             using (var game = OpenGuild("guild"))
             {
                 game.Click(Tabs + "Btn_Manage");
+                // the leader's one token leaves his bag; then he has none to give
+                game.Click(Info + "Btn_ItemContribute");
+                Assert.Equal("Guild Token I <color=#FFFFFF>×0</color>", game.Text(Info + "Btn_ChooseItemContri/Num"));
                 game.Click(Info + "Btn_ItemContribute");
                 Assert.Equal("You have none of this item.", game.Text(Confirm));
 
@@ -150,7 +153,8 @@ namespace Hunter.Tests
                 Assert.Equal("500w", game.Text(Info + "Grid_ChooseGoldContri/2/Num"));
                 game.Click(Info + "Grid_ChooseGoldContri/1");
                 game.Click(Info + "Btn_GoldContribute");
-                Assert.Equal("Guild contribution: 525/500", game.Text(Info + "AllContributionText"));
+                Assert.Equal("Guild contribution: 526/500", game.Text(Info + "AllContributionText"));
+                Assert.Equal("4000000", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
                 Assert.Equal(1f, game.Host.Find(Info + "GoldContributionBar").GetComponent<Slider>().value);
 
                 game.Click(Info + "Btn_SocietyLvUp");
