@@ -15,7 +15,7 @@ namespace Hunter.Tests
         public void WorldBossInspireRaisesTheBonusAndTheFightPaysItsReward()
         {
             const string Boss = "SceneLayer/AdventureView/WorldBoss/";
-            using (var game = Start("veteran"))
+            using (var game = Start("rookie"))
             {
                 game.Click(Hud + "Btn_Adventure");
                 game.Click(Tabs + "WorldBoss");
@@ -26,10 +26,10 @@ namespace Hunter.Tests
                 Assert.Equal("Spend 20Diamonds to inspire? (raises your damage)", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("Inspire bonus: 10%", game.Text(Boss + "Txt_Power"));
-                Assert.Equal("180", game.Text(Hud + "PlayerBar/Txt_Diamond"));
+                Assert.Equal("2480", game.Text(Hud + "PlayerBar/Txt_Diamond"));
 
                 game.Click(Boss + "Btn_Fight");
-                Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +500\nEXP +200\n", 30f));
+                Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Dragon's Lair", "p_91007", () => game.Text(Log) == "Gold +500\nEXP +200\n"));
                 Assert.Equal(1, Count(game, "WorldBoss.fight"));
             }
         }
@@ -56,7 +56,7 @@ namespace Hunter.Tests
         public void VipScenesShowDropsFightMopUpAndRefuseWhatIsClearedToday()
         {
             const string Vip = "SceneLayer/AdventureView/VipSence/", Vault = Vip + "SenceGrid/VipSenceItem(Clone)@0";
-            using (var game = Start("veteran"))
+            using (var game = Start("rookie"))
             {
                 game.Click(Hud + "Btn_Fuben");
                 game.Click(Tabs + "VipSence");
@@ -69,7 +69,7 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/VipSenceDropDlg/Mask");
 
                 game.Click(Vault);
-                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/GetItemDialog"), 30f));
+                Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Golden Vault", "p_91007", () => game.Shows("DialogLayer/GetItemDialog")));
                 Assert.Equal("×300", game.Text(Items + "0/Text"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
@@ -79,7 +79,7 @@ namespace Hunter.Tests
                 Assert.Equal("Mop up 2 times?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("×800", game.Text(Items + "0/Text"));
-                Assert.Equal("5800", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("3200800", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/2", game.Text(Vip + "MopTime"));
                 Assert.Equal("Golden Vault <color=#E41401>(0/2)</color>", game.Text(Vault + "/SenceName"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");

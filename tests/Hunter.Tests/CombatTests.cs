@@ -38,6 +38,22 @@ namespace Hunter.Tests
             }
         }
 
+        /// <summary>Frames until done; the name bar of unit pid as the fight in scene (its map's name) showed it, or null.</summary>
+        internal static string BarIn(GameSession game, string scene, string pid, System.Func<bool> done)
+        {
+            const string Map = "Canvas - CombatHud/Background/Image - MapBackground/Text", Bar = "Canvas - CombatHud/FloatBars/";
+            string bar = null;
+            Assert.True(game.Host.RunUntil(() =>
+            {
+                if (game.Shows(Map) && game.Text(Map) == scene && game.Shows(Bar + pid))
+                {
+                    bar = game.Text(Bar + pid + "/NameText");
+                }
+                return done();
+            }, 30f));
+            return bar;
+        }
+
         private static Unit UnitOf(GameSession game, string pid)
         {
             return game.Shows("Map/Units/" + pid) ? game.Host.Find("Map/Units/" + pid).GetComponent<Unit>() : null;
@@ -101,14 +117,15 @@ namespace Hunter.Tests
         [Fact]
         public void TowerChallengeWonShowsTheWinDialog()
         {
-            using (var game = Start("veteran"))
+            using (var game = Start("rookie"))
             {
                 game.Click(Hud + "Btn_Fuben");
                 Assert.Equal("Floor 1", game.Text("SceneLayer/AdventureView/Tower/Txt_Title"));
 
                 game.Click("SceneLayer/AdventureView/Tower/Btn_Challenge");
                 Assert.True(game.Shows("DialogLayer/CombatJumpDialog"));
-                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/TowerWinDialog"), 30f));
+                // the fight plays Ash, who challenged
+                Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Trial Tower 1", "p_91007", () => game.Shows("DialogLayer/TowerWinDialog")));
 
                 Assert.Equal("Floor 1: Goblin", game.Text("DialogLayer/TowerWinDialog/Txt_Name"));
                 Assert.Contains(">260<", game.Text("DialogLayer/TowerWinDialog/Txt_Damage"));
@@ -119,12 +136,12 @@ namespace Hunter.Tests
         [Fact]
         public void LostFightShowsBattleFailedThenTheLossAndNormalFightsResume()
         {
-            using (var game = Start("veteran"))
+            using (var game = Start("rookie"))
             {
                 game.Click(Hud + "Btn_Fuben");
                 game.Click(Tabs + "Endless");
                 game.Click(Endless + "Btn_Fight");
-                Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/BattleFailDialog"), 30f));
+                Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Endless Trial 2", "p_91007", () => game.Shows("DialogLayer/BattleFailDialog")));
                 int fights = Count(game, "Fight.fight");
 
                 Assert.Equal("Defeated", game.Text("DialogLayer/BattleFailDialog/TopName/name"));

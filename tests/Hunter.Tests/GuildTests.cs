@@ -186,6 +186,7 @@ namespace Hunter.Tests
                 // the match waits for an opponent, found a little later: the fight against it plays, then the team is asked again
                 Assert.Equal("Manor", game.Text("DialogLayer/AbattoirMatchDialog/TopName/name"));
                 Assert.True(game.Host.RunUntil(() => game.Shows("DialogLayer/AbattoirBattleDlg"), 10f));
+                Assert.Equal("Warden", game.Text("DialogLayer/AbattoirBattleDlg/TopGrid/AbattoirMemberDetail(Clone)/NameText"));
                 Assert.Equal("Kestrel", game.Text("DialogLayer/AbattoirBattleDlg/BottomGrid/AbattoirMemberDetail(Clone)/NameText"));
                 Assert.Equal("[Silver Owls]", game.Text("DialogLayer/AbattoirBattleDlg/BottomGrid/AbattoirMemberDetail(Clone)/SocietyText"));
                 Assert.True(game.Host.RunUntil(() => { lock (game.Servers.Game.Received) return game.Servers.Game.Received.Contains("GulidFight.getTeamInfo"); }, 30f));
@@ -206,6 +207,21 @@ namespace Hunter.Tests
                 game.Click(Scene + "BattleBtn");
                 Assert.Equal("Guild Scene", game.Text("DialogLayer/CombatJumpDialog/BattleName"));
                 Assert.True(game.Host.RunUntil(() => { lock (game.Servers.Game.Received) return game.Servers.Game.Received.Contains("Sociaty.fight"); }, 10f));
+            }
+        }
+
+        [Fact]
+        public void ViceLeaderClearsTheSceneLayerAsHerself()
+        {
+            using (var game = OpenGuild("vice"))
+            {
+                const string Scene = Guild + "SocietySencePanel/";
+                game.Click(Tabs + "Btn_Dup");
+                game.Click(Scene + "BattleBtn");
+                Assert.Equal("<color=#E30BFD>Iron Wolves</color>\n33级 Mira", CombatTests.BarIn(game, "Guild Vault", "p_91011",
+                    () => game.Shows(Scene + "TitleText") && game.Text(Scene + "TitleText") == "Guild Scene - Layer 3"));
+                game.Click(Scene + "LeftBtn");
+                Assert.Equal("Mira", game.Text(Scene + "PassNameText"));
             }
         }
 
