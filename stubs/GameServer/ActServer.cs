@@ -17,7 +17,8 @@
 // {start+N} / {start-N} a time N seconds from the start.
 // The server keeps each account's user from its login (Index.main; User.main for a new account) as answers leave it: an
 // answer's currUser names what the act changed, set on the kept user, which the answer then carries. An answer names the
-// kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}.
+// kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}; a variant names them
+// as request fields too (X/user_viplv=2.json).
 // A file sent in a multipart form is kept and served at uploads/<id> (a GET of that path); its field names that path.
 using System;
 using System.Collections.Generic;
@@ -227,17 +228,7 @@ namespace GameServer
         /// <summary>The answer to one act with its request fields.</summary>
         public string Respond(string act, Dictionary<string, string> fields)
         {
-            string file = Choose(mActs, act, fields);
-            lock (mRequests)
-            {
-                mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
-            }
-            if (!File.Exists(file))
-            {
-                file = Path.Combine(mActs, "_missing.json");
-                fields = new Dictionary<string, string>(fields);
-                fields["act"] = act;
-            }
+            // the kept user's fields count as fields of the request (user_X), for variants too
             string puid;
             JsonObject user;
             lock (mUsers)
@@ -249,6 +240,17 @@ namespace GameServer
                         fields["user_" + value.Key] = value.Value.ToString();
                     }
                 }
+            }
+            string file = Choose(mActs, act, fields);
+            lock (mRequests)
+            {
+                mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
+            }
+            if (!File.Exists(file))
+            {
+                file = Path.Combine(mActs, "_missing.json");
+                fields = new Dictionary<string, string>(fields);
+                fields["act"] = act;
             }
             string text = Fill(File.ReadAllText(file), fields);
             return puid == null ? text : Keep(act, text, puid);

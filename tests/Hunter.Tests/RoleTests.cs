@@ -57,14 +57,34 @@ namespace Hunter.Tests
                 Assert.Equal("3527", Number(game, Role + "Isv_power"));
                 Assert.Equal("1235", Number(game, Role + "Isv_addPower"));
                 Assert.Equal("dragon_slayer", Sprite(game, Role + "TitleButton"));
+
+                // taken off, it takes its own bonus with it (the hero wore the rookie title before)
+                game.Click(Role + "TitleButton");
+                game.Click(Titles + "TitleGrid/TitleDetail(Clone)@0");
+                game.Click(Titles + "EquipButton");
+                Assert.Equal("55", game.Text(Role + "Txt_Fighting"));
+                Assert.Equal("850", game.Text(Role + "Txt_Life"));
             }
         }
 
         [Fact]
         public void TitleListMarksTitlesNotOwnedAndTakesTheTitleOff()
         {
-            using (var game = Start("secret", "Bottom/AttributBtn"))
+            // Master wears no title: each title counts from the one worn
+            using (var game = Start("master", "Bottom/AttributBtn"))
             {
+                System.Func<string[]> attributes = () => new[] { game.Text(Role + "Txt_Fighting"), game.Text(Role + "Txt_Defense"), game.Text(Role + "Txt_Life") };
+                System.Action<int> wear = title =>
+                {
+                    game.Click(Role + "TitleButton");
+                    game.Click(Titles + "TitleGrid/TitleDetail(Clone)@" + title);
+                    game.Click(Titles + "EquipButton");
+                };
+                wear(2);
+                Assert.Equal(new[] { "200", "120", "2500" }, attributes());
+                wear(1);
+                Assert.Equal(new[] { "155", "100", "2050" }, attributes());
+
                 game.Click(Role + "TitleButton");
                 game.Click(Titles + "TitleGrid/TitleDetail(Clone)@3");
                 Assert.Equal("Title bonus (not owned)", game.Text(Titles + "AddAttriTitleText"));
@@ -76,7 +96,7 @@ namespace Hunter.Tests
                 game.Click(Titles + "EquipButton");
 
                 Assert.Equal("0", Sprite(game, Role + "TitleButton"));
-                Assert.Equal("55", game.Text(Role + "Txt_Fighting"));
+                Assert.Equal(new[] { "150", "100", "2000" }, attributes());
             }
         }
 
