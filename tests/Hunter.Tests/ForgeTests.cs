@@ -40,7 +40,7 @@ namespace Hunter.Tests
         [Fact]
         public void WearsAHelmetAndTakesOffTheSwordOnTheRolePage()
         {
-            using (var game = Start())
+            using (var game = Start("smith"))
             {
                 game.Click(Hud + "Bottom/AttributBtn");
                 game.Click(Role + "helmet");
@@ -56,6 +56,16 @@ namespace Hunter.Tests
                 game.Click("DialogLayer/PropsView/WeaponTips/btns/AttrUser/disboard_Btn");
                 Assert.Contains("Equip.unload", game.Servers.Game.Received);
                 Assert.True(game.Shows(Role + "weapon/Add"));
+
+                // worn again, the smith's sword keeps its +3, its star and its ruby
+                game.Click(Role + "weapon");
+                game.Click(list + "ScrollView/Viewport/Tf_Grid/EquipmentDialogItem(Clone)@0/Btn_Select");
+                Assert.Equal("+3", game.Text(Role + "weapon/EquipInfo/PlusText"));
+                game.Click(Role + "weapon");
+                const string tips = "DialogLayer/PropsView/WeaponTips/";
+                Assert.Equal("400", game.Text(tips + "TopInfo/BattleNum"));
+                Assert.True(game.Shows(tips + "MiddleInfo/starList/0"));
+                Assert.Equal("<color=#57F10B>Adds attack.</color>", game.Text(tips + "InlayList/inlay0/EffectText"));
             }
         }
 
