@@ -133,6 +133,11 @@ namespace Hunter.Tests
                 game.Click(gifts + "/RewardBtn");
                 Assert.Equal("VIP Gift", game.Text(Dialog + "GetItemDialog/TopNameText"));
                 Assert.Equal("×5", game.Text(Dialog + "GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+
+                // claimed, the VIP 1 gift stays claimed; the VIP 2 gift is above the hero's level
+                game.Click(Dialog + "GetItemDialog/OKBtn");
+                System.Func<string, string> sprite = gift => game.Host.Find(gift + "/RewardBtn/Image").GetComponent<UnityEngine.UI.Image>().overrideSprite.name;
+                Assert.Equal(new[] { "HasAward-2", "NotAward-2" }, new[] { sprite(gifts), sprite(gifts + "@1") });
             }
         }
 
