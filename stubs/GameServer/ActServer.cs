@@ -12,7 +12,8 @@
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
-// server's Values (the addresses of the other stand-in servers), or count from numeric fields: {200-50*num} (+ - *).
+// server's Values (the addresses of the other stand-in servers), or count from numeric fields: {200-50*num} (+ - *, and /
+// dropping the fraction).
 // {ct} is the game clock's time (Unix seconds: the servers' start time plus the engine's virtual time),
 // {start+N} / {start-N} a time N seconds from the start.
 // The server keeps each account's user from its login (Index.main; User.main for a new account) as answers leave it: an
@@ -267,12 +268,12 @@ namespace GameServer
             }
             text = Regex.Replace(text, @"\{ct\}|\{start([+-][0-9]+)?\}", m =>
                 (m.Value == "{ct}" ? Now : StartTime + (m.Groups[1].Success ? long.Parse(m.Groups[1].Value) : 0)).ToString());
-            // {a+b*c}: a sum of numbers and numeric request fields (what the answer counts from the request)
-            text = Regex.Replace(text, @"\{([A-Za-z0-9_]+(?:[-+*][A-Za-z0-9_]+)+)\}", m =>
+            // {a+b*c/d}: a sum of numbers and numeric request fields (what the answer counts from the request), fraction dropped
+            text = Regex.Replace(text, @"\{([A-Za-z0-9_]+(?:[-+*/][A-Za-z0-9_]+)+)\}", m =>
             {
                 string sum = Regex.Replace(m.Groups[1].Value, @"[A-Za-z_][A-Za-z0-9_]*", f =>
                     fields.TryGetValue(f.Value, out string number) && long.TryParse(number, out long n) ? n.ToString() : f.Value);
-                return Convert.ToInt64(new DataTable().Compute(sum, null)).ToString();
+                return Convert.ToInt64(Math.Truncate(Convert.ToDecimal(new DataTable().Compute(sum, null)))).ToString();
             });
             return Regex.Replace(text, @"\{([A-Za-z_][A-Za-z0-9_]*)\}", m =>
             {

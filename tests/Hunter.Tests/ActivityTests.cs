@@ -320,6 +320,8 @@ namespace Hunter.Tests
                 game.Click(Tasks + "TaskList(Clone)@2/TaskBtn");
 
                 Assert.Equal("Rank: 12  Score: 340", game.Text(Board + "Txt_Rank"));
+                // the player's own row: his power as his role screen counts it, 2292, an image a digit
+                Assert.All(new[] { "0/2", "1/2", "2/9", "3/2" }, digit => Assert.True(game.Shows(Board + "Isv_Power/Num/" + digit)));
                 Assert.Equal("Challenges left: 4/5", game.Text(Board + "Txt_Time"));
                 Assert.Equal("Bram", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Name"));
                 Assert.Equal("<color=#ffffff>Rank 8</color>", game.Text(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Txt_Rank"));
