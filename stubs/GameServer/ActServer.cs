@@ -12,12 +12,14 @@
 //   <acts>/_missing.json        the answer to an act with no file ({act} is its name)
 //   <conf>/<dtype>.json         the table that StaticData.getConf puts where its answer says {conf}
 // An answer may name request fields in braces, {field}, filled from the request (JSON-escaped), or one of the
-// server's Values (the addresses of the other stand-in servers), or count from numeric fields: {200-50*num} (+ - * /).
+// server's Values (the addresses of the other stand-in servers), or count from numeric fields: {200-50*num} (+ - *, and /
+// dropping the fraction).
 // {ct} is the game clock's time (Unix seconds: the servers' start time plus the engine's virtual time),
 // {start+N} / {start-N} a time N seconds from the start.
 // The server keeps each account's user from its login (Index.main; User.main for a new account) as answers leave it: an
 // answer's currUser names what the act changed, set on the kept user, which the answer then carries. An answer names the
-// kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}.
+// kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}; a variant names them
+// as request fields too (X/user_viplv=2.json).
 // A file sent in a multipart form is kept and served at uploads/<id> (a GET of that path); its field names that path.
 using System;
 using System.Collections.Generic;
@@ -227,17 +229,7 @@ namespace GameServer
         /// <summary>The answer to one act with its request fields.</summary>
         public string Respond(string act, Dictionary<string, string> fields)
         {
-            string file = Choose(mActs, act, fields);
-            lock (mRequests)
-            {
-                mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
-            }
-            if (!File.Exists(file))
-            {
-                file = Path.Combine(mActs, "_missing.json");
-                fields = new Dictionary<string, string>(fields);
-                fields["act"] = act;
-            }
+            // the kept user's fields count as fields of the request (user_X), for variants too
             string puid;
             JsonObject user;
             lock (mUsers)
@@ -249,6 +241,17 @@ namespace GameServer
                         fields["user_" + value.Key] = value.Value.ToString();
                     }
                 }
+            }
+            string file = Choose(mActs, act, fields);
+            lock (mRequests)
+            {
+                mRequests.Add(new KeyValuePair<string, Dictionary<string, string>>(act, fields));
+            }
+            if (!File.Exists(file))
+            {
+                file = Path.Combine(mActs, "_missing.json");
+                fields = new Dictionary<string, string>(fields);
+                fields["act"] = act;
             }
             string text = Fill(File.ReadAllText(file), fields);
             return puid == null ? text : Keep(act, text, puid);
@@ -265,12 +268,12 @@ namespace GameServer
             }
             text = Regex.Replace(text, @"\{ct\}|\{start([+-][0-9]+)?\}", m =>
                 (m.Value == "{ct}" ? Now : StartTime + (m.Groups[1].Success ? long.Parse(m.Groups[1].Value) : 0)).ToString());
-            // {a+b*c/d}: a sum of numbers and numeric request fields (what the answer counts from the request)
+            // {a+b*c/d}: a sum of numbers and numeric request fields (what the answer counts from the request), fraction dropped
             text = Regex.Replace(text, @"\{([A-Za-z0-9_]+(?:[-+*/][A-Za-z0-9_]+)+)\}", m =>
             {
                 string sum = Regex.Replace(m.Groups[1].Value, @"[A-Za-z_][A-Za-z0-9_]*", f =>
                     fields.TryGetValue(f.Value, out string number) && long.TryParse(number, out long n) ? n.ToString() : f.Value);
-                return Convert.ToInt64(new DataTable().Compute(sum, null)).ToString();
+                return Convert.ToInt64(Math.Truncate(Convert.ToDecimal(new DataTable().Compute(sum, null)))).ToString();
             });
             return Regex.Replace(text, @"\{([A-Za-z_][A-Za-z0-9_]*)\}", m =>
             {
