@@ -292,7 +292,8 @@ namespace GameServer
                 return text;
             }
             JsonNode answer = JsonNode.Parse(text);
-            JsonObject changed = answer["data"]?[login ? "user" : "currUser"] as JsonObject, user;
+            // (a push file's list of notices carries no user)
+            JsonObject changed = (answer as JsonObject)?["data"]?[login ? "user" : "currUser"] as JsonObject, user;
             lock (mUsers)
             {
                 if (login && changed != null)

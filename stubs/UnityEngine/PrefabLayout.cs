@@ -2,9 +2,10 @@
 // placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
-// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). SenceCopyView's fields sit
-// in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the
-// Text of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). LoginView's server lists and
+// last-login button sit in the server panel (ChooseSeverPanel) that LoginController opens and closes. SenceCopyView's
+// fields sit in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the text child
+// (Text) of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
 // their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them;
 // AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember). Beyond where
@@ -42,6 +43,9 @@ namespace UnityEngine
             { "SocietyView.WelfareGrid", "WelfarePanel" },
             { "SocietyView.Wel_ContributeText", "WelfarePanel" },
             { "EquipmentDialog.Tf_Grid", "ScrollView/Viewport" },
+            { "LoginView.AllServerList", "ChooseSeverPanel" },
+            { "LoginView.SingleServerList", "ChooseSeverPanel" },
+            { "LoginView.LastLoginServer", "ChooseSeverPanel" },
             { "SenceCopyView.TF_List", "Content/Sence" },
             { "SenceCopyView.Btn_MopUp", "Content/Sence" },
             { "SenceCopyView.TF_TeamList", "Content/Team" },
@@ -52,7 +56,6 @@ namespace UnityEngine
             { "SenceCopyView.Btn_Invite", "Content/Member" },
             { "SenceCopyView.Btn_Fight", "Content/Member" },
             { "SenceCopyView.Btn_Quit", "Content/Member" },
-            { "InputDialog.InputText", "Info/InputField" },
             { "LeaderboardView.Tf_TotalList", "Center/Content/TotalList" },
             { "LeaderboardView.Btn_Prev", "Center/Content/TotalList" },
             { "LeaderboardView.Btn_Next", "Center/Content/TotalList" },
@@ -109,7 +112,7 @@ namespace UnityEngine
         };
 
         /// <summary>A placeholder object just created at a path the layout knows gets the buttons it is or holds, and the
-        /// listener of the button it is.</summary>
+        /// listener of the button it is; a part that the layout holds inactive starts so.</summary>
         internal static void AddButtons(Transform t)
         {
             string path = t.m_GameObject.name;
@@ -119,6 +122,10 @@ namespace UnityEngine
                 {
                     string[] buttons;
                     string key = c.GetType().Name + ":" + path;
+                    if (c is MonoBehaviour && s_Inactive.Contains(key))
+                    {
+                        t.m_GameObject.SetActive(false);
+                    }
                     if (c is MonoBehaviour && s_Buttons.TryGetValue(key, out buttons))
                     {
                         foreach (string name in buttons)
@@ -287,6 +294,7 @@ namespace UnityEngine
             { "AttributeView.Godhead_ring", "Center/GodHead/UseGO/ring" },
             { "AttributeView.Godhead_necklace", "Center/GodHead/UseGO/necklace" },
             { "LeaderboardView.SBar", "Center/SelectBar" },
+            { "InputDialog.InputText", "Info/InputField/Text" },
             { "HUDView.GO_TopBtns", "HUDTopBtns" },
             { "HUDView.GO_PlayerBar", "PlayerBar" },
             { "HUDView.GO_Bottom", "Bottom" },
@@ -327,12 +335,20 @@ namespace UnityEngine
             { "TowerView.Txt_List", new[] { "Content/Rank/1", "Content/Rank/2", "Content/Rank/3" } },
         };
 
-        /// <summary>"Component type.field" of objects that the prefab holds inactive: SocietyListDetail shows its join and
+        /// <summary>"Component type.field" of objects that the prefab holds inactive, and "Component type:path" of parts that
+        /// its code finds by path: what the code only turns on (the HUD's red-bag button in red-bag time, its offer button for
+        /// an offer, the combat screen's guild buff in a guild fight, LoginView's server panel, PackageItem's limited-time
+        /// badge, PropsView's panel of the item's type, its expired stamp and its gem slots); SocietyListDetail shows its join and
         /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
         /// SocietyInfoView's choice lists open when touched; ManorTeamMember's leader icon and kick button show only on the
         /// leader and, for the leader, on the others.</summary>
         private static readonly HashSet<string> s_Inactive = new HashSet<string>
         {
+            "HUDView.RedBagButton", "HUDView.SpecialBtn", "CombatUIView.SocietyBuffIcon",
+            "LoginView:ChooseSeverPanel", "PackageItem:Limit",
+            "PropsView:WeaponTips", "PropsView:ItemTips", "PropsView:GodHeadWeaponTips", "PropsView:ItemTips/TopInfo/overDueImage",
+            "PropsView:WeaponTips/InlayList/inlay0", "PropsView:WeaponTips/InlayList/inlay1", "PropsView:WeaponTips/InlayList/inlay2",
+            "PropsView:WeaponTips/InlayList/inlay3", "PropsView:WeaponTips/InlayList/inlay4",
             "SocietyListDetail.AddBtn", "SocietyListDetail.hasApplyBtn",
             "SocietyInfoView.Grid_ChooseGoldContri", "SocietyInfoView.Grid_ChooseItemContri",
             "ManorTeamMember.LeaderIconGO", "ManorTeamMember.Btn_Kick",

@@ -174,6 +174,10 @@ namespace Hunter.Tests
             using (var game = Start())
             {
                 const string Bags = "DialogLayer/RedPackctDlg/";
+                // red-bag time starts a while after the login: the red bags open by themselves, then from the button
+                Assert.False(game.Shows(Hud + "RedBagButton"));
+                Assert.True(game.Host.RunUntil(() => game.Shows(Bags + "PackctGrid/PacketDetail(Clone)"), 100f));
+                game.Click(Bags + "CloseMask");
                 game.Click(Hud + "RedBagButton");
                 Assert.Equal("Aria's red bag", game.Text(Bags + "PackctGrid/PacketDetail(Clone)/RedPackctText"));
                 Assert.Equal("Bram grabbed Aria's red bag", game.Text(Bags + "PackctLogGrid/PacketLogDetail(Clone)/InfoText"));

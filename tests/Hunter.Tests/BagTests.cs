@@ -30,6 +30,7 @@ namespace Hunter.Tests
                 Assert.Equal("1/2", game.Text(Bag + "PageText"));
                 Assert.Equal("×20", game.Text(Items + "2/Slot/Num"));
                 Assert.Equal("+2", game.Text(Items + "5/Slot/Text"));
+                Assert.False(game.Shows(Items + "0/Slot/Limit") || game.Shows(Items + "29/Slot/Limit"));
                 Assert.False(game.Shows(Bag + "LeftBtn"));
 
                 game.Click(Bag + "RightBtn");
@@ -82,6 +83,7 @@ namespace Hunter.Tests
             {
                 game.Click(Items + "0/Slot");
                 Assert.Equal("Starter Pack", game.Text(Tips + "ItemTips/TopInfo/ItemType"));
+                Assert.False(game.Shows(Tips + "WeaponTips") || game.Shows(Tips + "GodHeadWeaponTips") || game.Shows(Tips + "ItemTips/TopInfo/overDueImage"));
                 game.Click(Tips + "ItemTips/btns/useItem/use_btn");
 
                 Assert.Contains("Bag.useItem", game.Servers.Game.Received);
@@ -125,6 +127,7 @@ namespace Hunter.Tests
                 Assert.Equal("238", game.Text(weapon + "TopInfo/BattleNum"));
                 Assert.StartsWith("HP +120", game.Text(weapon + "MiddleInfo/WeaponInfo"));
                 Assert.Equal("Gem slot 1: empty", game.Text(weapon + "InlayList/inlay0/EffectText"));
+                Assert.False(game.Shows(weapon + "InlayList/inlay1") || game.Shows(Tips + "ItemTips"));
 
                 game.Click(weapon + "btns/Package/equip_Btn");
                 Assert.Contains("Equip.fitup", game.Servers.Game.Received);

@@ -54,6 +54,7 @@ namespace Hunter.Tests
                 Assert.Contains("Fight.offLineAward", game.Servers.Game.Received);
                 Assert.Equal("Green Meadow", game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text"));
                 Assert.Equal("Gold +40\nEXP +20\n", game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log"));
+                Assert.False(game.Shows("SceneLayer/CombatUIView/SocietyBuffIcon"));
             }
         }
 

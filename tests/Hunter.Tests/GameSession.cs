@@ -87,7 +87,7 @@ namespace Hunter.Tests
         public void LogIn(string name, string password, int server = 0)
         {
             Click(Login + "ServerListBtn");
-            Click(Login + "SingleServerList/" + server);
+            Click(Login + "ChooseSeverPanel/SingleServerList/" + server);
             Type(Login + "nameInput", name);
             Type(Login + "pwdInput", password);
             Click(Login + "loginBtn");

@@ -33,6 +33,7 @@ namespace Hunter.Tests
                 Assert.Equal("10001", game.Text(Hud + "PlayerBar/ID/ID"));
                 Assert.True(game.Shows(Hud + "PlayerBar/ISV_Vip/Num/0/1"));
                 Assert.False(game.Shows(Back));
+                Assert.False(game.Shows(Hud + "SpecialBtn") || game.Shows(Hud + "RedBagButton"));
 
                 game.Click(Hud + "Btn_Task");
                 Assert.True(game.Shows("SceneLayer/TaskView") && game.Shows(Back));

@@ -18,6 +18,7 @@ namespace Hunter.Tests
                 Assert.Contains("u3d_1/zh_cn/ui_login.unity3d", game.Servers.Game.Received);
                 Assert.DoesNotContain("u3d_1/zh_cn/builtin_font.unity3d", game.Servers.Game.Received);
                 Assert.Equal("Server 1 Dawn", game.Text(GameSession.Login + "serverText"));
+                Assert.False(game.Shows(GameSession.Login + "ChooseSeverPanel"));
                 game.LogIn("hero", "secret", 1);
 
                 Assert.True(game.WaitForMainScreen());
@@ -47,6 +48,10 @@ namespace Hunter.Tests
 
                 Assert.Equal("Wrong account or password.", game.Text("TopMsgLayer/TopMsgView(Clone)/MsgText"));
                 Assert.True(game.Shows(GameSession.Login + "loginBtn"));
+                // the server panel closed on the pick; the typed text is the field's own, beside its label
+                Assert.False(game.Shows(GameSession.Login + "ChooseSeverPanel"));
+                Assert.Equal("Password", game.Text(GameSession.Login + "pwdInput/Label"));
+                Assert.Equal("guess", game.Text(GameSession.Login + "pwdInput/Text"));
                 Assert.DoesNotContain("Index.main", game.Servers.Game.Received);
             }
         }

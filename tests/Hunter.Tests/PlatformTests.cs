@@ -34,7 +34,7 @@ namespace Hunter.Tests
             UsePlatform(platform, label);
             var game = new GameSession();
             game.Click(GameSession.Login + "ServerListBtn");
-            game.Click(GameSession.Login + "SingleServerList/1");
+            game.Click(GameSession.Login + "ChooseSeverPanel/SingleServerList/1");
             game.Click(GameSession.Login + "loginBtn");
             game.Click("DialogLayer/NoticeDialog/CloseBtn");
             game.Click(GameSession.Login + "loginBtn");

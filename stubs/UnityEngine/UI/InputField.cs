@@ -46,21 +46,15 @@ namespace UnityEngine.UI
             }
         }
 
-        /// <summary>The Text that shows the text; in a placeholder prefab, the first Text under the field.</summary>
+        /// <summary>The Text that shows the text; in a placeholder prefab, the field's text child (Text), not its Label or
+        /// Placeholder.</summary>
         public Text textComponent
         {
             get
             {
                 if (m_TextComponent == null && gameObject.m_Placeholder)
                 {
-                    foreach (Text label in GetComponentsInChildren<Text>(true))
-                    {
-                        if (label.gameObject != gameObject)
-                        {
-                            m_TextComponent = label;
-                            break;
-                        }
-                    }
+                    m_TextComponent = transform.Find("Text").GetComponent<Text>();
                 }
                 return m_TextComponent;
             }
