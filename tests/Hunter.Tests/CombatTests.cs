@@ -71,6 +71,7 @@ namespace Hunter.Tests
                 Assert.Equal(new[] { "5480", "45.00%" }, new[] { game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_ExpProgress") });
                 Assert.Equal("Green Meadow", game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text"));
                 Assert.Equal("Gold +40\nEXP +20\n", game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log"));
+                Assert.False(game.Shows("SceneLayer/CombatUIView/SocietyBuffIcon"));
             }
         }
 
