@@ -2,8 +2,8 @@
 // placeholder prefab, for the prefabs whose code shows more than "a child named after the field". SocietyView
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
-// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). LoginView's server lists and
-// last-login button sit in the server panel (ChooseSeverPanel) that LoginController opens and closes. SenceCopyView's
+// EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). LoginView's server lists, the
+// chosen group's text and the last-login button sit in the server panel (ChooseSeverPanel) that LoginController opens and closes. SenceCopyView's
 // fields sit in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the text child
 // (Text) of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
 // hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
@@ -47,6 +47,7 @@ namespace UnityEngine
             { "LoginView.AllServerList", "ChooseSeverPanel" },
             { "LoginView.SingleServerList", "ChooseSeverPanel" },
             { "LoginView.LastLoginServer", "ChooseSeverPanel" },
+            { "LoginView.SingleServerText", "ChooseSeverPanel" },
             { "SenceCopyView.TF_List", "Content/Sence" },
             { "SenceCopyView.Btn_MopUp", "Content/Sence" },
             { "SenceCopyView.TF_TeamList", "Content/Team" },
@@ -363,7 +364,7 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive, and "Component type:path" of parts that
         /// its code finds by path: what the code only turns on (the HUD's red-bag button in red-bag time, its offer button for
-        /// an offer, the combat screen's guild buff in a guild fight, LoginView's server panel, PackageItem's limited-time
+        /// an offer, the combat screen's guild buff in a guild fight, LoginView's server panel and its Tencent sign-in buttons, PackageItem's limited-time
         /// badge, PropsView's panel of the item's type, its expired stamp and its gem slots); SocietyListDetail shows its join and
         /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
         /// SocietyInfoView's choice lists open when touched; ManorTeamMember's and AbattoirMemberView's leader icon and kick
@@ -371,7 +372,7 @@ namespace UnityEngine
         private static readonly HashSet<string> s_Inactive = new HashSet<string>
         {
             "HUDView.RedBagButton", "HUDView.SpecialBtn", "CombatUIView.SocietyBuffIcon",
-            "LoginView:ChooseSeverPanel", "PackageItem:Limit",
+            "LoginView:ChooseSeverPanel", "LoginView.QQBtn", "LoginView.WXBtn", "PackageItem:Limit",
             "PropsView:WeaponTips", "PropsView:ItemTips", "PropsView:GodHeadWeaponTips", "PropsView:ItemTips/TopInfo/overDueImage",
             "PropsView:WeaponTips/InlayList/inlay0", "PropsView:WeaponTips/InlayList/inlay1", "PropsView:WeaponTips/InlayList/inlay2",
             "PropsView:WeaponTips/InlayList/inlay3", "PropsView:WeaponTips/InlayList/inlay4",
