@@ -178,7 +178,12 @@ namespace UnityEngine
         /// <summary>Moves this under parent (null: a scene root); objects that become (in)active get their callbacks.</summary>
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            if (ReferenceEquals(parent, m_Parent) || m_GameObject.m_Destroyed)
+            if (m_GameObject.m_Destroyed)
+            {
+                // as in Unity: a destroyed object's members throw, which ends the callback that touched it
+                throw new MissingReferenceException("The object of type 'Transform' has been destroyed but you are still trying to access it.");
+            }
+            if (ReferenceEquals(parent, m_Parent))
             {
                 return;
             }
@@ -351,6 +356,13 @@ namespace UnityEngine
     public class UnityException : Exception
     {
         public UnityException(string message) : base(message)
+        {
+        }
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message)
         {
         }
     }
