@@ -31,6 +31,8 @@ namespace Hunter.Tests
                 game.Click(Boss + "Btn_Fight");
                 Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Dragon's Lair", "p_91007", () => game.Text(Log) == "Gold +500\nEXP +200\n"));
                 Assert.Equal(1, Count(game, "WorldBoss.fight"));
+                // the offline 480, two idle fights' 80 and the boss's 500
+                Assert.Equal("3201060", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 
@@ -71,6 +73,8 @@ namespace Hunter.Tests
                 game.Click(Vault);
                 Assert.Equal("<color=#E30BFD></color>\n32级 Ash", BarIn(game, "Golden Vault", "p_91007", () => game.Shows("DialogLayer/GetItemDialog")));
                 Assert.Equal("×300", game.Text(Items + "0/Text"));
+                // the offline 480, two idle fights' 80 and the vault's 300
+                Assert.Equal("3200860", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
                 game.Click(Hud + "Btn_Fuben");
@@ -79,7 +83,7 @@ namespace Hunter.Tests
                 Assert.Equal("Mop up 2 times?", game.Text("DialogLayer/AffirmDialog/txt_content"));
                 game.Click(Ok);
                 Assert.Equal("×800", game.Text(Items + "0/Text"));
-                Assert.Equal("3201280", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("3201700", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal("Mop-ups left: <color=#57F10B>1</color>/2", game.Text(Vip + "MopTime"));
                 Assert.Equal("Golden Vault <color=#E41401>(0/2)</color>", game.Text(Vault + "/SenceName"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
@@ -143,7 +147,7 @@ namespace Hunter.Tests
                 Assert.False(game.Shows("DialogLayer/BossListDialog"));
                 Assert.Equal("×600", game.Text(Items + "0/Text"));
                 Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
-                Assert.Equal("6080", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("6120", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
 
                 game.Click("SceneLayer/CombatUIView/FightBossBtn");
@@ -151,6 +155,8 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text") == "Orc Camp", 30f));
                 Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +600\nEXP +300\n", 30f));
                 Assert.Equal(1, Count(game, "Fight.fightBoss"));
+                // the boss's 600 and the idle fight before it
+                Assert.Equal("6760", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 // then the normal fights resume, the boss button back
                 Assert.True(game.Host.RunUntil(() => game.Shows("SceneLayer/CombatUIView/FightBossBtn"), 30f));
             }

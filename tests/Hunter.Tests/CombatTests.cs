@@ -68,7 +68,8 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log") != "", 30f));
 
                 Assert.Contains("Fight.offLineAward", game.Servers.Game.Received);
-                Assert.Equal(new[] { "5480", "45.00%" }, new[] { game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_ExpProgress") });
+                // the offline award (480 gold, 240 EXP) and the fight's 40 gold and 20 EXP
+                Assert.Equal(new[] { "5520", "47.50%" }, new[] { game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_ExpProgress") });
                 Assert.Equal("Green Meadow", game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text"));
                 Assert.Equal("Gold +40\nEXP +20\n", game.Text("Canvas - CombatHud/CombatLogPanel/Text - Log"));
             }
@@ -130,6 +131,8 @@ namespace Hunter.Tests
 
                 Assert.Equal("Floor 1: Goblin", game.Text("DialogLayer/TowerWinDialog/Txt_Name"));
                 Assert.Contains(">260<", game.Text("DialogLayer/TowerWinDialog/Txt_Damage"));
+                // the offline 480, the first idle fight's 40 and the floor's 100
+                Assert.Equal("3200620", game.Text(Hud + "PlayerBar/Txt_Coin"));
                 Assert.Equal(1, Count(game, "Tower.fight"));
             }
         }
@@ -254,8 +257,8 @@ namespace Hunter.Tests
                 Assert.Equal("Enhance Stone", game.Text(Items + "2/name"));
                 Assert.Equal("×3", game.Text(Items + "2/Text"));
                 game.Click("DialogLayer/GetItemDialog/OKBtn");
-                // 20 diamonds spent, the gold and a level up (1200 EXP) on the HUD, the stones in the bag
-                Assert.Equal(new[] { "180", "7880", "Lv6" }, new[] { game.Text(Hud + "PlayerBar/Txt_Diamond"), game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_Level") });
+                // 20 diamonds spent, the gold (and the idle fight's 40) and a level up (1200 EXP) on the HUD, the stones in the bag
+                Assert.Equal(new[] { "180", "7920", "Lv6" }, new[] { game.Text(Hud + "PlayerBar/Txt_Diamond"), game.Text(Hud + "PlayerBar/Txt_Coin"), game.Text(Hud + "PlayerBar/Txt_Level") });
 
                 game.Click("SceneLayer/CombatUIView/AccelerateBtn");
                 Assert.EndsWith("VIP 1: 2 quick fights left today", game.Text(Quick + "TopText"));

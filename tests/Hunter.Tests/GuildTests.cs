@@ -224,6 +224,8 @@ namespace Hunter.Tests
                 game.Click(Scene + "BattleBtn");
                 Assert.Equal("<color=#E30BFD>Iron Wolves</color>\n33级 Mira", CombatTests.BarIn(game, "Guild Vault", "p_91011",
                     () => game.Shows(Scene + "TitleText") && game.Text(Scene + "TitleText") == "Guild Scene - Layer 3"));
+                // the layer's 800 and the idle fight that resumes after it
+                Assert.Equal("800840", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
                 game.Click(Scene + "LeftBtn");
                 Assert.Equal("Mira", game.Text(Scene + "PassNameText"));
             }

@@ -71,7 +71,8 @@ namespace Hunter.Tests
             using (var game = Enter("scout", "gifts"))
             {
                 game.Click("DialogLayer/offLineFightDialog/DoubleBtn");
-                Assert.Equal(new[] { "Lv10", "3960" }, new[] { game.Text(Hud + "PlayerBar/Txt_Level"), game.Text(Hud + "PlayerBar/Txt_Coin") });
+                // the doubled 960 and the first idle fight's 40
+                Assert.Equal(new[] { "Lv10", "4000" }, new[] { game.Text(Hud + "PlayerBar/Txt_Level"), game.Text(Hud + "PlayerBar/Txt_Coin") });
                 Assert.True(game.Host.RunUntil(() => game.Shows(LvUp + "LevelText"), 10f));
                 Assert.Equal("Level 10!", game.Text(LvUp + "LevelText"));
                 Assert.Equal("Unlocked: Endless", game.Text(LvUp + "FunctionText"));
