@@ -19,12 +19,13 @@
 // The server keeps each account's user from its login (Index.main; User.main for a new account) as answers leave it: an
 // answer's currUser names what the act changed, set on the kept user, which the answer then carries. An answer names the
 // kept user's fields as {user_X} and counts from them as from request fields: "gold":{user_gold-20}; a variant names them
-// as request fields too (X/user_viplv=2.json).
+// as request fields too (X/user_viplv=2.json). EXP gained levels the kept user up as conf/role_exp.json counts.
 // A file sent in a multipart form is kept and served at uploads/<id> (a GET of that path); its field names that path.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -311,9 +312,36 @@ namespace GameServer
                 {
                     user[value.Key] = value.Value?.DeepClone();
                 }
+                if (changed.ContainsKey("exp") && !changed.ContainsKey("lv"))
+                {
+                    LevelUp(user);
+                }
                 answer["data"]["currUser"] = user.DeepClone();
             }
             return answer.ToJsonString(sWrite);
+        }
+
+        /// <summary>
+        /// The kept user's level as its EXP allows: each level's EXP (conf/role_exp.json) is spent on the next level, as
+        /// the real server counts it; a level the table doesn't name stays.
+        /// </summary>
+        private void LevelUp(JsonObject user)
+        {
+            string table = mConf == null ? null : Path.Combine(mConf, "role_exp.json");
+            if (table == null || !File.Exists(table))
+            {
+                return;
+            }
+            JsonArray levels = JsonNode.Parse(File.ReadAllText(table)).AsArray();
+            long lv = user["lv"].GetValue<long>(), exp = user["exp"].GetValue<long>();
+            JsonNode need;
+            while ((need = levels.FirstOrDefault(l => l["lv"].GetValue<long>() == lv)) != null && exp >= need["exp"].GetValue<long>())
+            {
+                exp -= need["exp"].GetValue<long>();
+                lv++;
+            }
+            user["lv"] = lv;
+            user["exp"] = exp;
         }
 
         /// <summary>
