@@ -155,8 +155,9 @@ namespace Hunter.Tests
                 Assert.True(game.Host.RunUntil(() => game.Text("Canvas - CombatHud/Background/Image - MapBackground/Text") == "Orc Camp", 30f));
                 Assert.True(game.Host.RunUntil(() => game.Text(Log) == "Gold +600\nEXP +300\n", 30f));
                 Assert.Equal(1, Count(game, "Fight.fightBoss"));
-                // the boss's 600 and the idle fight before it
+                // the boss's 600 and the idle fight before it; its 300 EXP levels the hero up
                 Assert.Equal("6760", game.Text(Hud + "PlayerBar/Txt_Coin"));
+                Assert.Equal("Lv6", game.Text(Hud + "PlayerBar/Txt_Level"));
                 // then the normal fights resume, the boss button back
                 Assert.True(game.Host.RunUntil(() => game.Shows("SceneLayer/CombatUIView/FightBossBtn"), 30f));
             }
