@@ -108,8 +108,8 @@ namespace Hunter.Tests
                 }, 40f));
 
                 Assert.Equal(400 - 50 - 60, orcHp);       // damage, crit, a dodge
-                Assert.Equal(300 - 40 - 50 + 30, heroHp); // two hits, a heal
-                Assert.Equal(100 - 20 + 15, heroMp);      // skill 102 costs 20, then +15
+                Assert.Equal(900 - 40 - 50 + 30, heroHp); // the hero's own HP: two hits, a heal
+                Assert.Equal(300 - 20 + 15, heroMp);      // skill 102 costs 20, then +15
                 Assert.True(goblinDead);
                 Assert.True(shaken);                    // the crit shakes the camera
                 Assert.True(cooling);
@@ -277,7 +277,8 @@ namespace Hunter.Tests
                 game.Click("SceneLayer/CombatUIView/InviteBtn");
                 Assert.Equal("Team EXP bonus: 10%", game.Text(Team + "TipsText"));
                 Assert.Equal("Vera (leader)", game.Text(Member + "0/Name"));
-                Assert.Equal("[Wolves]", game.Text(Member + "1/Society"));
+                // Mira is the account Mira: her guild and level as her own login gives them
+                Assert.Equal(new[] { "[Iron Wolves]", "33级" }, new[] { game.Text(Member + "1/Society"), game.Text(Member + "1/Level") });
                 Assert.False(game.Shows(Member + "0/KickBtn"));
 
                 game.Click(Member + "1/KickBtn");
