@@ -228,6 +228,13 @@ namespace Hunter.Tests
                 Assert.Equal("800840", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
                 game.Click(Scene + "LeftBtn");
                 Assert.Equal("Mira", game.Text(Scene + "PassNameText"));
+
+                // opened again, the scene keeps layer 2 cleared by her
+                game.Click(Tabs + "Btn_Manor");
+                game.Click(Tabs + "Btn_Dup");
+                Assert.Equal("Guild Scene - Layer 3", game.Text(Scene + "TitleText"));
+                game.Click(Scene + "LeftBtn");
+                Assert.Equal("Mira", game.Text(Scene + "PassNameText"));
             }
         }
 
