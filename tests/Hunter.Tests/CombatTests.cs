@@ -197,6 +197,17 @@ namespace Hunter.Tests
                 Assert.Equal("Victory", game.Text("DialogLayer/AbattoirEndDialog/Title"));
                 Assert.Equal("1230", game.Text("DialogLayer/AbattoirEndDialog/PointText"));
                 Assert.Equal(1, Count(game, "Abattoir.getFight"));
+
+                // the arena opened again keeps the fight's score and rank
+                game.Click("DialogLayer/AbattoirEndDialog/BackClick");
+                game.Click(Hud + "Btn_Adventure");
+                game.Click(Tabs + "Abattoir");
+                game.Click(Arena + "Content/Main/Btn_SignUp");
+                Assert.Equal("Score: 1230", game.Text(Arena + "Content/Team/ScoreText"));
+                game.Click(Arena + "Content/Team/Btn_CreateTeam");
+                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+                game.Click(Arena + "Content/AddMember/Btn_ScoreRank");
+                Assert.Equal("<color=#57F10B>Rank 6</color>", game.Text("DialogLayer/AbattoirRankDlg/UserRank/RankText"));
             }
         }
 
