@@ -347,6 +347,7 @@ namespace Hunter.Tests
                 game.Click(Board + "Tf_ItemList/Prefab_ChallengeItem(Clone)@1/Btn_Challenge");
 
                 Assert.Contains("Arena.battle", game.Servers.Game.Received);
+                Assert.Equal("5100", game.Text(Hud + "PlayerBar/Txt_Coin")); // the win's 100
                 Assert.False(game.Shows("SceneLayer/LeaderboardView"));
                 Assert.True(game.Shows("SceneLayer/CombatUIView/ExitBtn"));
             }

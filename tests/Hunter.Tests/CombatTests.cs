@@ -175,6 +175,8 @@ namespace Hunter.Tests
                 Assert.Equal(1, Count(game, "Endless.mopup"));
                 Assert.Equal("Floor 2", game.Text(Endless + "Txt_Title"));
                 Assert.Contains("total 20", game.Text("DialogLayer/TowerWinDialog/Txt_Endless"));
+                // the offline 480, the first idle fight's 40 and the floor's 100
+                Assert.Equal("5620", game.Text(Hud + "PlayerBar/Txt_Coin"));
             }
         }
 

@@ -201,6 +201,8 @@ namespace Hunter.Tests
 
                 Assert.Equal("25", game.Text(Smelt + "SmeltNumText"));
                 Assert.Equal("Smelting points +25", game.Text(Smelt + "SmeltResult/TextLayer/InfoLabe"));
+                game.Click(Smelt + "ChangeViewButton");
+                Assert.Equal("25", game.Text("SceneLayer/ShopView/ShopPanel(Clone)/TopInfo/NumText"));
             }
         }
 

@@ -44,6 +44,7 @@ namespace Hunter.Tests
                 Assert.Equal("1000", game.Text(Members + "0/ContruBute"));
 
                 game.Click(Tabs + "Btn_Manage");
+                Assert.Equal("450", game.Text(Info + "SingleNowContri")); // the sign-in's 100
                 game.Click(Info + "Btn_ApplySociety");
                 Assert.Equal("Lia", game.Text("DialogLayer/ApplyListView/Grid/ApplyDetail(Clone)@0/NameText"));
                 game.Click("DialogLayer/ApplyListView/Grid/ApplyDetail(Clone)@0/AgreeBtn");
@@ -228,6 +229,20 @@ namespace Hunter.Tests
                 Assert.Equal("800840", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
                 game.Click(Scene + "LeftBtn");
                 Assert.Equal("Mira", game.Text(Scene + "PassNameText"));
+            }
+        }
+
+        [Fact]
+        public void HeldManorPaysItsRewardOutsideTheWar()
+        {
+            using (var game = OpenGuild("vice"))
+            {
+                game.Click(Tabs + "Btn_Manor");
+                game.Click(Guild + "SocietyManorPanel/ScrollGO/SocietyManorItem(Clone)@0");
+                game.Click("DialogLayer/ManorDetailDialog/UseBtn");
+                // Iron Wolves hold the manor: 500 gold and 100 EXP
+                Assert.Equal("×500", game.Text("DialogLayer/GetItemDialog/ItemListPanel/GetItemIcon(Clone)/Text"));
+                Assert.Equal("800500", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
             }
         }
 

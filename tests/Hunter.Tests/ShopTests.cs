@@ -43,6 +43,7 @@ namespace Hunter.Tests
                 game.Click(Dialog + "GetItemDialog/OKBtn");
                 game.Click(Panel + "ShopPanel(Clone)/RefreshBtn");
                 Assert.Equal("1/2", game.Text(Panel + "ShopPanel(Clone)/RefreshInfo/Text/Num"));
+                Assert.Equal("130", game.Text(Hud + "PlayerBar/Txt_Diamond")); // the refresh's 20
                 Assert.Equal("Offering", game.Text(goods + "/Icon/Name"));
             }
         }
@@ -68,6 +69,10 @@ namespace Hunter.Tests
                 game.Click(Dialog + "ShopChestAwardDialog/AwardBtn");
                 game.Click(chests + "RightOneBtn");
                 Assert.Equal("30", game.Text(chests + "RightOneText"));
+                game.Click(Dialog + "ShopChestAwardDialog/AwardBtn");
+                game.Click(chests + "RightOneBtn");
+                // the gold bought for 10 and the paid draw's 30
+                Assert.Equal("160", game.Text(Hud + "PlayerBar/Txt_Diamond"));
             }
         }
 
