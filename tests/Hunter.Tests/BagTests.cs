@@ -10,11 +10,12 @@ namespace Hunter.Tests
         private const string Items = Bag + "Grid/PackageItem(Clone)@";
         private const string Tips = "DialogLayer/PropsView/";
 
-        /// <summary>Logged in as the hero (level 5) with the bag open; the bag sorts by quality, then type.</summary>
-        private static GameSession OpenBag()
+        /// <summary>Logged in as the hero (level 5, or the account of that password) with the bag open; the bag sorts by
+        /// quality, then type.</summary>
+        private static GameSession OpenBag(string password = "secret")
         {
             var game = new GameSession();
-            game.LogIn("hero", "secret", 1);
+            game.LogIn("hero", password, 1);
             Assert.True(game.WaitForMainScreen());
             game.Click("HUDLayer/HUDLayer/Bottom/PakageBtn");
             return game;
@@ -135,6 +136,19 @@ namespace Hunter.Tests
                 game.Click(weapon + "btns/Package/equip_Btn");
                 Assert.Contains("Equip.fitup", game.Servers.Game.Received);
                 Assert.Equal("+2", game.Text("SceneLayer/AttributeView/helmet/EquipInfo/PlusText"));
+            }
+        }
+
+        [Fact]
+        public void EachGemSlotOfAPurpleCloakReadsItsOwnNumber()
+        {
+            using (var game = OpenBag("master"))
+            {
+                game.Click(Items + "0/Slot");
+                const string inlay = Tips + "WeaponTips/InlayList/inlay";
+                Assert.Equal("Gem slot 2: empty", game.Text(inlay + "1/EffectText"));
+                Assert.Equal("Gem slot 3: empty", game.Text(inlay + "2/EffectText"));
+                Assert.False(game.Shows(inlay + "3"));
             }
         }
     }
