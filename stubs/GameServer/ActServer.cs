@@ -321,18 +321,25 @@ namespace GameServer
             return answer.ToJsonString(sWrite);
         }
 
+        // the level table (conf/role_exp.json), read once
+        private JsonArray mLevels;
+
         /// <summary>
         /// The kept user's level as its EXP allows: each level's EXP (conf/role_exp.json) is spent on the next level, as
         /// the real server counts it; a level the table doesn't name stays.
         /// </summary>
         private void LevelUp(JsonObject user)
         {
-            string table = mConf == null ? null : Path.Combine(mConf, "role_exp.json");
-            if (table == null || !File.Exists(table))
+            if (mLevels == null)
             {
-                return;
+                string table = mConf == null ? null : Path.Combine(mConf, "role_exp.json");
+                if (table == null || !File.Exists(table))
+                {
+                    return;
+                }
+                mLevels = JsonNode.Parse(File.ReadAllText(table)).AsArray();
             }
-            JsonArray levels = JsonNode.Parse(File.ReadAllText(table)).AsArray();
+            JsonArray levels = mLevels;
             long lv = user["lv"].GetValue<long>(), exp = user["exp"].GetValue<long>();
             JsonNode need;
             while ((need = levels.FirstOrDefault(l => l["lv"].GetValue<long>() == lv)) != null && exp >= need["exp"].GetValue<long>())

@@ -3,11 +3,11 @@
 // shows its tab buttons as two groups (SocietyBtns/CreateSocietyBtns and SocietyBtns/HasSocietyBtns) and hides
 // all its other direct children but one as panels, so each field's object sits in the group or panel it belongs to.
 // EquipmentDialog's grid sits in a scroll view (the dialog sizes Tf_Grid.parent.parent). LoginView's server lists, the
-// chosen group's text and the last-login button sit in the server panel (ChooseSeverPanel) that LoginController opens and closes. SenceCopyView's
-// fields sit in the three states its Awake names (Content/Sence, Team, Member). InputDialog's text is the text child
-// (Text) of its input field (InputText.transform.parent holds the InputField). PropsView's button groups
-// hold the buttons that its callers tell apart by name. The leaderboard's total list (its pages) and rewards sit in
-// their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them;
+// chosen group's text and the last-login button sit in the server panel (ChooseSeverPanel) that LoginController opens
+// and closes. SenceCopyView's fields sit in the three states its Awake names (Content/Sence, Team, Member).
+// InputDialog's text is the text child (Text) of its input field (InputText.transform.parent holds the InputField).
+// PropsView's button groups hold the buttons that its callers tell apart by name. The leaderboard's total list (its
+// pages) and rewards sit in their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so hiding the bar hides them;
 // AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember), and each
 // AbattoirMemberView's in the two its Init shows one at a time (HasMember, AddMember). Beyond where
 // objects sit, a prefab holds what the editor set:
@@ -364,8 +364,9 @@ namespace UnityEngine
 
         /// <summary>"Component type.field" of objects that the prefab holds inactive, and "Component type:path" of parts that
         /// its code finds by path: what the code only turns on (the HUD's red-bag button in red-bag time, its offer button for
-        /// an offer, the combat screen's guild buff in a guild fight, LoginView's server panel and its Tencent sign-in buttons, PackageItem's limited-time
-        /// badge, PropsView's panel of the item's type, its expired stamp and its gem slots); SocietyListDetail shows its join and
+        /// an offer, the combat screen's guild buff in a guild fight, LoginView's server panel and its Tencent sign-in
+        /// buttons, PackageItem's limited-time badge, PropsView's panel of the item's type, its expired stamp and its gem
+        /// slots); SocietyListDetail shows its join and
         /// applied buttons only where its code turns them on (an approval guild not yet applied to shows Apply alone);
         /// SocietyInfoView's choice lists open when touched; ManorTeamMember's and AbattoirMemberView's leader icon and kick
         /// button show only on the leader and, for the leader, on the others.</summary>
