@@ -8,8 +8,8 @@
 // InputDialog's text is the text child (Text) of its input field (InputText.transform.parent holds the InputField).
 // PropsView's button groups hold the buttons that its callers tell apart by name. The leaderboard's total list (its
 // pages) and rewards sit in their tabs' panels. The HUD's player texts, exp bar and VIP sit in its player bar, so
-// hiding the bar hides them; AbattoirView's fields sit in the three states its Awake names (Content/Main, Team, AddMember), and each
-// AbattoirMemberView's in the two its Init shows one at a time (HasMember, AddMember). Beyond where
+// hiding the bar hides them; AbattoirView's fields sit in the three states its Awake names (Content/Main, Team,
+// AddMember), and each AbattoirMemberView's in the two its Init shows one at a time (HasMember, AddMember). Beyond where
 // objects sit, a prefab holds what the editor set:
 // buttons' listeners (persistent calls), tab bars' tabs in order, tip items, serialized values.
 using System;
