@@ -159,7 +159,7 @@ namespace Galletor.Hunter.Controller.Activity
         }
         public void CheckBigDiscountBtnOpen()
         {
-            bool isOpen = true;
+            bool isOpen = false;
             List<DiscountsVO> diVo = Singleton<StaticHttpData>.Instance.GetAllDiscounts();
             foreach (DiscountsVO vo in diVo)
             {
@@ -167,7 +167,7 @@ namespace Galletor.Hunter.Controller.Activity
                 if (vo.type == 2 && TimeManager.NowServer >= DateTimeToStamp(DateTime.Parse(vo.start_time)) && TimeManager.NowServer <= DateTimeToStamp(DateTime.Parse(vo.end_time)))
                 {
                     isOpen = true;
-                    continue;
+                    break;
                 }
                 isOpen = false;
             }
