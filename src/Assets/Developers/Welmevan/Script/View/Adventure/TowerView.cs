@@ -234,15 +234,22 @@ namespace Galletor.Hunter.View.Adventure
             //奖励
             str += string.Format(LanguageSystem.Instance.getText("TowerView", "jy"), _towerVO.TowerConfig.exp);
             str += string.Format(LanguageSystem.Instance.getText("TowerView", "jb"), _towerVO.TowerConfig.gold);
-            string[] itemInfo = _towerVO.TowerConfig.item.Split('_');
-            ItemVO item = StaticHttpData.Instance.GetItem(int.Parse(itemInfo[0]));
-            if (itemInfo.Length == 3)
+            foreach (string ss in _towerVO.TowerConfig.item.Split(';'))
             {
-                str += string.Format(LanguageSystem.Instance.getText("TowerView", "hdwp"), qualityColor[item.quality], item.name, itemInfo[2]);
-            }
-            else
-            {
-                str += string.Format(LanguageSystem.Instance.getText("TowerView", "hdwpc"), qualityColor[item.quality], item.name, itemInfo[1]);
+                if (ss.Trim().Length == 0)
+                {
+                    break;
+                }
+                string[] itemInfo = ss.Split('_');
+                ItemVO item = StaticHttpData.Instance.GetItem(int.Parse(itemInfo[0]));
+                if (itemInfo.Length == 3)
+                {
+                    str += string.Format(LanguageSystem.Instance.getText("TowerView", "hdwp"), qualityColor[item.quality], item.name, itemInfo[2]);
+                }
+                else
+                {
+                    str += string.Format(LanguageSystem.Instance.getText("TowerView", "hdwpc"), qualityColor[item.quality], item.name, itemInfo[1]);
+                }
             }
             str += "\n";
 
