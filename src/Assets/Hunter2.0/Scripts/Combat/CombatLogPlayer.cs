@@ -198,7 +198,7 @@ namespace Galletor.Hunter.Combat
                     {
                         yield return new WaitForSeconds(0.5f);
                     }
-                    while (_attackLocks.Keys.Count > 1)
+                    while (_attackLocks.Keys.Count > 1 || _attackLocks.ContainsKey(fromId) || _defendLocks.ContainsKey(fromId))
                     {
                         MLogger.Log("_attackLocks.Keys.Count: " + _attackLocks.Keys.Count + ",fromId=" + fromId);
                         yield return new WaitForSeconds(1f);
