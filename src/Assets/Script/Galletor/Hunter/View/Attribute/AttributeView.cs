@@ -1537,6 +1537,7 @@ namespace Galletor.Hunter.View.Attribute
             if (godHeadInfo == null)
             {
                 MLogger.LogError("ShowGodHead Is Null");
+                return;
             }
             if (godheadList == null)
             {
