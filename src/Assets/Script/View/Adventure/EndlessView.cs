@@ -330,9 +330,15 @@ namespace Galletor.Hunter.View.Adventure
         /// </summary>
         private void PassCurFloor()
         {
-            EndlessConfig config = StaticHttpData.Instance.GetEndless(_endlessVO.currFloor - 1);
+            bool cleared = _endlessVO.currFloor < 0;
+            int passedFloor = cleared ? StaticHttpData.Instance.GetAllEndlessList().Count : _endlessVO.currFloor - 1;
+            EndlessConfig config = StaticHttpData.Instance.GetEndless(passedFloor);
             _totalExp += config.exp;
             _totalGold += config.gold;
+            if (cleared)
+            {
+                return;
+            }
             SetEndlessInfo();
         }
         /// <summary>
