@@ -126,6 +126,7 @@ namespace T2PChat
             {
                 if (mHeartbeatRequestCounter > 1)
                 {
+                    mPacketProcessor.Disconnect();
                     Connect();
                 }
                 else
