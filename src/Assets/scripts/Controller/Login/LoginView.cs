@@ -243,6 +243,12 @@ namespace Galletor.Hunter.View.Login
             }
         }
 
+        protected override void OnDestroy()
+        {
+            mModel.CurrentServerChanged -= update;
+            base.OnDestroy();
+        }
+
         private void update()
         {
             if (mModel.CurrentServer == null)
