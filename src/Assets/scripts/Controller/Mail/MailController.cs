@@ -43,6 +43,7 @@ namespace Galletor.Hunter.Controller.Mail
                (ret)=>{
                     MailList = ret.data["mailList"].GetType<MailVo[]>().ToList();
                     SortMail();
+                    AddBackMask(View.transform);
                     SetMailList();   
                 });
         }
@@ -106,7 +107,6 @@ namespace Galletor.Hunter.Controller.Mail
 
         private void SetMailList()
         {
-            AddBackMask(View.transform);
             //header
             Text num = View.transform.Find("MainPanel/TopTips/NumInfo/NumText").GetComponent<Text>();
             num.text = MailList.Count + "/20";
