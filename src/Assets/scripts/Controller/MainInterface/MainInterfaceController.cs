@@ -67,12 +67,6 @@ namespace Galletor.Hunter.Controller.MainInterface
             {
                 return;
             }
-            if (View.IsHorn)
-            {
-                SendHornMsg(msg);
-                View.Input_Chat.text = string.Empty;
-                return;
-            }
             var size = 0;
             while (true)
             {
@@ -84,6 +78,12 @@ namespace Galletor.Hunter.Controller.MainInterface
                     msg = msg.Replace(temp, "*");
                 }
                 else break;
+            }
+            if (View.IsHorn)
+            {
+                SendHornMsg(msg);
+                View.Input_Chat.text = string.Empty;
+                return;
             }
             switch (View.CurChannel)
             {
@@ -123,6 +123,7 @@ namespace Galletor.Hunter.Controller.MainInterface
                     ChatManager.Instance.SendVoiceMsg(View.CurChannel, url, filename, len, Singleton<UserModel>.Instance.SocietyId.ToString());
                     break;
                 case ChatChannel.Whisper:
+                    if (View.CurChoosePri == null) return;
                     ChatManager.Instance.SendPrivateVoiceMsg(View.CurChoosePri[0], url, filename, len);
                     break;
             }
