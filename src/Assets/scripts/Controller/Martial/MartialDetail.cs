@@ -204,6 +204,11 @@ namespace Galletor.Hunter.Controller.Martial
                 }
                 else
                 {
+                    if (pointNum < maxPoint)
+                    {
+                        pointNum++;
+                        MartialController.Instance.skill_point++;
+                    }
                     t.Stop();
                     LastPointText.text = "" + pointNum + Singleton<LanguageSystem>.Instance.getText("MartialDetail", "dsym");
                     LastPointText.color = Color.green;
@@ -345,6 +350,7 @@ namespace Galletor.Hunter.Controller.Martial
 
             if (ChooseSkillVo.next_id != 0)
             {
+                UseInfo.gameObject.SetActive(true);
                 int needItemNum = int.Parse(aa[1]);
                 ItemVO itemVO = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(aa[0]));
                 int bringItemNum = Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(aa[0]), true);
