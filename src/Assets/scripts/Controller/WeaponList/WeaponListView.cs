@@ -122,7 +122,7 @@ namespace Galletor.Hunter.Controller.WeaponList
             // 最多显示10个
             var maxIndex = showList.Count + showDictionary.Count;
             maxIndex = showIndex + 10 < maxIndex ? showIndex + 10 : maxIndex;
-            for (int i = showIndex; i < maxIndex; i++)
+            for (int i = Math.Min(showIndex, PackageGameObjects.Count); i < maxIndex; i++)
             {
                 Debug.Log("showindex:" + showIndex + ",maxIndex:" + maxIndex);
                 if (PackageGameObjects.Count <= i) 
@@ -158,7 +158,7 @@ namespace Galletor.Hunter.Controller.WeaponList
             // 剩下需要下线
             for (int i = 0; i < showIndex; i++)
             {
-                if (PackageGameObjects.Count >= i && PackageGameObjects[i] != null)
+                if (PackageGameObjects.Count > i && PackageGameObjects[i] != null)
                 {
                     PackageGameObjects[i].transform.GetChild(0).gameObject.SetActive(false);
                 }
