@@ -131,6 +131,7 @@ namespace Galletor.Hunter.View.Activity
             switch (info.status)
             {
                 case 0:
+                    if (string.IsNullOrEmpty(info.item)) break;
                     PackageInfoVO Item = new PackageInfoVO();
                     Item.itemId = int.Parse(itemnum[0]);
                     Item.num = int.Parse(itemnum[1]);
