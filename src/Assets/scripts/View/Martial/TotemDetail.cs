@@ -251,6 +251,8 @@ namespace Galletor.Hunter.View.Martial
 
             if (ChooseSkillVo.next_id != 0)
             {
+                UseInfo.gameObject.SetActive(true);
+                Toggle_AutoBuy.gameObject.SetActive(true);
                 int needNumber = int.Parse(num[1]);
                 ItemVO itemVo = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(num[0]));
                 int HaveItem = Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(num[0]));
