@@ -28,6 +28,10 @@ namespace Galletor.Hunter.View.Shop
             ChatManager.Instance.UpdateWeekGifts -= Init1;
             ChatManager.Instance.UpdateWeekGifts += Init1;            
         }
+        private void OnDestroy()
+        {
+            ChatManager.Instance.UpdateWeekGifts -= Init1;
+        }
         public override void Init()
         {
             _cachedTf.Find("TopTips/Text").GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getText("shop", "weekgiftrefresh");
