@@ -136,7 +136,7 @@ namespace Galletor.Hunter.View.Society
         /// </summary>
         private void SetGoldContributeBar()
         {
-            float schedule = (float)(Info.contribution_gold / lvUpInfo.gold);
+            float schedule = (float)Info.contribution_gold / (float)lvUpInfo.gold;
             if (schedule > 1)
             {
                 schedule = 1;
@@ -330,7 +330,7 @@ namespace Galletor.Hunter.View.Society
         private void SetButton()
         {
             long selfuid = int.Parse(Singleton<UserModel>.Instance.Uid);
-            bool bJob = (Info.leader != selfuid) && (Info.vice_leader != selfuid) && Info.deacon.Contains(selfuid);
+            bool bJob = (Info.leader != selfuid) && (Info.vice_leader != selfuid) && !Info.deacon.Contains(selfuid);
             if (bJob)
             {
                 Btn_ApplySociety.interactable = false;
