@@ -42,7 +42,7 @@ namespace Galletor.Hunter.View.Society
 
         private SocietyVO _societyInfo;
         private GuildBossVO[] _bossInfo;
-        private JsonData[] _passUserInfos;
+        private JsonData[] _passUserInfos = new JsonData[0];
         private int _currentLayer = 0;
         private int _levelNow = 0;
         private bool _fromLeft = false;
