@@ -20,6 +20,8 @@ namespace Galletor.Hunter.View.Attribute
 
         private Action callback;
 
+        private bool _mouseUp;
+
         private const string _manPath = "Models/Units/man/man";
         private string _womanPath = "Models/Units/man/woman";
 
@@ -56,10 +58,19 @@ namespace Galletor.Hunter.View.Attribute
             this.callback = ShowUserInfo;
         }
 
-        void FixedUpdate()
+        void Update()
         {
             if (Input.GetMouseButtonUp(0))
             {
+                _mouseUp = true;
+            }
+        }
+
+        void FixedUpdate()
+        {
+            if (_mouseUp)
+            {
+                _mouseUp = false;
                 var ray = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
                 RaycastHit hit;
 
