@@ -266,7 +266,15 @@ namespace T2PChat.SimpleChat
                     Debug.Log("发送了吗");
                     if (message.Content.StartsWith("~")) 
                         break;
-                    OnWeekUpdate(chatMsg);
+                    OnWeekUpdate(new ChatMessage
+                    {
+                        Type = message.MessageType,
+                        SenderId = message.FromUserId,
+                        SenderName = message.FromUserName,
+                        ReceiverName = message.ToUserName,
+                        Content = message.Content,
+                        Time = DateTime.Now
+                    });
                     break;
 
                 default:
@@ -512,7 +520,15 @@ namespace T2PChat.SimpleChat
                     MonoBehaviour.print("发送了吗");
                     if (message.Content.StartsWith("~"))
                         break;
-                    OnWeekUpdate(chatMsg);
+                    OnWeekUpdate(new ChatMessage
+                    {
+                        Type = message.MessageType,
+                        SenderId = message.FromUserId,
+                        SenderName = message.FromUserName,
+                        ReceiverName = message.ToUserName,
+                        Content = content,
+                        Time = DateTime.Now
+                    });
                     break;
 
                 default:
