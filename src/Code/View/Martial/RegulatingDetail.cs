@@ -128,7 +128,7 @@ namespace Galletor.Hunter.View.Martial
             var acupointArr = new List<int>();
             foreach (var acupointStr in acupointStrArr)
             {
-                if (int.Parse(acupointStr) < _nextAcupoint)
+                if (_nextAcupoint == 0 || int.Parse(acupointStr) < _nextAcupoint)
                 {
                     acupointArr.Add(int.Parse(acupointStr));
                 }
@@ -386,7 +386,10 @@ namespace Galletor.Hunter.View.Martial
             else
             {
                 _nextAcupoint = nextId;
-                RegulatingPont.transform.Find(PointGOStr + "/" + _nextAcupoint).GetComponent<AcupointView>().SetState(2);
+                if (_nextAcupoint != 0)
+                {
+                    RegulatingPont.transform.Find("Star_" + _currentMeridian + "/" + _nextAcupoint).GetComponent<AcupointView>().SetState(2);
+                }
             }
             SetPrice();
         }
