@@ -617,6 +617,7 @@ namespace Galletor.Hunter.Framework.Dialog
 		{
 			if (_curDialog != null) {
 				_dialogs.Add (_curDialog);
+				_curDialog = null;
 			}
 			var all = _dialogs.ToArray ();
 			_dialogs.Clear ();
