@@ -92,7 +92,8 @@ namespace Galletor.Hunter.Framework.UI
             {
                 rectTrans.sizeDelta = Vector2.zero;
             }
-            obj.name = obj.name.TrimEnd("(Clone)".ToCharArray());
+            if (obj.name.EndsWith("(Clone)", StringComparison.Ordinal))
+                obj.name = obj.name.Substring(0, obj.name.Length - "(Clone)".Length);
             UILayer layer = new UILayer(obj);
             UISystem.Instance.AddLayer(layer);
             return layer;
