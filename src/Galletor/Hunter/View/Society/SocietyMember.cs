@@ -270,6 +270,9 @@ namespace Galletor.Hunter.View.Society
                 if (UserInfo.uid == SocietyInfo.vice_leader.ToString() && tmpOfficeChange == 2)
                 {
                     SocietyInfo.vice_leader = 0;
+                    var dlist = SocietyInfo.deacon.ToList();
+                    dlist.Add(int.Parse(UserInfo.uid));
+                    SocietyInfo.deacon = dlist.ToArray();
                 }
                 else if (SocietyInfo.deacon.Contains(int.Parse(UserInfo.uid)))
                 {
