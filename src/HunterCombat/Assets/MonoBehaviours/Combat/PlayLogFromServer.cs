@@ -12,6 +12,7 @@ namespace Galletor.Hunter.Combat
     public class PlayLogFromServer : MonoBehaviour
     {
         private CombatLogPlayer mPlayer;
+        private int mRequestId;
 
         protected void Awake()
         {
@@ -20,14 +21,16 @@ namespace Galletor.Hunter.Combat
 
         protected void OnEnable()
         {
+            var id = ++mRequestId;
             var param = new WWWForm();
             param.AddField("pvc", UpgradeConfig.AppVersion);
 
             //获取战斗log
             var req = new HttpRequest(Framework.Config.Config.HTTPROOT + "?act=Fight.fight") { IsInBackground = true, FilterError = false, Form = param, Callback = (response) => {
+                if (id != mRequestId || !isActiveAndEnabled) { return; }
                 if (response.Status == 1 || response.Data == null)//获取数据失败2秒后尝试再次获取
                 {
-                    M6Main.Instance.DelayExecute(2F, OnEnable);
+                    M6Main.Instance.DelayExecute(2F, () => { if (id == mRequestId && isActiveAndEnabled) { OnEnable(); } });
                     return;
                 }
                 else {
@@ -39,6 +42,7 @@ namespace Galletor.Hunter.Combat
 
         protected void OnDisable()
         {
+            mRequestId++;
             StopAllCoroutines();
         }
 
