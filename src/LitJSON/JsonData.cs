@@ -396,6 +396,7 @@ namespace LitJson
 		public int Add(JsonData value)
 		{
 			this.type = JsonType.Array;
+			this.init();
 			this.inst_list.Add(value);
 			return this.inst_list.Count;
 		}
@@ -419,7 +420,7 @@ namespace LitJson
 			}
 			if (this.type == JsonType.Object)
 			{
-				return (ICollection<JsonData>)this.inst_dict;
+				return this.inst_dict.Values;
 			}
 			throw new JsonException("The JsonData instance has to be initialized first");
 		}
@@ -599,7 +600,7 @@ namespace LitJson
 				{
 					return this.inst_dict.Equals(other.inst_dict);
 				}
-				return this.inst_value.Equals(other.inst_value);
+				return object.Equals(this.inst_value, other.inst_value);
 			}
 		}
 		public ICollection<string> Keys
