@@ -90,15 +90,15 @@ namespace LitJson
 				}
 				else if (ct.Equals(typeof(int)) || ct.Equals(typeof(long)) || ct.Equals(typeof(int)) || ct.Equals(typeof(short)))
 				{
-					obj = (int)jd;
+					obj = ct.Equals(typeof(short)) ? (object)(short)(int)jd : (int)jd;
 				}
 				else if (ct.Equals(typeof(uint)) || ct.Equals(typeof(ushort)) || ct.Equals(typeof(uint)) || ct.Equals(typeof(ulong)))
 				{
-					obj = (uint)((int)jd);
+					obj = ct.Equals(typeof(ushort)) ? (object)(ushort)(int)jd : (uint)((int)jd);
 				}
 				else if (ct.Equals(typeof(double)) || ct.Equals(typeof(float)))
 				{
-					obj = (double)jd;
+					obj = ct.Equals(typeof(float)) ? (object)(float)(double)jd : (double)jd;
 				}
 				else if (ct.Equals(typeof(bool)))
 				{
