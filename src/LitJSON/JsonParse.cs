@@ -211,6 +211,10 @@ namespace LitJson
 					sr.Read();
 					string text = JsonParse.ReadString(sr);
 					int num3 = sr.Peek();
+					for (; num3 != -1 && JsonParse.isBlank(num3); num3 = sr.Peek())
+					{
+						sr.Read();
+					}
 					if (num3 != 58)
 					{
 						JsonParse.error(sr, "ReadObject no : Found");
