@@ -28,10 +28,11 @@ namespace Galletor.Hunter.View.Common
         public void SetValue(long ivalue, bool effect = true, PivotType type = PivotType.Left)
         {
             _type = type;
-            if (effect && ivalue.ToString().Length == _intValue.ToString().Length)
+            DOTween.Kill(this);
+            if (effect && _numTran != null && ivalue.ToString().Length == _intValue.ToString().Length)
             {
                 _effectValue = _intValue;
-                DOTween.To(() => _effectValue, x => { _effectValue = x;SetEqualLengthIntValue(_effectValue.ToString()); }, ivalue, 1);
+                DOTween.To(() => _effectValue, x => { _effectValue = x;SetEqualLengthIntValue(_effectValue.ToString()); }, ivalue, 1).SetTarget(this);
             }
             else
             {

@@ -45,6 +45,18 @@ namespace DG.Tweening
             return count;
         }
 
+        // kills the tweens of the target; complete: first jump them to their end. Returns how many
+        public static int Kill(object targetOrId, bool complete = false)
+        {
+            int count = 0;
+            foreach (Tween t in Find(targetOrId))
+            {
+                t.Kill(complete);
+                count++;
+            }
+            return count;
+        }
+
         internal static T Add<T>(T tween) where T : Tween
         {
             Init();
