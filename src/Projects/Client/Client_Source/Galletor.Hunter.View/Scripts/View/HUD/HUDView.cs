@@ -196,6 +196,8 @@ namespace Galletor.Hunter.View.HUD
 
             GameObject VFX = Instantiate(obj) as GameObject;
 
+            VFX.transform.SetParent(this.transform);
+
             VFX.transform.localScale = Vector3.one;
 
             VFX.transform.localPosition = new Vector3(-30,-10,0);
