@@ -33,7 +33,7 @@ namespace Galletor.Hunter.View.NewHand
         public void Show()
         {
             Pos = transform.localPosition;
-            transform.localRotation = new Quaternion(0, 0, 0, 0);
+            transform.localRotation = Quaternion.identity;
             MoveUp();
         }
     }
