@@ -106,16 +106,16 @@ namespace Galletor.Hunter.View.Activity
 				break;
 			case 3:
 				ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
-				uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,4, new Vector3(1.2f,1.2f,1.2f),16,14,true,false);
+				if (uv != null) uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4,4, new Vector3(1.2f,1.2f,1.2f),16,14,true,false);
 				break;
 			case 4:
 				ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-				uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4,4, new Vector3(1.2f,1.2f,1.2f),16,14,true,false);
+				if (uv != null) uv.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4,4, new Vector3(1.2f,1.2f,1.2f),16,14,true,false);
 
 				break;
 			case 5:
 				ItemIcon.GetComponent<Image>().overrideSprite = Resources.Load("icon/Red", typeof(Sprite)) as Sprite;
-				uv.SetConfig (Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3 (1f, 1f, 1f), 25, 14, true, false);
+				if (uv != null) uv.SetConfig (Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3 (1f, 1f, 1f), 25, 14, true, false);
 				break;
 			}
 
