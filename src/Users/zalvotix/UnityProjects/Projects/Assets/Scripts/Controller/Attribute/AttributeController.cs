@@ -163,6 +163,24 @@ namespace Galletor.Hunter.Controller.Attribute
                 CheckId(data);
                 if (Update)
                 {
+                    if (Mount != null)
+                    {
+                        Mount.attack = Mountattack;
+                        Mount.armor = Mountarmor;
+                        Mount.hp = Mounthp;
+                    }
+                    if (LikeWise != null)
+                    {
+                        LikeWise.attack = Likewiseattack;
+                        LikeWise.armor = Likewisearmor;
+                        LikeWise.hp = Likewisehp;
+                    }
+                    if (Eternal != null)
+                    {
+                        Eternal.attack = Eternalattack;
+                        Eternal.armor = Eternalarmor;
+                        Eternal.hp = Eternalhp;
+                    }
                     if (data.user.mount != 0)
                     {
                         Mount = Singleton<StaticHttpData>.Instance.GetArtifact(data.user.mount);
@@ -239,14 +257,14 @@ namespace Galletor.Hunter.Controller.Attribute
                 Singleton<StaticHttpData>.Instance.GetArtifact(mount).armor = (int)(Mountarmor * (1d + (_data.user.mountEvil * 0.01 + _data.user.mountPlough * 0.02)));
                 Singleton<StaticHttpData>.Instance.GetArtifact(mount).hp = (int)(Mounthp * (1d + (_data.user.mountEvil * 0.01 + _data.user.mountPlough * 0.02)));
             }
-            int likewise = Singleton<UserModel>.Instance.Likewise;
+            int likewise = _data.user.likewise;
             if (likewise != 0)
             {
                 Singleton<StaticHttpData>.Instance.GetArtifact(likewise).attack = (int)(Likewiseattack * (1d + (_data.user.likewiseEvil * 0.01 + _data.user.likewisePlough * 0.02)));
                 Singleton<StaticHttpData>.Instance.GetArtifact(likewise).armor = (int)(Likewisearmor * (1d + (_data.user.likewiseEvil * 0.01 + _data.user.likewisePlough * 0.02)));
                 Singleton<StaticHttpData>.Instance.GetArtifact(likewise).hp = (int)(Likewisehp * (1d + (_data.user.likewiseEvil * 0.01 + _data.user.likewisePlough * 0.02)));
             }
-            int eternal = Singleton<UserModel>.Instance.Eternal;
+            int eternal = _data.user.eternal;
             if (eternal != 0)
             {
                 Singleton<StaticHttpData>.Instance.GetArtifact(eternal).attack = (int)(Eternalattack * (1d + (_data.user.eternalEvil * 0.01 + _data.user.eternalPlough * 0.02)));
