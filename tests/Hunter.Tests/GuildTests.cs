@@ -184,7 +184,7 @@ namespace Hunter.Tests
                 game.Click(Manor + "ScrollGO/SocietyManorItem(Clone)@0");
                 game.Click("DialogLayer/ManorDetailDialog/UseBtn");
                 game.Click(Manor + "TeamListGO/CreateTeamBtn");
-                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+                game.Click("DialogLayer/ManorTeamCreateDialog/Btn_Create");
                 Assert.Equal("Warden", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)/NameText"));
                 game.Click(Manor + "MyTeamGO/StartBattleBtn");
                 Assert.Contains("GulidFight.startMatch", game.Servers.Game.Received);

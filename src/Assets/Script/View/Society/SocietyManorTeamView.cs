@@ -95,7 +95,7 @@ namespace Galletor.Hunter.View.Society
 
         private void CreateTeamClick()
         {
-            AbattoirCreateTeamDlg dlg = ManorCreateTeamDlg.Create();
+            ManorCreateTeamDlg dlg = ManorCreateTeamDlg.Create();
             dlg.Btn_Create.onClick.AddListener(() =>
             {
                 string power = dlg.Input_Power.text.Trim();

@@ -51,10 +51,10 @@ namespace Galletor.Hunter.View.Society
             tf.Find("Content/Input_Pswd/Placeholder").GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getText("SenceCopyTeamItem", "pwdTips");
         }
 
-        public static AbattoirCreateTeamDlg Create()
+        public static ManorCreateTeamDlg Create()
         {
-            var request = MonoView.Create<AbattoirCreateTeamDlg>();
-            AbattoirCreateTeamDlg dlg = request.View;
+            var request = MonoView.Create<ManorCreateTeamDlg>();
+            ManorCreateTeamDlg dlg = request.View;
             return dlg;
         }
     }
