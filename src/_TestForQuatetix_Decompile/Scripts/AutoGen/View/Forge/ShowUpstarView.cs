@@ -113,7 +113,7 @@ namespace Galletor.Hunter.View.Forge
 				IconGO.transform.Find("Plus").GetComponent<Text>().text = string.Format("+{0}", Info.level);
 			}
 			IconGO.transform.Find("Name").GetComponent<Text>().text = Info.ItemVO.name;
-			IconGO.transform.Find("Name").GetComponent<Text>().color = QualityColor[Info.ItemVO.quality];
+			IconGO.transform.Find("Name").GetComponent<Text>().color = QualityColor[Mathf.Min(Info.ItemVO.quality, QualityColor.Length - 1)];
 			if (Info.level >= ForgeController.Instance.nMaxLev)
 			{
 				IconGO.transform.Find("Plus").gameObject.SetActive(value: false);
@@ -343,6 +343,8 @@ namespace Galletor.Hunter.View.Forge
 				ChangeInfo.transform.Find("BattleNum/AfterBattleNum/battleAfter").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.nextPercentage * 0.01))).ToString();
 				ChangeInfo.transform.Find("plusNum/AfterplusNum/plusAfter").GetComponent<Text>().text = ChooseItem.nextPercentage + "%";
 			}
+			materialNum = 0;
+			priceNum = 0;
 			if (itemAd != null)
 			{
 				int chance = itemAd.chance;
@@ -439,7 +441,7 @@ namespace Galletor.Hunter.View.Forge
 				return;
 			}
 			int autoBuy = Toggle_AutoBuy.isOn ? 1 : 0;
-			if (autoBuy == 0)
+			if (autoBuy == 0 && itemAd != null)
 			{
 				int ownedNum = Singleton<PackageModel>.Instance.GetItemNumById(itemAd.items, true);
 				if (ownedNum < materialNum)
