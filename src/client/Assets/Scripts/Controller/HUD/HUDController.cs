@@ -540,6 +540,7 @@ namespace Galletor.Hunter.Controller.HUD
                 if (thirty_day != null && thirty_day.Length > 0)
                 {
                     showGiftIcon = true;
+                    CheckToGift(true);
                     UnityEngine.Debug.Log("CheckToShowGift 每日登陆");
                     return;
                 }
