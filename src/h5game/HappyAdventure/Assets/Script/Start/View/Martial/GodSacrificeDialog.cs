@@ -138,18 +138,19 @@ namespace Galletor.Hunter.View.Martial
             }
             else
             {
-                ItemGO.Init(_chooseList[i], delegate (PackageInfoVO info, object obj2)
+                PackageInfoVO chosen = _chooseList[i];
+                ItemGO.Init(chosen, delegate (PackageInfoVO info, object obj2)
                 {
-                    if (_chooseList[i].itemId == ItemIdEnum.SacrificeItem)
+                    if (chosen.itemId == ItemIdEnum.SacrificeItem)
                     {
                         Exp -= 1000;
                         ItemNum ++;
                     }
                     else
                     {
-                        Exp -= (PackageModel.Instance.GetItemByItemId(_chooseList[i].itemId).ItemVO.quality) * (PackageModel.Instance.GetItemByItemId(_chooseList[i].itemId).ItemVO.level);
+                        Exp -= (PackageModel.Instance.GetItemByItemId(chosen.itemId).ItemVO.quality) * (PackageModel.Instance.GetItemByItemId(chosen.itemId).ItemVO.level);
                     }
-                    this._chooseList.Remove(_chooseList[i]);
+                    this._chooseList.Remove(chosen);
                     ItemGO.InitAddIcon(SetItemClick);
                     this.ShowSacriInfo();
                     this.SetItemClick(obj2);
@@ -304,7 +305,7 @@ namespace Galletor.Hunter.View.Martial
             {
                 str += info.userItemId + "_";
             }
-            return str.Substring(0, str.Length - 1);
+            return str.Length > 0 ? str.Substring(0, str.Length - 1) : str;
         }
 
         private List<PackageInfoVO> GetCanChooseList()
@@ -313,7 +314,8 @@ namespace Galletor.Hunter.View.Martial
             PackageInfoVO itemByItemId = PackageModel.Instance.GetItemByItemId(ItemIdEnum.SacrificeItem);
             if (itemByItemId != null)
             {
-                for (int i = 0; i < itemByItemId.num; i++)
+                int chosenStones = this._chooseList.FindAll(c => c.itemId == ItemIdEnum.SacrificeItem).Count;
+                for (int i = 0; i < itemByItemId.num - chosenStones; i++)
                 {
                     PackageInfoVO item = new PackageInfoVO();
                     item.itemId = ItemIdEnum.SacrificeItem;
