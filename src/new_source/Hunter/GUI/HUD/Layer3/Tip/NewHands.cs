@@ -384,6 +384,8 @@ namespace Galletor.Hunter.View.NewHand
 
                 dlg = GameObject.Find("Canvas/DialogLayer/EquipmentDialog/BackGround");
                 var grid = GameObject.Find("Canvas/DialogLayer/EquipmentDialog/Attr_Choose/ChooseAttr/ScrollRect/Grid");
+                if (grid == null || grid.transform.childCount == 0)
+                    continue;
                 btn = grid.transform.GetChild(0).Find("ChooseBtn").gameObject;
             }
             NewHandsController.Instance.SetMask(dlg);
@@ -576,7 +578,12 @@ namespace Galletor.Hunter.View.NewHand
             while (btn == null)
             {
                 yield return new WaitForSeconds(0.2f);
-                btn = GameObject.Find("Canvas/SceneLayer/ActivityView/ActivityPanel/ButtomPanel").transform.GetChild(0).Find("RightPanel/GetItemBtn").gameObject;
+                var panel = GameObject.Find("Canvas/SceneLayer/ActivityView/ActivityPanel/ButtomPanel");
+                if (panel == null || panel.transform.childCount == 0)
+                    continue;
+                var getBtn = panel.transform.GetChild(0).Find("RightPanel/GetItemBtn");
+                if (getBtn != null)
+                    btn = getBtn.gameObject;
             }
             NewHandsController.Instance.SetMask(btn);
             NewHandsController.Instance.SetPointByGO(btn, false, transform);
@@ -651,7 +658,9 @@ namespace Galletor.Hunter.View.NewHand
             {
                 yield return new WaitForSeconds(0.2f);
                 var Scenelayer = GameObject.Find("Canvas/SceneLayer");
-                btn = Scenelayer.transform.Find("ShopView/ShopPanel/ButtonPanel/TresurePanel(Clone)/RightDiamond/ButtonInfo/OpenOneBtn").gameObject;
+                var openBtn = Scenelayer.transform.Find("ShopView/ShopPanel/ButtonPanel/TresurePanel(Clone)/RightDiamond/ButtonInfo/OpenOneBtn");
+                if (openBtn != null)
+                    btn = openBtn.gameObject;
             }
             NewHandsController.Instance.SetMask(btn);
             NewHandsController.Instance.SetPointByGO(btn, true, transform);
