@@ -977,6 +977,7 @@ namespace Galletor.Hunter.Controller.Forge
             }
             else if (currentBtn == View.Compose_Btn)
             {
+                GemList = PackageModel.Instance.GetItemsByType(ItemType.Gem, 1);
                 List<PackageInfoVO> GemList2 = PackageModel.Instance.GetItemsByType(ItemType.Gem, 2);
                 GemList.AddRange(GemList2);
                 View.Grid.GetComponent<GridLayoutGroup>().spacing = new Vector2(50, 0);
