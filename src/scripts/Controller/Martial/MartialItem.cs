@@ -21,6 +21,8 @@ namespace Galletor.Hunter.Controller.Martial
         {
             Image image = base.transform.Find("Image").GetComponent<Image>();
             DOTween.Complete(image);
+            image.material = null;
+            base.GetComponent<Image>().material = null;
             this.ItemState = state;
             if (Bring != 0)
             {
