@@ -189,7 +189,7 @@ namespace Galletor.Hunter.View.Shop
                 buttonType = PropsController.PropsButton.EquipBuy;
             else
                 buttonType = PropsController.PropsButton.ItemBuy;
-            DialogSystem.Instance.ShowItemTipsDialog(Info, buyItem, buttonType, null, info.price, IconAdd, true);
+            DialogSystem.Instance.ShowItemTipsDialog(Info, buyItem, buttonType, null, info.discount != 0 ? (int)Math.Ceiling(info.price * info.discount * 0.1) : info.price, IconAdd, true);
         }
         void ExcItemClick()
         {
