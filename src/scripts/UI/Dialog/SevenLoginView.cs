@@ -111,6 +111,7 @@ namespace Galletor.Hunter.View.Activity
         {
             //设置list
             LoginAwardVO vo = LoginAward[date];
+            DateNow = date;
             DateTitle.text = LanguageSystem.Instance.getReplaceTxt("activity", "sevenData", LanguageSystem.Instance.getText("common", "num" + date));
             //设置item
             string item = vo.item;
