@@ -135,15 +135,15 @@ namespace Galletor.Hunter.View.Dialog
                             break;
                         case 3:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                            uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(.77f, .77f, .77f), 16, 14, true, false);
+                            if (uieffect != null) uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(.77f, .77f, .77f), 16, 14, true, false);
                             break;
                         case 4:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(.77f, .77f, .77f), 16, 14, true, false);
+                            if (uieffect != null) uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(.77f, .77f, .77f), 16, 14, true, false);
                             break;
                         case 5:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Red", typeof(Sprite)) as Sprite;
-                            uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 4, 4, new Vector3(.77f, .77f, .77f), 25, 14, true, false);
+                            if (uieffect != null) uieffect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 4, 4, new Vector3(.77f, .77f, .77f), 25, 14, true, false);
                             break;
                     }
                 }
