@@ -219,6 +219,7 @@ namespace Galletor.Hunter.View.Package
                     PackageController.Instance.OnSmeltingBtn();
                     break;
             }
+            Singleton<PackageModel>.Instance.PackageDataChanged -= PackageController.Instance.InitPackage;
             Singleton<PackageModel>.Instance.PackageDataChanged += PackageController.Instance.InitPackage;
         }
 
