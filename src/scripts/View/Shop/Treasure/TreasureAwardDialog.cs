@@ -134,16 +134,19 @@ namespace Galletor.Hunter.View.Shop
                     break;
                 case 3:
                     cell.transform.Find("BG").GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple",typeof(Sprite)) as Sprite;
+                    if (ES != null)
                     ES.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16,
                         14, true, false);
                     break;
                 case 4:
                     cell.transform.Find("BG").GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow",typeof(Sprite)) as Sprite;
+                    if (ES != null)
                     ES.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(1.2f, 1.2f, 1.2f), 16,
                         14, true, false);
                     break;
                 case 5:
                     cell.transform.Find("BG").GetComponent<Image>().overrideSprite = Resources.Load("icon/Red",typeof(Sprite)) as Sprite;
+                    if (ES != null)
                     ES.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3(1f, 1f, 1f), 25,
                         14, true, false);
                     break;
