@@ -166,6 +166,7 @@ namespace Galletor.Hunter.View.Shop
                 {
                     _cdTime = (int) ret.data["cd_time"];
                     Setprice();
+                    SetCountDownText();
                 }
 
             });
