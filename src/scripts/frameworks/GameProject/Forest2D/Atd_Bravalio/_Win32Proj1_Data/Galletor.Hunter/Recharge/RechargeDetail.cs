@@ -48,7 +48,7 @@ namespace Galletor.Hunter.View.Recharge
             SetNormalWeekInfo();
 
             GetComponent<Button>().onClick.RemoveAllListeners();
-            GetComponent<Button>().onClick.AddListener(RechargeClick);
+            GetComponent<Button>().onClick.AddListener(() => { RechargeClick(); SetNormalWeekInfo(); });
         }
 
         public void InitMonthCard(RechargeVO info, bool hasBuy)
@@ -142,7 +142,6 @@ namespace Galletor.Hunter.View.Recharge
             }
 
             RechargeModel.Instance.CreateOrder(_rechargeInfo);
-            SetNormalWeekInfo();
         }
 
         private void GetMonthCardDialog()
