@@ -93,6 +93,7 @@ namespace Galletor.Hunter.View.Forge
             attr = new Dictionary<int, string>();
             if (equipInfo.attribute != null)
             {
+                kk.gameObject.SetActive(true);
                 if (equipInfo.attribute.hp != null)
                 {
                     kk.transform.GetChild(num).gameObject.SetActive(true);
@@ -401,6 +402,10 @@ namespace Galletor.Hunter.View.Forge
                 for (int i = 0; i < num; i++)
                 {
                     kk.transform.GetChild(i).GetComponent<Toggle>().interactable = true;
+                    if (kk.transform.GetChild(i).GetComponent<Toggle>().isOn)
+                    {
+                        number += 1;
+                    }
 
                 }
 
@@ -494,22 +499,25 @@ namespace Galletor.Hunter.View.Forge
                 transform.Find("Info/Top/Line1").gameObject.SetActive(false);
 
             }
-            Debug.Log("数据输出到底为多少" + _randomInfo.item_id);
-            ItemVO sss = StaticHttpData.Instance.GetItem(_randomInfo.item_id);
-            int num = PackageModel.Instance.GetItemNumById(_randomInfo.item_id, true);
-            marterial.text = sss.name;
-            string buffNum;
-            if (num >= _randomInfo.item_num)
+            if (_randomInfo != null)
             {
-                buffNum = "#57F10B";
+                Debug.Log("数据输出到底为多少" + _randomInfo.item_id);
+                ItemVO sss = StaticHttpData.Instance.GetItem(_randomInfo.item_id);
+                int num = PackageModel.Instance.GetItemNumById(_randomInfo.item_id, true);
+                marterial.text = sss.name;
+                string buffNum;
+                if (num >= _randomInfo.item_num)
+                {
+                    buffNum = "#57F10B";
+                }
+                else
+                {
+                    buffNum = "#E41401";
+                }
+                marterialNum.text = string.Format("<color={0}>{1}/{2}</color>", buffNum, num, _randomInfo.item_num);
+                goldNum.text = _randomInfo.gold.ToString();
+                SetStroneInfo(Strone, sss, _randomInfo.item_num);
             }
-            else
-            {
-                buffNum = "#E41401";
-            }
-            marterialNum.text = string.Format("<color={0}>{1}/{2}</color>", buffNum, num, _randomInfo.item_num);
-            goldNum.text = _randomInfo.gold.ToString();
-            SetStroneInfo(Strone, sss, _randomInfo.item_num);
 
             SetBeforeAttrInfo(equipInfo);
             SetAfterAtteInfo();
@@ -541,17 +549,17 @@ namespace Galletor.Hunter.View.Forge
             }
 
 
-            int num2 = PackageModel.Instance.GetItemNumById(_randomInfo.item_id, true);
+            int num2 = _randomInfo == null ? 0 : PackageModel.Instance.GetItemNumById(_randomInfo.item_id, true);
             int nyBuy = Toggle_AutoBuy.isOn ? 1 : 0;
 
-            if (nyBuy == 0 && num2 < _randomInfo.item_num)
+            if (nyBuy == 0 && _randomInfo != null && num2 < _randomInfo.item_num)
             {
                 DialogSystem.Instance.ShowTipsDialog(LanguageSystem.Instance.getText("SophisticationView", "djbz"), 300);
                 return;
             }
 
             //钱不够
-            if (UserModel.Instance.Gold < _randomInfo.gold)
+            if (_randomInfo != null && UserModel.Instance.Gold < _randomInfo.gold)
             {
                 DialogSystem.Instance.ShowAffirmDialog(LanguageSystem.Instance.getText("SophisticationView", "dscj"), LanguageSystem.Instance.getText("SophisticationView", "jbbz"),
                     () =>
