@@ -172,13 +172,13 @@ namespace Galletor.Hunter.View.Dialog
                             break;
                         case 3:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
                         case 4:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
                         case 5:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Red", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3(0.58f, 0.58f, 0.58f), 25, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3(0.58f, 0.58f, 0.58f), 25, 14, true, false); break;
                     }
 
                     if (ItemList[i].level > 0)
@@ -231,13 +231,13 @@ namespace Galletor.Hunter.View.Dialog
                             break;
                         case 3:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Purple", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/zsfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
                         case 4:
                             go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Yellow", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/csfix"), 4, 4, new Vector3(0.77F, 0.77F, 0.77F), 16, 14, true, false); break;
                         case 5:
                         go.GetComponent<Image>().overrideSprite = Resources.Load("icon/Red", typeof(Sprite)) as Sprite;
-                            effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3(0.58f, 0.58f, 0.58f), 25, 14, true, false); break;
+                            if (effect != null) effect.SetConfig(Resources.Load<Texture2D>("VFX/Textures/equipcsf"), 5, 5, new Vector3(0.58f, 0.58f, 0.58f), 25, 14, true, false); break;
                     }
                 go.transform.Find("Text").GetComponent<Text>().color= QualityColor[ItemList[i].ItemVO.quality];
 
