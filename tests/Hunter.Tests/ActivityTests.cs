@@ -49,6 +49,8 @@ namespace Hunter.Tests
                 Assert.True(game.Shows(Activity + "RedBagBtn"));
                 Assert.True(game.Shows(Activity + "SevenLogin"));
                 Assert.True(game.Shows(Activity + "ArtifactReturnBtn"));
+                // a big discount runs (the Forge Chest), listed before an offer of another type
+                Assert.True(game.Shows(Activity + "BigDiscountBtn"));
 
                 game.Click(Activity + "AllServerRebateBtn");
                 Assert.StartsWith("Ends in 1 days 1 hours 0 minutes", game.Text(Rebate + "RuleText"));
