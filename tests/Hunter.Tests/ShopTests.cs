@@ -111,6 +111,8 @@ namespace Hunter.Tests
                 game.Settle();
                 Assert.Equal(new[] { "Order.create", "Order.get" }, game.Servers.Spp.Received.FindAll(act => act.StartsWith("Order.")));
                 Assert.Equal("Recharge failed.", game.Text(Dialog + "ConfirmDialog/txt_content"));
+                // the touched offer keeps its own labels
+                Assert.Equal("Get diamonds (double on first purchase)", game.Text(offers + "/InfoText"));
 
                 game.Click(Hud + "FirstRechargeBtn");
                 Assert.Equal("+5 Iron Sword", game.Text(Dialog + "RechargePackageDialog/WeaponItemName"));
