@@ -287,6 +287,30 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void GodSacrificeTakesChosenItemsBackOneByOne()
+        {
+            using (var game = Start("master", "Bottom/MartialBtn"))
+            {
+                const string Dialog = "DialogLayer/GodSacrifactDialog/";
+                const string List = "DialogLayer/WeaponListView/WeaponTips/btns/Close_Btn";
+                const string Offered = "DialogLayer/WeaponListView/WeaponTips/forge_Choose/ChooseForge/ScrollRect/Grid/WeaponDetail(Clone)";
+                game.Click(Martial + "UnderstandBtn");
+                game.Click(Martial + "bottom/GodBody/GodSacrificeGo/GodStoneGO(Clone)/GodStoneImg");
+                game.Click(Dialog + "FullButton");
+
+                // the first Offering goes back, then the cloak in the third slot; each opens the list to choose again
+                game.Click(Dialog + "ItemGrid/0/Effect");
+                Assert.Equal("Offering +0", game.Text(Offered + "@0/0/WeaponName"));
+                Assert.False(game.Shows(Offered + "@1"));
+                game.Click(List);
+                Assert.Equal("40<color=#00ff00>+1015</color>/3000", game.Text(Dialog + "ExpText"));
+                game.Click(Dialog + "ItemGrid/2/Effect");
+                game.Click(List);
+                Assert.Equal("40<color=#00ff00>+1000</color>/3000", game.Text(Dialog + "ExpText"));
+            }
+        }
+
+        [Fact]
         public void MeridiansOpenAtLevelTwelveAndLightTheNextAcupoint()
         {
             using (var game = Start("secret", "Bottom/MartialBtn"))
