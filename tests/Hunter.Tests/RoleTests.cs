@@ -264,6 +264,22 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void SkillCostShowsAgainAfterALastLevelSkillWasViewed()
+        {
+            using (var game = Start("secret", "Bottom/MartialBtn"))
+            {
+                const string Detail = Martial + "bottom/MartialDetail/";
+                game.Click(Detail + "BringSkillList/1");
+                Assert.Equal("Whirlwind", game.Text(Detail + "martialState/TopInfo/martialName"));
+                Assert.False(game.Shows(Detail + "UseInfo"));
+
+                game.Click(Detail + "BringSkillList/0");
+                Assert.Equal("Enhance Stone\t<color=#57F10B>20/1</color>", game.Text(Detail + "UseInfo/material/materialText"));
+                Assert.Equal("<color=#FF7800>100</color>", game.Text(Detail + "UseInfo/price/priceText"));
+            }
+        }
+
+        [Fact]
         public void GodSacrificeFeedsOfferingsAndPurpleEquipmentToTheAltar()
         {
             using (var game = Start("master", "Bottom/MartialBtn"))
