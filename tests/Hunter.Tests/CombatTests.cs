@@ -158,6 +158,26 @@ namespace Hunter.Tests
         }
 
         [Fact]
+        public void EndlessLastFloorWonShowsAllClearedAndNormalFightsResume()
+        {
+            using (var game = Start("veteran"))
+            {
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "Endless");
+                int mains = Count(game, "Endless.main");
+                game.Click(Endless + "Btn_Fight");
+                // the win asks the floors again: all are cleared
+                Assert.Equal("<color=#E30BFD></color>\n20级 Vera", BarIn(game, "Endless Trial 2", "p_60008", () => Count(game, "Endless.main") > mains));
+                int fights = Count(game, "Fight.fight");
+                Assert.True(game.Host.RunUntil(() => Count(game, "Fight.fight") > fights, 10f));
+
+                game.Click(Hud + "Btn_Fuben");
+                game.Click(Tabs + "Endless");
+                Assert.Equal("All floors cleared", game.Text(Endless + "Txt_Bottom"));
+            }
+        }
+
+        [Fact]
         public void EndlessResetsToTheFirstFloorAndMopsUpClearedFloors()
         {
             using (var game = Start("veteran"))
