@@ -240,7 +240,7 @@ namespace Galletor.Hunter.View.Adventure
 			_model.GetMopUp(() => {
 				_model.RequestMain( () => {
 					SetData(EndlessModel.Instance._endlessVO);
-                    DialogSystem.Instance.Show(TowerWinDialog.Create(StaticHttpData.Instance.GetEndless(_endlessVO.currFloor - 1)));
+                    DialogSystem.Instance.Show(TowerWinDialog.Create(StaticHttpData.Instance.GetEndless(_endlessVO.currFloor < 0 ? StaticHttpData.Instance.GetAllEndlessList().Count : _endlessVO.currFloor - 1)));
 				},true);
 			});
 		}
