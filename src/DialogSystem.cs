@@ -594,7 +594,8 @@ namespace Galletor.Hunter.Framework.Dialog
 					(_curDialog.transform as RectTransform).sizeDelta = Vector2.zero;
 				}
 				_curDialog.transform.localPosition = Vector3.zero;
-                _curDialog.name = _curDialog.name.TrimEnd("(Clone)".ToCharArray());
+                if (_curDialog.name.EndsWith("(Clone)", StringComparison.Ordinal))
+                    _curDialog.name = _curDialog.name.Substring(0, _curDialog.name.Length - "(Clone)".Length);
 				dialog.Show ();
 			}
 		}
