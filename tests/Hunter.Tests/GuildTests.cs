@@ -81,6 +81,13 @@ namespace Hunter.Tests
 
                 Assert.Equal("Elder", game.Text(Members + "4/Post"));
                 Assert.Contains("Sociaty.office", game.Servers.Game.Received);
+
+                // the vice leader demoted becomes an elder, as the dialog says
+                game.Click(Members + "1");
+                game.Click(Menu + "LowPostBtn");
+                Assert.Equal("Elder", game.Text("DialogLayer/SocietyOfficeDlg/OfficeAfterTxt"));
+                game.Click("DialogLayer/SocietyOfficeDlg/OKbtn");
+                Assert.Equal("Elder", game.Text(Members + "1/Post"));
             }
             using (var game = OpenGuild("vice"))
             {
