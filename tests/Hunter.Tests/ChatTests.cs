@@ -117,10 +117,11 @@ namespace Hunter.Tests
                 game.Click("HUDLayer/HUDLayer/Btn_Combat");
                 game.Click("SceneLayer/CombatUIView/ChatBtn");
                 game.Click(View + "Toggle_Horn");
-                Send(game, "hear me");
+                // a word of the sensitive list goes out as a star, as on the other channels
+                Send(game, "hear me, admin");
 
-                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Hero:hear me"));
-                Assert.Equal("hear me", game.Text(View + "MsgList/ChatMsgItem(Clone)/Txt_Content"));
+                Assert.True(RunUntil(game, () => game.Text("HUDLayer/HUDLayer/NoticeText") == "Hero:hear me, *"));
+                Assert.Equal("hear me, *", game.Text(View + "MsgList/ChatMsgItem(Clone)/Txt_Content"));
                 Send(game, "again");
                 Assert.Equal("Not enough horns.", game.Text(Confirm));
 
