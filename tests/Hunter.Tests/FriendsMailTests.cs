@@ -109,6 +109,11 @@ namespace Hunter.Tests
                 Assert.Equal("Arena Report", game.Text(Mails + "0/MailName"));
                 Assert.Contains("Mail.getAward", game.Servers.Game.Received);
                 Assert.Equal("6000", game.Text("HUDLayer/HUDLayer/PlayerBar/Txt_Coin"));
+
+                // the box keeps one dark mask behind it however often its list is redrawn; touching it closes the box
+                Assert.False(game.Shows("DialogLayer/MailView/BackMask@1"));
+                game.Click("DialogLayer/MailView/BackMask");
+                Assert.False(game.Shows("DialogLayer/MailView"));
             }
         }
 
