@@ -81,6 +81,13 @@ namespace Hunter.Tests
 
                 Assert.Equal("Elder", game.Text(Members + "4/Post"));
                 Assert.Contains("Sociaty.office", game.Servers.Game.Received);
+
+                // the vice leader demoted becomes an elder, as the dialog says
+                game.Click(Members + "1");
+                game.Click(Menu + "LowPostBtn");
+                Assert.Equal("Elder", game.Text("DialogLayer/SocietyOfficeDlg/OfficeAfterTxt"));
+                game.Click("DialogLayer/SocietyOfficeDlg/OKbtn");
+                Assert.Equal("Elder", game.Text(Members + "1/Post"));
             }
             using (var game = OpenGuild("vice"))
             {
@@ -184,7 +191,7 @@ namespace Hunter.Tests
                 game.Click(Manor + "ScrollGO/SocietyManorItem(Clone)@0");
                 game.Click("DialogLayer/ManorDetailDialog/UseBtn");
                 game.Click(Manor + "TeamListGO/CreateTeamBtn");
-                game.Click("DialogLayer/AbattoirTeamCreateDialog/Btn_Create");
+                game.Click("DialogLayer/ManorTeamCreateDialog/Btn_Create");
                 Assert.Equal("Warden", game.Text(Manor + "MyTeamGO/TeamGrid/ManorTeamMemberDetail(Clone)/NameText"));
                 game.Click(Manor + "MyTeamGO/StartBattleBtn");
                 Assert.Contains("GulidFight.startMatch", game.Servers.Game.Received);
