@@ -75,7 +75,7 @@ public class SelectBar : MonoBehaviour
         if (Prefab_SelectedBg != null && _items[_selectedIndex] != null)
         {
             if (_selectedBg == null)
-                _selectedBg = Instantiate(Prefab_SelectedBg) as GameObject;
+                _selectedBg = Instantiate(Prefab_SelectedBg);
             Debug.Log("_selectedIndex=" + _selectedIndex);
             DisplayUtils.SetParentTo(_selectedBg.transform, _items[_selectedIndex].transform);
             _selectedBg.transform.SetAsFirstSibling();

@@ -12,7 +12,7 @@ public class UIEffectItem : MonoBehaviour
     {
         if (Prefab_Effect == null) return;
         if (_effect == null)
-            _effect = GameObject.Instantiate(Prefab_Effect) as GameObject;
+            _effect = GameObject.Instantiate(Prefab_Effect);
         if (_effect != null)
         {
             DisplayUtils.SetParentTo(_effect.transform, transform);
@@ -24,7 +24,7 @@ public class UIEffectItem : MonoBehaviour
     {
         if (Prefab_Effect == null) return;
         if (_effect == null)
-            _effect = GameObject.Instantiate(Prefab_Effect) as GameObject;
+            _effect = GameObject.Instantiate(Prefab_Effect);
         if (_effect != null)
         {
             DisplayUtils.SetParentTo(_effect.transform, transform);

@@ -271,7 +271,7 @@ namespace Galletor.Hunter.Controller.Activity
                 DateTime unitarDate = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
                 DateTime serveDate = TimeUtil.TimestampDateTime(TimeManager.NowServer);
                 var serveDateTime = serveDate.Subtract(unitarDate);
-                DateTime etDate = TimeUtil.TimestampDateTime((int)awardendtime);
+                DateTime etDate = TimeUtil.TimestampDateTime(awardendtime);
                 var etDateTime = etDate.Subtract(unitarDate);
                 this.View.ShowRedBagBtn(TimeManager.NowServer < awardendtime);
             }

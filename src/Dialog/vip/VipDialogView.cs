@@ -96,7 +96,7 @@ namespace Galletor.Hunter.View.Dialog
                 VipSlider.transform.Find("Text").GetComponent<Text>().text = thisVo.recharge + "/" + thisVo.recharge;
                 return;
             }
-            float slider = (float)UserModel.Instance.VipPoint/(float)nextVo.recharge;
+            float slider = (float)UserModel.Instance.VipPoint/nextVo.recharge;
             VipSlider.value = slider;
             VipSlider.transform.Find("Text").GetComponent<Text>().text = UserModel.Instance.VipPoint + "/" + nextVo.recharge;
         }

@@ -95,7 +95,7 @@ namespace Galletor.Hunter.View.CombatUI
             {
                 if (ret.data.Contains("packageChange"))
                 {
-                    PackageChangeVO package = (PackageChangeVO)ret.data["packageChange"].GetType<PackageChangeVO>();
+                    PackageChangeVO package = ret.data["packageChange"].GetType<PackageChangeVO>();
                     PackageModel.Instance.ModifyPackage(package);
                 }
 

@@ -40,7 +40,7 @@ namespace Galletor.Hunter.Framework.Resource
                 if (total == 0)
                     return 0;
 
-                return (float)this.mCounter / (float)total;
+                return (float)this.mCounter / total;
             }
         }
 

@@ -118,7 +118,7 @@ namespace Galletor.Hunter.Framework
                 }
                 else
                 {
-                    GameObject obj = (GameObject)UnityEngine.Object.Instantiate(prefab);
+                    GameObject obj = UnityEngine.Object.Instantiate(prefab);
                     T view = obj.GetComponent<T>();
                     if (view == null)
                         view = obj.AddComponent<T>();

@@ -31,12 +31,12 @@ namespace Galletor.Hunter.Controller.Login
         {
             string nickPath = ResourceManager.GetPath(false, true, "Configs/RandomName");
             string familyPath = ResourceManager.GetPath(false, true, "Configs/RandomFamilyName");
-            var All = Resources.Load<TextAsset>(nickPath) as TextAsset;
+            var All = Resources.Load<TextAsset>(nickPath);
             var allJson = JsonMapper.ToObject(All.text);
             _nameDateList = allJson.asList();
             Resources.UnloadAsset(All);
 
-            All = Resources.Load<TextAsset>(familyPath) as TextAsset;
+            All = Resources.Load<TextAsset>(familyPath);
             allJson = JsonMapper.ToObject(All.text);
             _familynameDateList = allJson.asList();
             Resources.UnloadAsset(All);

@@ -20,7 +20,7 @@ namespace Galletor.Hunter.View.Dialog
         {
             //点击抢红包的按钮
             string path = ResourceManager.GetPath(false, true, "Activity/qianghongbao");
-            transform.Find("Button/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path) as Sprite;
+            transform.Find("Button/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
         }
 
         public void Init(JsonData info)

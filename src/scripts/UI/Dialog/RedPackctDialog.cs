@@ -40,7 +40,7 @@ namespace Galletor.Hunter.View.Activity
         protected override void Awake()
         {
             string path = ResourceManager.GetPath(false, true, "Activity/chaojihongbao");
-            CachedTransform.Find("backGround/Title/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path) as Sprite;
+            CachedTransform.Find("backGround/Title/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
         }
 
         public void Init(bool isRefresh = false)

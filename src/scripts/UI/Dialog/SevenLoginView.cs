@@ -368,7 +368,7 @@ namespace Galletor.Hunter.View.Activity
         {
             //领取奖励
             string path = ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqujiangli");
-            transform.Find("RightPanel/GetItemBtn/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path) as Sprite;
+            transform.Find("RightPanel/GetItemBtn/Image").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
             //选择框
             for (int i = 0; i < BtnList.transform.childCount; i++)
             {

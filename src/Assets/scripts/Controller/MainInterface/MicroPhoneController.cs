@@ -138,7 +138,7 @@ namespace Galletor.Hunter.Controller.MainInterface
                 try
                 {
                     tempArray[i] = BitConverter.ToInt16(array, i * 2 + HEADER_SIZE);
-                    floatArray[i] = ((float)tempArray[i]) / ((float)rescaleFactor) * 2;
+                    floatArray[i] = ((float)tempArray[i]) / rescaleFactor * 2;
                 }
                 catch (Exception)
                 {

@@ -132,13 +132,13 @@ namespace Galletor.Hunter.Controller.WeaponList
                     if (i < showList.Count)
                     {
                         Debug.Log("i<showList.count");
-                        (obj.transform.GetChild(0).GetComponent<WeaponListDetail>() as WeaponListDetail).SetWeapon(showList[i], _isEquip);
+                        obj.transform.GetChild(0).GetComponent<WeaponListDetail>().SetWeapon(showList[i], _isEquip);
                     }
                     else if (i < showDictionary.Count)
                     {
                         Debug.Log("i<showDictionary.Count");
-                        (obj.transform.GetChild(0).GetComponent<WeaponListDetail>() as WeaponListDetail).SetWeapon(showDictionary.ToList()[i].Value, _isEquip);
-                        (obj.transform.GetChild(0).GetComponent<WeaponListDetail>() as WeaponListDetail).type = showDictionary.ToList()[i].Key;
+                        obj.transform.GetChild(0).GetComponent<WeaponListDetail>().SetWeapon(showDictionary.ToList()[i].Value, _isEquip);
+                        obj.transform.GetChild(0).GetComponent<WeaponListDetail>().type = showDictionary.ToList()[i].Key;
                     }
 
                     

@@ -201,7 +201,7 @@ namespace Galletor.Hunter.Model.Upgrade.Utils
                 if (!loadflag)
                 {
                     _successnum++;
-                    progress = (float)_successnum / (float)_totalTask;
+                    progress = (float)_successnum / _totalTask;
                 }
                 yield return new WaitForSeconds(0.1f);
 
@@ -268,7 +268,7 @@ namespace Galletor.Hunter.Model.Upgrade.Utils
 
         private void loadDataSuccess(string key, string save, string version)
         {
-            progress = (float)_successnum / (float)_totalTask;
+            progress = (float)_successnum / _totalTask;
 
             //缓存服务器数据
             SFile.file_write_contents(DATAPRE + key.ToUpper() + "_" + version, save);

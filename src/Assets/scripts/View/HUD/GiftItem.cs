@@ -188,7 +188,7 @@ namespace Galletor.Hunter.View.HUD
 
 				GameObject go = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon",ItemGrid.transform);
 				go.GetComponent<ItemIconView>().Init(vo,(PackageInfoVO itemvo,object extra)=>{
-					DialogSystem.Instance.ShowItemTipsDialog((PackageInfoVO)itemvo,null);
+					DialogSystem.Instance.ShowItemTipsDialog(itemvo,null);
 				});
 			}
 		}

@@ -242,7 +242,7 @@ namespace Galletor.Hunter.View.Martial
             int HaveNumber;
             if (Singleton<PackageModel>.Instance.GetItemByItemId(int.Parse(num[0])) != null)
             {
-                HaveNumber = (int)Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(num[0]));
+                HaveNumber = Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(num[0]));
             }
             else
             {
@@ -368,7 +368,7 @@ namespace Galletor.Hunter.View.Martial
                 int HaveNumber;
                 if (Singleton<PackageModel>.Instance.GetItemByItemId(int.Parse(num[0])) != null)
                 {
-                    HaveNumber = (int)Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(num[0]));
+                    HaveNumber = Singleton<PackageModel>.Instance.GetItemNumById(int.Parse(num[0]));
                 }
                 else
                 {

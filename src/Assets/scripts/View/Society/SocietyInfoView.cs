@@ -122,7 +122,7 @@ namespace Galletor.Hunter.View.Society
         /// </summary>
         private void SetContributeBar()
         {
-            float schedule = (float)Info.contribution / (float)lvUpInfo.contribution;
+            float schedule = (float)Info.contribution / lvUpInfo.contribution;
             if (schedule > 1)
             {
                 schedule = 1;

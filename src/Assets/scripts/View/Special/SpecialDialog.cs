@@ -207,7 +207,7 @@ namespace Galletor.Hunter.View.Dialog
 				string[] item1 = dImage[i].Split('_');
 				ItemVO vo = new ItemVO();
 				vo = Singleton<StaticHttpData>.Instance.GetItem(int.Parse(item1[0]));
-				var go = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", GiftGrid as Transform);
+				var go = DisplayUtils.CreateUiToParent("GUI/Activity/RebateActivity/ItemIcon", GiftGrid);
 				go.transform.Find("Image").GetComponent<Image>().overrideSprite = (Sprite)Resources.Load("icon/" + vo.icon, typeof(Sprite));
 				go.transform.Find("NumText").GetComponent<Text>().text = "×" + item1[1];
 				PackageInfoVO info = new PackageInfoVO();

@@ -87,7 +87,7 @@ namespace Galletor.Hunter.Controller.Recharge
 	        }
 	        else
 	        {
-		        float showVip = (float)Singleton<UserModel>.Instance.VipPoint / (float)vipVoNext.recharge;
+		        float showVip = (float)Singleton<UserModel>.Instance.VipPoint / vipVoNext.recharge;
 		        View.VipSlider.value = showVip;
 		        View.VipSlider.transform.Find("Text").GetComponent<Text>().text = Singleton<UserModel>.Instance.VipPoint + "/" + vipVoNext.recharge;
 	        }

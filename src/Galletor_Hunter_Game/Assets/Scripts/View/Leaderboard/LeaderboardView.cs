@@ -86,7 +86,7 @@ namespace Galletor.Hunter.View.Leaderboard
 				_ChallengeItems = new GameObject[5];
 				for(int i=0;i<5;i++)
 				{
-					GameObject go = UnityEngine.Object.Instantiate(Prefab_ChallengeItem) as GameObject;
+					GameObject go = UnityEngine.Object.Instantiate(Prefab_ChallengeItem);
 					_ChallengeItems[i] = go;
 					go.transform.SetParentTo(Tf_ItemList);
 				}
@@ -181,7 +181,7 @@ namespace Galletor.Hunter.View.Leaderboard
 				_totalItems = new GameObject[10];
 				for(int i=0;i<10;i++)
 				{
-					GameObject go = UnityEngine.Object.Instantiate(Prefab_ChallengeItem) as GameObject;
+					GameObject go = UnityEngine.Object.Instantiate(Prefab_ChallengeItem);
 					_totalItems[i] = go;
 					go.transform.SetParentTo(Tf_TotalList);
 				}
@@ -209,7 +209,7 @@ namespace Galletor.Hunter.View.Leaderboard
 				_rewardsItems = new GameObject[13];
 				for(int i=0;i<13;i++)
 				{
-					GameObject go = UnityEngine.Object.Instantiate(Prefab_RewardItem) as GameObject;
+					GameObject go = UnityEngine.Object.Instantiate(Prefab_RewardItem);
 					_rewardsItems[i] = go;
 					go.transform.SetParentTo(Tf_RewardList);
 				}

@@ -146,7 +146,7 @@ namespace Galletor.Hunter.View.Society
             {
                 _societyUsers.Sort((vo, Uservo) =>
                 {
-                    return (int)(vo.name[0]) - (int)(Uservo.name[0]);
+                    return vo.name[0] - Uservo.name[0];
                 });
             }
             else if (SortBool[2])

@@ -84,7 +84,7 @@ namespace Galletor.Hunter.View.Forge
 
 		private void SetIconInfo(GameObject IconGO, PackageInfoVO Info)
 		{
-			UnityEngine.Debug.Log((object)("怎么会没加呢" + Info.level));
+			UnityEngine.Debug.Log("怎么会没加呢" + Info.level);
 			Image iconImage = IconGO.transform.Find("Image").GetComponent<Image>();
 			if (Info.ItemVO.icon == "0")
 			{
@@ -284,7 +284,7 @@ namespace Galletor.Hunter.View.Forge
 			levelText.text = string.Format("{0}级", ChooseItem.ItemVO.level);
 			EquipmentVO equipmentVO = new EquipmentVO(ChooseItem);
 			base.transform.Find("TopView/WeaponBack/type").GetComponent<Text>().text = ChooseItem.ItemVO.name;
-			UnityEngine.Debug.Log((object)("装备的品质的问题在哪里" + ChooseItem.ItemVO.name));
+			UnityEngine.Debug.Log("装备的品质的问题在哪里" + ChooseItem.ItemVO.name);
 			base.transform.Find("TopView/WeaponBack/type").GetComponent<Text>().color = WeaponItem.QualityColor[ChooseItem.ItemVO.quality];
 			if (ChooseItem.ItemVO.level > 0)
 			{
@@ -308,14 +308,14 @@ namespace Galletor.Hunter.View.Forge
 			}
 			if (ChooseItem.currentStar == ChooseItem.maxStar && ChooseItem.currentStar != 0)
 			{
-				UnityEngine.Debug.Log((object)("ChooseItem.itemid=" + ChooseItem.itemId + ",ChooseItem.currentStar=" + ChooseItem.currentStar + ",ChooseItem.maxStar=" + ChooseItem.maxStar));
+				UnityEngine.Debug.Log("ChooseItem.itemid=" + ChooseItem.itemId + ",ChooseItem.currentStar=" + ChooseItem.currentStar + ",ChooseItem.maxStar=" + ChooseItem.maxStar);
 				MaxStar.SetActive(value: true);
 				UseInfo.SetActive(value: false);
 				UseBtn.gameObject.SetActive(value: false);
 				AfterStar.gameObject.SetActive(value: false);
 				ChangeInfo.transform.Find("plusNum/AfterplusNum").gameObject.SetActive(value: false);
 				ChangeInfo.transform.Find("BattleNum/AfterBattleNum").gameObject.SetActive(value: false);
-				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.currentPercentage * 0.01))).ToString();
+				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)(equipmentVO.Power * (1.0 + ChooseItem.currentPercentage * 0.01))).ToString();
 				ChangeInfo.transform.Find("plusNum/plusBefore").GetComponent<Text>().text = ChooseItem.currentPercentage + "%";
 			}
 			else if (ChooseItem.currentStar == 0)
@@ -326,8 +326,8 @@ namespace Galletor.Hunter.View.Forge
 				AfterStar.gameObject.SetActive(value: true);
 				ChangeInfo.transform.Find("plusNum/AfterplusNum").gameObject.SetActive(value: true);
 				ChangeInfo.transform.Find("BattleNum/AfterBattleNum").gameObject.SetActive(value: true);
-				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.currentPercentage * 0.01))).ToString();
-				ChangeInfo.transform.Find("BattleNum/AfterBattleNum/battleAfter").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.nextPercentage * 0.01))).ToString();
+				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)(equipmentVO.Power * (1.0 + ChooseItem.currentPercentage * 0.01))).ToString();
+				ChangeInfo.transform.Find("BattleNum/AfterBattleNum/battleAfter").GetComponent<Text>().text = ((int)(equipmentVO.Power * (1.0 + ChooseItem.nextPercentage * 0.01))).ToString();
 				ChangeInfo.transform.Find("plusNum/AfterplusNum/plusAfter").GetComponent<Text>().text = ChooseItem.nextPercentage + "%";
 			}
 			else
@@ -338,9 +338,9 @@ namespace Galletor.Hunter.View.Forge
 				AfterStar.gameObject.SetActive(value: true);
 				ChangeInfo.transform.Find("plusNum/AfterplusNum").gameObject.SetActive(value: true);
 				ChangeInfo.transform.Find("BattleNum/AfterBattleNum").gameObject.SetActive(value: true);
-				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.currentPercentage * 0.01))).ToString();
+				ChangeInfo.transform.Find("BattleNum/battleBefore").GetComponent<Text>().text = ((int)(equipmentVO.Power * (1.0 + ChooseItem.currentPercentage * 0.01))).ToString();
 				ChangeInfo.transform.Find("plusNum/plusBefore").GetComponent<Text>().text = ChooseItem.currentPercentage + "%";
-				ChangeInfo.transform.Find("BattleNum/AfterBattleNum/battleAfter").GetComponent<Text>().text = ((int)((double)equipmentVO.Power * (1.0 + (double)ChooseItem.nextPercentage * 0.01))).ToString();
+				ChangeInfo.transform.Find("BattleNum/AfterBattleNum/battleAfter").GetComponent<Text>().text = ((int)(equipmentVO.Power * (1.0 + ChooseItem.nextPercentage * 0.01))).ToString();
 				ChangeInfo.transform.Find("plusNum/AfterplusNum/plusAfter").GetComponent<Text>().text = ChooseItem.nextPercentage + "%";
 			}
 			if (itemAd != null)
@@ -360,7 +360,7 @@ namespace Galletor.Hunter.View.Forge
 
 		private void SetBeforeInfo(PackageInfoVO _chooseItem)
 		{
-			UnityEngine.Debug.Log((object)"有进来附加属性吗");
+			UnityEngine.Debug.Log("有进来附加属性吗");
 			int slot = 0;
 			if (_chooseItem.attribute != null)
 			{
@@ -416,7 +416,7 @@ namespace Galletor.Hunter.View.Forge
 			}
 			else
 			{
-				UnityEngine.Debug.Log((object)("反正做不出来我们就来看看吧" + _chooseItem.attribute));
+				UnityEngine.Debug.Log("反正做不出来我们就来看看吧" + _chooseItem.attribute);
 				kk.gameObject.SetActive(value: false);
 				slot = 0;
 			}
@@ -426,7 +426,7 @@ namespace Galletor.Hunter.View.Forge
 		{
 			if (ForgeController.Instance.isShowEffect)
 			{
-				UnityEngine.Debug.Log((object)("特效:" + ForgeController.Instance.isShowEffect));
+				UnityEngine.Debug.Log("特效:" + ForgeController.Instance.isShowEffect);
 				return;
 			}
 			if (Singleton<UserModel>.Instance.Gold < priceNum)

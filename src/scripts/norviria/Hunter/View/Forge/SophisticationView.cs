@@ -786,7 +786,7 @@ namespace Galletor.Hunter.View.Forge
             icon.GetComponent<RectTransform>().anchorMax = new Vector2(.5f, .5f);
             icon.GetComponent<RectTransform>().anchorMin = new Vector2(.5f, .5f);
             Text num2 = IconGO.transform.Find("Level").GetComponent<Text>();
-            num2.text = string.Format("x{0}", (object)num);
+            num2.text = string.Format("x{0}", num);
 
             UIUVEffectItem uiUV = IconGO.GetComponent<UIUVEffectItem>();
 

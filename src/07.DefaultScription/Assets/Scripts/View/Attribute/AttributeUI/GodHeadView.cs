@@ -83,7 +83,7 @@ namespace Galletor.Hunter.View.Attribute
 
 
             string uvUIPath = ResourceManager.GetPath(false, true, "Attribute/advanceLevel");
-            UVI_GodHeadAdvanceLevel.GetComponent<RawImage>().texture = Resources.Load<Texture>(uvUIPath) as Texture;
+            UVI_GodHeadAdvanceLevel.GetComponent<RawImage>().texture = Resources.Load<Texture>(uvUIPath);
 
             string starstarPromptPath;
             starstarPromptPath = ResourceManager.GetPath(false, true, "Attribute/zi-fanhui");

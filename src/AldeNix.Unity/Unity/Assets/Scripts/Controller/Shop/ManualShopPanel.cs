@@ -74,13 +74,13 @@ namespace Galletor.Hunter.View.Shop
             {
                 Material mat = (Material)Resources.Load("Materials/Grey Material");
                 BuyBtn.GetComponent<Image>().material = mat;
-                ((Image)BuyBtn.transform.Find("GetImg").GetComponent<Image>()).material = mat;
+                BuyBtn.transform.Find("GetImg").GetComponent<Image>().material = mat;
                 BuyBtn.interactable = false;
             }
             else
             {
                 BuyBtn.GetComponent<Image>().material = null;
-                ((Image)BuyBtn.transform.Find("GetImg").GetComponent<Image>()).material = null;
+                BuyBtn.transform.Find("GetImg").GetComponent<Image>().material = null;
                 BuyBtn.interactable = true;
                 BuyBtn.onClick.RemoveAllListeners();
 

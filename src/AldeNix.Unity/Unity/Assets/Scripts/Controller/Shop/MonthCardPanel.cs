@@ -67,7 +67,7 @@ namespace Galletor.Hunter.View.Shop
                 Buy28Btn.transform.Find("GetImg").gameObject.SetActive(true);
 
                 Buy28Btn.GetComponent<Image>().material = null;
-                ((Image)Buy28Btn.transform.Find("GetImg").GetComponent<Image>()).material = null;
+                Buy28Btn.transform.Find("GetImg").GetComponent<Image>().material = null;
                 Buy28Btn.interactable = true;
                 Buy28Btn.onClick.RemoveAllListeners();
 
@@ -82,7 +82,7 @@ namespace Galletor.Hunter.View.Shop
 
                 Material mat = (Material)Resources.Load("Materials/Grey Material");
                 Buy28Btn.GetComponent<Image>().material = mat;
-                ((Image)Buy28Btn.transform.Find("GetImg").GetComponent<Image>()).material = mat;
+                Buy28Btn.transform.Find("GetImg").GetComponent<Image>().material = mat;
                 Buy28Btn.interactable = false;
             }
         }
@@ -121,7 +121,7 @@ namespace Galletor.Hunter.View.Shop
 
                 Material mat = (Material)Resources.Load("Materials/Grey Material");
                 Buy88Btn.GetComponent<Image>().material = mat;
-                ((Image)Buy88Btn.transform.Find("GetImg").GetComponent<Image>()).material = mat;
+                Buy88Btn.transform.Find("GetImg").GetComponent<Image>().material = mat;
                 Buy88Btn.interactable = false;
             }
         }
@@ -211,10 +211,10 @@ namespace Galletor.Hunter.View.Shop
 
             path = ResourceManager.GetPath(false, true, "Common/WenZi/zi-lingqu");
             transform.Find("RightCard/ButtonInfo/BuyBtn/GetImg").GetComponent<Image>().sprite = Resources.Load<Sprite>(path);
-            ((Text)transform.Find("LeftCard/ButtonInfo/InfoGO/Text").GetComponent<Text>()).text = Singleton<LanguageSystem>.Instance.getReplaceTxt("shop",
+            transform.Find("LeftCard/ButtonInfo/InfoGO/Text").GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getReplaceTxt("shop",
                 "monthcard", 6000, 2000);
-            ((Text)this.transform.Find("RightCard/ButtonInfo/InfoGO/Text").
-                GetComponent<Text>()).text = Singleton<LanguageSystem>.Instance.getReplaceTxt("shop",
+            this.transform.Find("RightCard/ButtonInfo/InfoGO/Text").
+                GetComponent<Text>().text = Singleton<LanguageSystem>.Instance.getReplaceTxt("shop",
                 "forevercard", 20000, 6000);
         }
     }

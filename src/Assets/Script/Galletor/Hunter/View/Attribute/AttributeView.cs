@@ -1835,7 +1835,7 @@ namespace Galletor.Hunter.View.Attribute
             HidePowerView();
             UnlockGO.gameObject.SetActive(true);
             UseGO.gameObject.SetActive(false);
-            int itemIniId = ((int)(_godHeadInfo.godHood.ini_id / 1000) - 1) * 10 + 1;//材料ID
+            int itemIniId = (_godHeadInfo.godHood.ini_id / 1000 - 1) * 10 + 1;//材料ID
             Debug.Log("_godHeadInfo.godHood.ini_id=" + _godHeadInfo.godHood.ini_id + ",_godHeadInfo.godHood.lv=" + _godHeadInfo.godHood.lv);
             Galletor.Hunter.Model.Attribute.GodHeadUP godHeadUp = Singleton<StaticHttpData>.Instance.GetGodHeadLvById(_godHeadInfo.godHood.ini_id, _godHeadInfo.godHood.lv);
             ItemVO itemInfo = Singleton<StaticHttpData>.Instance.GetItem(godHeadUp.item_id);

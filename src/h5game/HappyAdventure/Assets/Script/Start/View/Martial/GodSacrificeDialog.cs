@@ -51,7 +51,7 @@ namespace Galletor.Hunter.View.Martial
             string str = string.Empty;
             if (Exp != 0)
             {
-                this.AddSlider.value = (((float)this._godSacriExp + Exp) / ((float)this._godSacriInfo.exp));
+                this.AddSlider.value = (((float)this._godSacriExp + Exp) / this._godSacriInfo.exp);
                 if (enen)
                 {
                     enen = false;
@@ -87,7 +87,7 @@ namespace Galletor.Hunter.View.Martial
 
             print(_godSacriInfo.desc);
             this.DescText.text = _godSacriInfo.desc.Replace("/n", "\n");
-            this.ExpSlider.value = (((float)this._godSacriExp) / ((float)this._godSacriInfo.exp));
+            this.ExpSlider.value = (((float)this._godSacriExp) / this._godSacriInfo.exp);
             if (Exp == 0)
             {
                 this.ExpText.text = this._godSacriExp + "/" + this._godSacriInfo.exp;
@@ -284,14 +284,14 @@ namespace Galletor.Hunter.View.Martial
                 {
                     this._godSacriExp = (this._godSacriExp + addExp) - this._godSacriInfo.exp;
                     this._godSacriInfo = StaticHttpData.Instance.GetGodSacrificeById(this._godSacriInfo.next_id);
-                    ExpSlider.DOValue(1f, 0.2f,false).OnComplete(() => { ExpSlider.DOValue((((float)this._godSacriExp) / ((float)this._godSacriInfo.exp)), 0.2f,false); });
+                    ExpSlider.DOValue(1f, 0.2f,false).OnComplete(() => { ExpSlider.DOValue((((float)this._godSacriExp) / this._godSacriInfo.exp), 0.2f,false); });
                 }
                 AddSlider.value = 0;
             }
             else
             {
                 this._godSacriExp += addExp;
-                ExpSlider.DOValue((((float)this._godSacriExp) / ((float)this._godSacriInfo.exp)), 0.4f,false);
+                ExpSlider.DOValue((((float)this._godSacriExp) / this._godSacriInfo.exp), 0.4f,false);
             }
             ShowSacriInfo();
             this._callback(this._godSacriInfo, this._godSacriExp);
