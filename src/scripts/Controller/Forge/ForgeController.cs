@@ -1147,7 +1147,7 @@ namespace Galletor.Hunter.Controller.Forge
                     {
                         continue;
                     }
-                    if (PackageModel.Instance.GetItemNumById(30001, true) > (vo.Level + 1) * 3 && vo.Level < 10)
+                    if (PackageModel.Instance.GetItemNumById(ItemIdEnum.StrengGem, true) > (vo.Level + 1) * 3 && vo.Level < 10)
                     {
                         return true;
                     }

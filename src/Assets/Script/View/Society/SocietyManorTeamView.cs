@@ -121,7 +121,7 @@ namespace Galletor.Hunter.View.Society
             {
                 DialogSystem.Instance.ShowInputDialog(Singleton<LanguageSystem>.Instance.getText("MainInterFaceView", "input_pwd"),
                     Singleton<LanguageSystem>.Instance.getText("MainInterFaceView", "team_pwd"),
-                    4,
+                    inputType.password,
                     pwd =>
                     {
                         Singleton<SocietyManorModel>.Instance.AddTeam(info.teamId, pwd);

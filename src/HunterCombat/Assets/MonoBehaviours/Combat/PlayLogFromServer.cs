@@ -25,7 +25,7 @@ namespace Galletor.Hunter.Combat
 
             //获取战斗log
             var req = new HttpRequest(Framework.Config.Config.HTTPROOT + "?act=Fight.fight") { IsInBackground = true, FilterError = false, Form = param, Callback = (response) => {
-                if (response.Status == 1 || response.Data == null)//获取数据失败2秒后尝试再次获取
+                if (response.Status == GameResponse.ErrorStatus || response.Data == null)//获取数据失败2秒后尝试再次获取
                 {
                     M6Main.Instance.DelayExecute(2F, OnEnable);
                     return;

@@ -171,7 +171,7 @@ namespace Galletor.Hunter.View.Adventure.SenceCopy
 
             if (scv.isLock)
             {
-                DialogSystem.Instance.ShowInputDialog(Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "qsrswmm"), Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "zdmm"), 4, (pswd) => { JoinTeam(scv.teamId, pswd); });
+                DialogSystem.Instance.ShowInputDialog(Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "qsrswmm"), Singleton<LanguageSystem>.Instance.getText("SenceCopyView", "zdmm"), inputType.password, (pswd) => { JoinTeam(scv.teamId, pswd); });
             }
             else
             {
