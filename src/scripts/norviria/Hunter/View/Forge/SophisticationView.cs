@@ -785,8 +785,8 @@ namespace Galletor.Hunter.View.Forge
             icon.SetNativeSize();
             icon.GetComponent<RectTransform>().anchorMax = new Vector2(.5f, .5f);
             icon.GetComponent<RectTransform>().anchorMin = new Vector2(.5f, .5f);
-            Text num2 = IconGO.transform.Find("Level").GetComponent<Text>();
-            num2.text = string.Format("x{0}", num);
+            Text level = IconGO.transform.Find("Level").GetComponent<Text>();
+            level.text = string.Format("x{0}", num);
 
             UIUVEffectItem uiUV = IconGO.GetComponent<UIUVEffectItem>();
 
