@@ -240,7 +240,7 @@ namespace Galletor.Hunter.View.Adventure
 			_model.GetMopUp(() => {
 				_model.RequestMain( () => {
 					SetData(EndlessModel.Instance._endlessVO);
-                    DialogSystem.Instance.Show(TowerWinDialog.Create(StaticHttpData.Instance.GetEndless(_endlessVO.currFloor < 0 ? StaticHttpData.Instance.GetAllEndlessList().Count : _endlessVO.currFloor - 1)));
+                    DialogSystem.Instance.Show(TowerWinDialog.Create(PassedFloorConfig()));
 				},true);
 			});
 		}
@@ -330,16 +330,21 @@ namespace Galletor.Hunter.View.Adventure
         /// </summary>
         private void PassCurFloor()
         {
-            bool cleared = _endlessVO.currFloor < 0;
-            int passedFloor = cleared ? StaticHttpData.Instance.GetAllEndlessList().Count : _endlessVO.currFloor - 1;
-            EndlessConfig config = StaticHttpData.Instance.GetEndless(passedFloor);
+            EndlessConfig config = PassedFloorConfig();
             _totalExp += config.exp;
             _totalGold += config.gold;
-            if (cleared)
+            if (_endlessVO.currFloor < 0)
             {
                 return;
             }
             SetEndlessInfo();
+        }
+        /// <summary>
+        /// 刚通过的一层；已通关时为最后一层
+        /// </summary>
+        private EndlessConfig PassedFloorConfig()
+        {
+            return StaticHttpData.Instance.GetEndless(_endlessVO.currFloor < 0 ? StaticHttpData.Instance.GetAllEndlessList().Count : _endlessVO.currFloor - 1);
         }
         /// <summary>
         /// 设定关卡显示信息
