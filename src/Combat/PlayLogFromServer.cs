@@ -27,10 +27,10 @@ namespace Galletor.Hunter.Combat
 
             //获取战斗log
             var req = new HttpRequest(Framework.Config.Config.HTTPROOT + "?act=Fight.fight") { IsInBackground = true, FilterError = false, Form = param, Callback = (response) => {
-                if (id != mRequestId || !isActiveAndEnabled) { return; }
+                if (id != mRequestId) { return; }
                 if (response.Status == GameResponse.ErrorStatus || response.Data == null)//获取数据失败2秒后尝试再次获取
                 {
-                    M6Main.Instance.DelayExecute(2F, () => { if (id == mRequestId && isActiveAndEnabled) { OnEnable(); } });
+                    M6Main.Instance.DelayExecute(2F, () => { if (id == mRequestId) { OnEnable(); } });
                     return;
                 }
                 else {
