@@ -169,7 +169,6 @@ namespace Galletor.Hunter.Controller.Activity
                     isOpen = true;
                     break;
                 }
-                isOpen = false;
             }
 
             View.ShowBigDiscountBtn(isOpen);
