@@ -121,13 +121,7 @@ namespace DG.Tweening
         // kills the tweens of this target; complete: first jump them to their end. Returns how many
         public static int DOKill(this Component target, bool complete = false)
         {
-            int count = 0;
-            foreach (Tween t in DOTween.Find(target))
-            {
-                t.Kill(complete);
-                count++;
-            }
-            return count;
+            return DOTween.Kill(target, complete);
         }
 
         // restarts the tweens of this target from their start values; returns how many
