@@ -55,6 +55,7 @@ namespace Galletor.Hunter.View.NewHand
         private int gridnum = 0;
         protected override void Awake()
         {
+            ScreenHeight = (int)(Screen.height / M6Main.Instance.ScaleFactor);
             string path = ResourceManager.GetPath (false,true,"CombatUI/kuaisuzhandou");
             transform.Find("AccelerateBtn/Image").GetComponent<Image>().sprite =
                 Resources.Load<Sprite>(path);
