@@ -67,7 +67,7 @@ namespace GameServer
         /// <summary>Values that answers may name besides the request's fields.</summary>
         public readonly Dictionary<string, string> Values = new Dictionary<string, string>();
 
-        /// <summary>Raised after an act has been answered, with the request's fields.</summary>
+        /// <summary>Raised when an act has been answered, with the request's fields, before the answer is sent.</summary>
         public event Action<string, Dictionary<string, string>> Answered;
 
         /// <summary>Every act received, in order ("Module.method").</summary>
@@ -216,15 +216,15 @@ namespace GameServer
                     }
                 }
             }
+            if (answeredAct != null && Answered != null)
+            {
+                Answered(answeredAct, answeredFields);
+            }
             byte[] bytes = Encoding.UTF8.GetBytes(body);
             context.Response.ContentType = "application/json; charset=utf-8";
             context.Response.ContentLength64 = bytes.Length;
             context.Response.OutputStream.Write(bytes, 0, bytes.Length);
             context.Response.Close();
-            if (answeredAct != null && Answered != null)
-            {
-                Answered(answeredAct, answeredFields);
-            }
         }
 
         /// <summary>The answer to one act with its request fields.</summary>

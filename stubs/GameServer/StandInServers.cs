@@ -2,9 +2,12 @@
 // on this machine from the data under data/ (acts and conf for the game, spp for the account server, push for the
 // notices the game server sends through the chat server after an act).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
 using System.Threading;
+using System.Threading.Tasks;
+using UnityEngine;
 
 namespace GameServer
 {
@@ -52,7 +55,7 @@ namespace GameServer
         /// "channel" to everyone in that channel. A notice with "after": N waits until the game clock is N seconds past
         /// the act, and with "unless": "Act" is dropped when the account sent that act in the meantime (a match cancelled).
         /// </summary>
-        private void Notify(string act, System.Collections.Generic.Dictionary<string, string> fields)
+        private void Notify(string act, Dictionary<string, string> fields)
         {
             string puid;
             if (!File.Exists(Game.Choose(mPushFolder, act, fields)) || !fields.TryGetValue("puid", out puid))
@@ -63,10 +66,20 @@ namespace GameServer
             long asked = Game.Now;
             // fields holds the asking account's user_X as the game's answer filled them in, so a notice names them too
             JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields));
+            // each notice is sent (or dropped) before the game's first frame at its time, which waits for it: the game
+            // hears it at the same virtual time on a busy machine as on an idle one
+            var done = new List<TaskCompletionSource<bool>>();
+            foreach (JsonElement notice in notices.RootElement.EnumerateArray())
+            {
+                JsonElement after;
+                done.Add(new TaskCompletionSource<bool>());
+                EngineHost.Expect(asked - Game.StartTime + (notice.TryGetProperty("after", out after) ? after.GetInt64() : 0), done[done.Count - 1].Task);
+            }
             var sending = new Thread(() =>
             {
-                using (notices)
+                try
                 {
+                    int sent = 0;
                     foreach (JsonElement notice in notices.RootElement.EnumerateArray())
                     {
                         JsonElement after, unless, channel;
@@ -89,7 +102,13 @@ namespace GameServer
                         {
                             Chat.Notify(puid, notice.GetProperty("type").GetInt32(), text);
                         }
+                        done[sent++].SetResult(true);
                     }
+                }
+                finally
+                {
+                    notices.Dispose();
+                    done.ForEach(d => d.TrySetResult(true));
                 }
             }) { IsBackground = true, Name = "push " + act };
             sending.Start();

@@ -34,10 +34,33 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Whether a network request (WWW) is still in flight.</summary>
+        /// <summary>Whether a network request (WWW) was sent that the next frame waits for (answered yet or not).</summary>
         public bool NetworkBusy
         {
             get { return PlayerLoop.RequestsInFlight > 0; }
+        }
+
+        /// <summary>
+        /// Something another part (a stand-in server) does once virtual time (Time.realtimeSinceStartup) reaches at: the
+        /// first frame at or past it waits in real time until the task is done, so the game meets it at the same frame at any load.
+        /// </summary>
+        public static void Expect(float at, System.Threading.Tasks.Task task)
+        {
+            PlayerLoop.Expect(at, task);
+        }
+
+        /// <summary>
+        /// While busy holds (a stand-in server still handling what the game sent it), each frame waits in real time before
+        /// the scripts run, so the game hears the answer in the next frame at any load; until StopWaiting(busy).
+        /// </summary>
+        public static void WaitWhile(Func<bool> busy)
+        {
+            PlayerLoop.SetBusy(busy, true);
+        }
+
+        public static void StopWaiting(Func<bool> busy)
+        {
+            PlayerLoop.SetBusy(busy, false);
         }
 
         /// <summary>Frames for that many virtual seconds.</summary>

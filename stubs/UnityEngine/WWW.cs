@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.WWW): a real HTTP request (HttpClient) or a local file read;
-// frames go on while it runs and a coroutine yielding it waits until it is done.
+// frames go on while it runs and a coroutine yielding it waits until it is done: done from the frame after the one that
+// sent it (that frame waits for the answer), never sooner, so a run does not hang on how fast the answer came.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,6 +17,7 @@ namespace UnityEngine
 
         private readonly string m_Url;
         private readonly Task m_Task;
+        private readonly int m_Frame = PlayerLoop.frameCount;
         private byte[] m_Bytes;
         private string m_Error;
         private AssetBundle m_AssetBundle;
@@ -116,7 +118,7 @@ namespace UnityEngine
 
         public bool isDone
         {
-            get { return m_Task.IsCompleted; }
+            get { return PlayerLoop.frameCount > m_Frame && m_Task.IsCompleted; }
         }
 
         public override bool keepWaiting

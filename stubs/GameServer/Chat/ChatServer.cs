@@ -2,7 +2,8 @@
 // (the packet framing of T2PChat.IO.PacketProcessor, the field encoding of MessageReader/MessageWriter, the
 // opcodes of T2PChat.Data.Messages), accepts login and channel joins, answers heartbeats and history queries
 // (the last messages of a channel the client has joined, each once: a line the connection already got, live or
-// by an earlier query, is not sent again), and relays channel and whisper messages between connected clients.
+// by an earlier query, is not sent again), and relays channel and whisper messages between connected clients. The
+// engine's frames wait while a connection or a packet is not yet handled, so the game hears each answer in the next frame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +31,8 @@ namespace GameServer
         private readonly object mLock = new object();
         private readonly List<Session> mSessions = new List<Session>();
         private readonly Dictionary<string, List<byte[]>> mHistory = new Dictionary<string, List<byte[]>>();
+        private readonly Func<bool> mBusy;
+        private volatile bool mAccepting;
 
         private class Session
         {
@@ -40,12 +43,24 @@ namespace GameServer
             public readonly HashSet<string> Channels = new HashSet<string>();
             // the channel lines this connection got (the stored packets), so history sends each once
             public readonly HashSet<byte[]> Lines = new HashSet<byte[]>();
+            // a packet is being read or handled
+            public volatile bool Handling;
         }
 
         /// <summary>port 0: any free port (see Port after Start).</summary>
         public ChatServer(int port = 0)
         {
             mListener = new TcpListener(IPAddress.Loopback, port);
+            mBusy = busy;
+        }
+
+        // a connection not yet taken in, or a packet not yet answered: the engine's frames wait for it, as for an HTTP answer
+        private bool busy()
+        {
+            lock (mLock)
+            {
+                return mAccepting || mListener.Pending() || mSessions.Exists(s => s.Handling || s.Client.Available > 0);
+            }
         }
 
         /// <summary>The address it listens on (loopback).</summary>
@@ -62,11 +77,13 @@ namespace GameServer
         public void Start()
         {
             mListener.Start();
+            UnityEngine.EngineHost.WaitWhile(mBusy);
             new Thread(acceptLoop) { IsBackground = true, Name = "ChatServer" }.Start();
         }
 
         public void Stop()
         {
+            UnityEngine.EngineHost.StopWaiting(mBusy);
             mListener.Stop();
             lock (mLock)
             {
@@ -84,6 +101,11 @@ namespace GameServer
                 TcpClient client;
                 try
                 {
+                    // busy from the moment a connection waits until its session is listed
+                    while (!mListener.Server.Poll(100000, SelectMode.SelectRead))
+                    {
+                    }
+                    mAccepting = true;
                     client = mListener.AcceptTcpClient();
                 }
                 catch (Exception e) when (e is SocketException || e is ObjectDisposedException || e is InvalidOperationException)
@@ -95,6 +117,7 @@ namespace GameServer
                 lock (mLock)
                 {
                     mSessions.Add(session);
+                    mAccepting = false;
                 }
 
                 new Thread(() => serve(session)) { IsBackground = true, Name = "ChatSession" }.Start();
@@ -109,6 +132,11 @@ namespace GameServer
             {
                 while (true)
                 {
+                    // busy from the moment a packet waits until it is answered
+                    while (!session.Client.Client.Poll(100000, SelectMode.SelectRead))
+                    {
+                    }
+                    session.Handling = true;
                     var length = reader.ReadInt32();
                     var opCode = reader.ReadUInt16();
                     var body = new byte[length - 2];
@@ -116,10 +144,11 @@ namespace GameServer
                     lock (mLock)
                     {
                         handle(session, opCode, new MessageReader(new MemoryStream(body)));
+                        session.Handling = false;
                     }
                 }
             }
-            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is OverflowException)
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException || e is OverflowException || e is SocketException)
             {
             }
             finally
@@ -129,6 +158,7 @@ namespace GameServer
                     mSessions.Remove(session);
                 }
 
+                session.Handling = false;
                 session.Client.Close();
             }
         }
