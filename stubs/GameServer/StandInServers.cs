@@ -22,6 +22,9 @@ namespace GameServer
         private readonly ActServer mPush;
         private readonly string mPushFolder;
         private volatile bool mStopped;
+        // the notices not yet sent or dropped, by their time on the game clock
+        private readonly List<KeyValuePair<long, TaskCompletionSource<bool>>> mNotices = new List<KeyValuePair<long, TaskCompletionSource<bool>>>();
+        private readonly Func<bool> mNoticeDue;
 
         /// <summary>Port 0: any free port.</summary>
         public StandInServers(int gamePort = 0, int sppPort = 0, int chatPort = 0)
@@ -38,6 +41,8 @@ namespace GameServer
             mPush = new ActServer(mPushFolder);
             mPush.Peer = Game;
             Game.Answered += Notify;
+            mNoticeDue = noticeDue;
+            EngineHost.WaitWhile(mNoticeDue);
             Game.Start();
             Spp.Start();
             foreach (ActServer server in new[] { Game, Spp })
@@ -66,14 +71,18 @@ namespace GameServer
             long asked = Game.Now;
             // fields holds the asking account's user_X as the game's answer filled them in, so a notice names them too
             JsonDocument notices = JsonDocument.Parse(mPush.Respond(act, fields));
-            // each notice is sent (or dropped) before the game's first frame at its time, which waits for it: the game
-            // hears it at the same virtual time on a busy machine as on an idle one
-            var done = new List<TaskCompletionSource<bool>>();
+            // each notice is listed before the answer goes out, and the game's first frame at its time waits until it is
+            // sent (or dropped): the game hears it at the same virtual time on a busy machine as on an idle one
+            var pending = new List<KeyValuePair<long, TaskCompletionSource<bool>>>();
             foreach (JsonElement notice in notices.RootElement.EnumerateArray())
             {
                 JsonElement after;
-                done.Add(new TaskCompletionSource<bool>());
-                EngineHost.Expect(asked - Game.StartTime + (notice.TryGetProperty("after", out after) ? after.GetInt64() : 0), done[done.Count - 1].Task);
+                long due = asked + (notice.TryGetProperty("after", out after) ? after.GetInt64() : 0);
+                pending.Add(new KeyValuePair<long, TaskCompletionSource<bool>>(due, new TaskCompletionSource<bool>()));
+            }
+            lock (mNotices)
+            {
+                mNotices.AddRange(pending);
             }
             var sending = new Thread(() =>
             {
@@ -82,8 +91,8 @@ namespace GameServer
                     int sent = 0;
                     foreach (JsonElement notice in notices.RootElement.EnumerateArray())
                     {
-                        JsonElement after, unless, channel;
-                        long due = asked + (notice.TryGetProperty("after", out after) ? after.GetInt64() : 0);
+                        JsonElement unless, channel;
+                        long due = pending[sent].Key;
                         while (Game.Now < due && !mStopped)
                         {
                             Thread.Sleep(5);
@@ -102,20 +111,31 @@ namespace GameServer
                         {
                             Chat.Notify(puid, notice.GetProperty("type").GetInt32(), text);
                         }
-                        done[sent++].SetResult(true);
+                        pending[sent++].Value.SetResult(true);
                     }
                 }
                 finally
                 {
                     notices.Dispose();
-                    done.ForEach(d => d.TrySetResult(true));
+                    pending.ForEach(p => p.Value.TrySetResult(true));
                 }
             }) { IsBackground = true, Name = "push " + act };
             sending.Start();
         }
 
+        // a notice whose time on the game clock has come and that is not yet sent or dropped: the engine's frames wait for it
+        private bool noticeDue()
+        {
+            lock (mNotices)
+            {
+                mNotices.RemoveAll(n => n.Value.Task.IsCompleted);
+                return mNotices.Exists(n => n.Key <= Game.Now);
+            }
+        }
+
         public void Dispose()
         {
+            EngineHost.StopWaiting(mNoticeDue);
             mStopped = true;
             Game.Stop();
             Spp.Stop();

@@ -41,17 +41,9 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Something another part (a stand-in server) does once virtual time (Time.realtimeSinceStartup) reaches at: the
-        /// first frame at or past it waits in real time until the task is done, so the game meets it at the same frame at any load.
-        /// </summary>
-        public static void Expect(float at, System.Threading.Tasks.Task task)
-        {
-            PlayerLoop.Expect(at, task);
-        }
-
-        /// <summary>
-        /// While busy holds (a stand-in server still handling what the game sent it), each frame waits in real time before
-        /// the scripts run, so the game hears the answer in the next frame at any load; until StopWaiting(busy).
+        /// While busy holds (a stand-in server still handling what the game sent it, or a notice of it due and not yet sent),
+        /// each frame waits in real time before the scripts run, so the game hears it at the same frame at any load; until
+        /// StopWaiting(busy).
         /// </summary>
         public static void WaitWhile(Func<bool> busy)
         {

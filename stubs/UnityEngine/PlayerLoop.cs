@@ -50,8 +50,7 @@ namespace UnityEngine
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
         private static readonly List<PendingDestroy> s_Destroys = new List<PendingDestroy>();
         private static readonly List<Task> s_Requests = new List<Task>();
-        private static readonly List<KeyValuePair<float, Task>> s_Expected = new List<KeyValuePair<float, Task>>();
-        // a stand-in server's "still handling what the game sent": kept from its start to its stop, across hosts
+        // a stand-in server's "still handling what the game sent" (or a notice of its due): kept from its start to its stop, across hosts
         private static readonly List<Func<bool>> s_Busy = new List<Func<bool>>();
         private static readonly List<Type> s_Filling = new List<Type>();
         private static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
@@ -83,10 +82,6 @@ namespace UnityEngine
             s_Coroutines.Clear();
             s_Destroys.Clear();
             s_Requests.Clear();
-            lock (s_Expected)
-            {
-                s_Expected.Clear();
-            }
             s_Filling.Clear();
             time = 0f;
             deltaTime = 0f;
@@ -109,7 +104,6 @@ namespace UnityEngine
             deltaTime = FrameStep * timeScale;
             time += deltaTime;
             unscaledTime += FrameStep;
-            WaitForExpected();
             WaitWhileBusy();
 
             MonoBehaviour[] behaviours = s_Behaviours.ToArray();
@@ -188,30 +182,6 @@ namespace UnityEngine
                 throw new TimeoutException("No answer to a request in " + NetworkWaitMs / 1000 + " real seconds");
             }
             s_Requests.Clear();
-        }
-
-        /// <summary>What another part does at a virtual time (a server's notice on its socket): the first frame at or past
-        /// that time waits for it in real time before the scripts run, as for an answer.</summary>
-        internal static void Expect(float at, Task task)
-        {
-            lock (s_Expected)
-            {
-                s_Expected.Add(new KeyValuePair<float, Task>(at, task));
-            }
-        }
-
-        private static void WaitForExpected()
-        {
-            List<Task> due = new List<Task>();
-            lock (s_Expected)
-            {
-                s_Expected.RemoveAll(e => e.Value.IsCompleted);
-                s_Expected.FindAll(e => e.Key <= unscaledTime).ForEach(e => due.Add(e.Value));
-            }
-            if (due.Count > 0 && !Task.WaitAll(due.ToArray(), NetworkWaitMs))
-            {
-                throw new TimeoutException("Nothing done at " + unscaledTime + " s in " + NetworkWaitMs / 1000 + " real seconds");
-            }
         }
 
         internal static void SetBusy(Func<bool> busy, bool on)
